@@ -10,7 +10,7 @@ using QuaviZo.sources;
 
 namespace everyWhereDatabase
 {
-    public partial class BraraLinEveryWhereDatabase
+    public partial class TVToolsEveryWhereDatabase
     {
 
         //--------------------------------------------------------------------------------------------------------------------------------------------------//
@@ -19,13 +19,13 @@ namespace everyWhereDatabase
 
         //-------------------------------------------------------
         //-------------------------------------------------------
-        public List<BraraLinResponseCustomerEVW> getCustomerList(int status, ref string errorT)
+        public List<TVToolsResponseCustomerEVW> getCustomerList(int status, ref string errorT)
         {
             if (typeDB == 1)
                 return getCustomerListCE(status, ref errorT);
             if (typeDB == 2)
                 return getCustomerListSQL(status, ref errorT);
-            List<BraraLinResponseCustomerEVW> _myReturn = new List<BraraLinResponseCustomerEVW>();
+            List<TVToolsResponseCustomerEVW> _myReturn = new List<TVToolsResponseCustomerEVW>();
             OleDbConnection cnn = null;
             if (ok != 1)
                 return _myReturn;
@@ -48,7 +48,7 @@ namespace everyWhereDatabase
 
                     while (reader.Read())
                     {
-                        BraraLinResponseCustomerEVW p = new BraraLinResponseCustomerEVW();
+                        TVToolsResponseCustomerEVW p = new TVToolsResponseCustomerEVW();
                         if (!reader.IsDBNull(0))
                             p.counter = reader.GetInt32(0);
                         if (!reader.IsDBNull(1))
@@ -120,7 +120,7 @@ namespace everyWhereDatabase
         }
         //-------------------------------------------------------
         //-------------------------------------------------------
-        public bool saveMediasI(BraraLinResponseMediasIEVW computer, ref string errorT)
+        public bool saveMediasI(TVToolsResponseMediasIEVW computer, ref string errorT)
         {
             if (typeDB == 1)
                 return saveMediasICE(computer, ref errorT);
@@ -219,7 +219,7 @@ namespace everyWhereDatabase
             }
             return _myReturn;
         }
-        public int insertMediasI(BraraLinResponseMediasIEVW computer, ref string errorT)
+        public int insertMediasI(TVToolsResponseMediasIEVW computer, ref string errorT)
         {
             if (typeDB == 1)
                 return insertMediasICE(computer, ref errorT);
@@ -330,13 +330,13 @@ namespace everyWhereDatabase
             }
             return _myReturn;
         }
-        public List<BraraLinResponseMediasIEVW> getMediasIList(int status, ref string errorT)
+        public List<TVToolsResponseMediasIEVW> getMediasIList(int status, ref string errorT)
         {
             if (typeDB == 1)
                 return getMediasIListCE(status, ref errorT);
             if (typeDB == 2)
                 return getMediasIListSQL(status, ref errorT);
-            List<BraraLinResponseMediasIEVW> _myReturn = new List<BraraLinResponseMediasIEVW>();
+            List<TVToolsResponseMediasIEVW> _myReturn = new List<TVToolsResponseMediasIEVW>();
             OleDbConnection cnn = null;
             if (ok != 1)
                 return _myReturn;
@@ -356,7 +356,7 @@ namespace everyWhereDatabase
 
                     while (reader.Read())
                     {
-                        BraraLinResponseMediasIEVW p = new BraraLinResponseMediasIEVW();
+                        TVToolsResponseMediasIEVW p = new TVToolsResponseMediasIEVW();
                         if (!reader.IsDBNull(0))
                             p.compteur = reader.GetInt32(0);
                         if (!reader.IsDBNull(1))
@@ -404,7 +404,7 @@ namespace everyWhereDatabase
         //-------------------------------------
         //-------------------------------------
         //-------------------------------------
-        public List<BraraLinResponseSubMediasIEVW> chercheBesatLogs(int idME, int idSEI, ref string errorT)
+        public List<TVToolsResponseSubMediasIEVW> chercheBesatLogs(int idME, int idSEI, ref string errorT)
         {
             if (typeDB == 1)
                 return chercheBesatLogsCE(idME, idSEI, ref errorT);
@@ -412,7 +412,7 @@ namespace everyWhereDatabase
                 return chercheBesatLogsSQL(idME, idSEI, ref errorT);
             if (ok != 1)
                 return null;
-            List<BraraLinResponseSubMediasIEVW> _myReturn = new List<BraraLinResponseSubMediasIEVW>();
+            List<TVToolsResponseSubMediasIEVW> _myReturn = new List<TVToolsResponseSubMediasIEVW>();
             OleDbConnection cnn = null;
             try
             {
@@ -435,7 +435,7 @@ namespace everyWhereDatabase
 
                     while (reader.Read())
                     {
-                        BraraLinResponseSubMediasIEVW p = new BraraLinResponseSubMediasIEVW();
+                        TVToolsResponseSubMediasIEVW p = new TVToolsResponseSubMediasIEVW();
                         if (!reader.IsDBNull(0))
                             p.compteur = reader.GetInt32(0);
                         if (!reader.IsDBNull(1))

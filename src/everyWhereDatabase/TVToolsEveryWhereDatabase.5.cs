@@ -7,7 +7,6 @@ using System.Security.Cryptography;
 using System.Web;
 using System.Collections.Generic;
 using QuaviZo.sources;
-using static QuaviZo.sources.helpFunctions;
 
 namespace everyWhereDatabase
 {

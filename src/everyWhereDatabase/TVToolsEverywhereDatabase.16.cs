@@ -1,14 +1,9 @@
-using CefSharp.DevTools.Debugger;
 using System;
 using System.Data.SqlClient;
-using System.DirectoryServices;
 using System.Drawing.Printing;
 using System.Net.NetworkInformation;
 using System.Xml.XPath;
-using TVTools;
-using TVTScheduleScanner;
 using static everyWhereDatabase.TVToolsEveryWhereDatabase;
-using static everyWhereDatabase.tvtRSSFeed;
 
 namespace everyWhereDatabase
 {

@@ -5,27 +5,21 @@ using System.Data.SqlClient;
 using System.Text;
 using System.Drawing.Printing;
 using System.Windows.Forms;
-using QuaviZo.My;
 using Microsoft.VisualBasic;
 using System.Runtime.InteropServices;
-using HtmlAgilityPack;
 using System.Security.Policy;
 using Newtonsoft.Json;
 using System.Net.Http;
-using QuaviZo.Properties;
 using QuaviZo.sources;
 using System.Drawing.Imaging;
-using Microsoft.Exchange.WebServices.Data;
-using Microsoft.VisualBasic.CompilerServices;
 using System.Data.SqlTypes;
 using System.Runtime.CompilerServices;
 
 using System.Net.Http.Headers;
-using Microsoft.VisualBasic.MyServices.Internal;
 
 namespace QuaviZo.sources
 {
-    public partial class BraraLinLocalDatabase
+    public partial class TVToolsLocalDatabase
     {
 
 

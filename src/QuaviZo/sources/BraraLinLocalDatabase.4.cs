@@ -6,7 +6,7 @@ using System.Data.SqlClient;
 
 namespace QuaviZo.sources
 {
-    public partial class BraraLinLocalDatabase
+    public partial class TVToolsLocalDatabase
     {
         public List<IPX800> getIPX800SQL(int site, int mode)
         {

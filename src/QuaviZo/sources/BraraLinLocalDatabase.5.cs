@@ -6,7 +6,7 @@ using System.Data;
 
 namespace QuaviZo.sources
 {
-    public partial class BraraLinLocalDatabase
+    public partial class TVToolsLocalDatabase
     {
         public void TELREVEXRoomBraraLinEventUpdateSQL(QuaviZo.sources.TELREVEXRoomBraraLinEventBDD user)
         {

@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 
 namespace QuaviZo.sources
 {
-	public partial class BraraLinLocalDatabase
+	public partial class TVToolsLocalDatabase
 	{
 		public void updateDatabaseDefinitionSQL(ref System.Data.SqlClient.SqlConnection myConnection, bool force)
 		{

@@ -5,7 +5,7 @@ using System.Data.OleDb;
 
 namespace QuaviZo.sources
 {
-	public partial class BraraLinLocalDatabase
+	public partial class TVToolsLocalDatabase
 	{
 		public void TVTMessageItemAddAll(TVTMessage dashboard)
 		{

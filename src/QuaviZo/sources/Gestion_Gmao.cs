@@ -4,9 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using System.DirectoryServices;
-using com.calitha.commons;
-using com.calitha.goldparser;
 using System.Data.SqlServerCe;
 
 
@@ -14,36 +11,27 @@ using System.Data.SqlServerCe;
 
 
 using System.Xml;
-using com.esendex.sdk;
 
-using Microsoft.Exchange.WebServices.Data;
 
 
 
 using Microsoft.Identity.Client;
 using System.Net.Http.Headers;
-using tryouts;
 
 
-using Microsoft.SharePoint.Client;
 using System.Reflection;
 using System.Security.Principal;
 using System.Linq;
 
-using ExcelLibrary.SpreadSheet;
 
 
 
 using System.Net.Http;
-using DecaTec.WebDav;
-using DecaTec.WebDav.WebDavArtifacts;
 
 using System.Security;
 
 using Newtonsoft.Json;
-using CefSharp;
 
-using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace QuaviZo.sources
 {

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using DevExpress.Office.Utils;
 using System.Windows.Forms.VisualStyles;
 using System.Data;
 using System.Data.OleDb;
-using System.DirectoryServices.AccountManagement;
 using System.Data.SqlServerCe;
 using System.Diagnostics.Eventing;
 using System.Diagnostics.Eventing.Reader;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using CefSharp;
 using System.Data.OleDb;
 using System.Collections.Generic;
 using System.Data.SqlServerCe;

@@ -10,7 +10,6 @@ using System.Web;
 using System.Drawing.Printing;
 using System.Drawing.Imaging;
 using System.Security.Principal;
-using System.Web.Services;
 
 namespace QuaviZo.sources
 {

@@ -6,8 +6,6 @@ using System.Data.SqlTypes;
 using System.Data;
 using System.Data.SqlServerCe;
 using System.Data.Common;
-using Ini;
-using WinProps;
 using System.Globalization;
 using System.Media;
 using System.Net.Mail;

@@ -1,4 +1,3 @@
-using ChatGPT.API.Framework;
 using System;
 using System.Collections.Generic;
 using System.Data;

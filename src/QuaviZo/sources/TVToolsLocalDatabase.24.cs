@@ -1,14 +1,11 @@
 namespace QuaviZo.sources
 {
-    using EveryWhere;
-    using HRMScheduler.sources;
     using System;
 
     using System.Data;
     using System.Data.SqlClient;
     
     using System.Collections.Generic;
-    using LinqToTwitter;
 
     public partial class TVToolsLocalDatabase
     {

@@ -1,17 +1,13 @@
 using System;
 using System.Data;
 using System.Text;
-using com.esendex.sdk;
-using LinqToTwitter;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
-using HtmlAgilityPack;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 using System.Web.UI;
-using com.esendex.sdk.messaging;
 
 namespace QuaviZo.sources
 {

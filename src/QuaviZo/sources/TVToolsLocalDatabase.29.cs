@@ -2,11 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using static dotcom.MediasDatabases;
-using static sources.big_clock;
-using static sources.Dal;
-using static sources.DataBase;
-using static sources.TvToolsLogin;
 namespace QuaviZo.sources
 {
     public partial class TVToolsLocalDatabase

@@ -5,9 +5,6 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Linq;
 using System.Text;
-using com.esendex.schema;
-using Microsoft.Exchange.WebServices.Data;
-using Microsoft.SharePoint.Client;
 using System.Runtime.CompilerServices;
 using System.Data.Common;
 using Microsoft.CSharp.RuntimeBinder;
@@ -20,7 +17,6 @@ namespace QuaviZo.sources
 
         // Variables pour SQL Server
 
-        public string myConnectionStringRead;
 
 
         /// <summary>

@@ -4,7 +4,6 @@ using System.Data.OleDb;
 using System.Windows.Forms;
 using System.Collections.Generic;
 
-using Chilkat;
 
 namespace QuaviZo.sources
 {
@@ -27,7 +26,6 @@ namespace QuaviZo.sources
            System.Text.StringBuilder shortPath,
            int shortPathLength);
 
-        public string error;
 
         public List<rensCategory> chercheCategory(int maxC)
         {

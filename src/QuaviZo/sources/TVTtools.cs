@@ -239,7 +239,7 @@ namespace QuaviZo.sources
 
     [Serializable]
     [Obfuscation(Exclude = true)]
-    public class  BraraLinResponseGetCompaniesEVW
+    public class  TVToolsResponseGetCompaniesEVW
     {
         public List<int> id = new List<int>();
         public List<int> master = new List<int>();
@@ -251,7 +251,7 @@ namespace QuaviZo.sources
 
     [Serializable]
     [Obfuscation(Exclude = true)]
-    public class BraraLinResponseComputersEVW
+    public class TVToolsResponseComputersEVW
     {
         public string PCName = "";
         public int counterID = 0;
@@ -357,9 +357,9 @@ namespace QuaviZo.sources
 
         }
         
-        public BraraLinResponseComputersEVW copie()
+        public TVToolsResponseComputersEVW copie()
         {
-            BraraLinResponseComputersEVW nouveau = new BraraLinResponseComputersEVW();
+            TVToolsResponseComputersEVW nouveau = new TVToolsResponseComputersEVW();
             nouveau.counterID = counterID;
             nouveau.PCName = PCName;
             nouveau.machineCode = machineCode;
@@ -636,7 +636,7 @@ namespace QuaviZo.sources
         [XmlIgnore]
         public int state = 0;
         [XmlIgnore]
-        public BraraLinResponseComputersEVW computer;
+        public TVToolsResponseComputersEVW computer;
         [XmlIgnore]
         public bool stop = false;
         [XmlIgnore]

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Net.NetworkInformation;
 using System.Data.SqlClient;
-using ImageProcessor;
 using System.Data;
 using Microsoft.Identity.Client;
 

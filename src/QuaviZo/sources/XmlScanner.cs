@@ -10,10 +10,8 @@ using System.Xml.Xsl;
 using System.Data;
 using System.Windows;
 using System.Reflection;
-using Chilkat;
 using System.Data.SqlClient;
 using System.Data.Odbc;
-using HtmlAgilityPack;
 using System.Net.Mail;
 using System.Data.SqlServerCe;
 
