@@ -55,7 +55,9 @@ namespace TelreDor
 
     public class Status1
     {
+        [Newtonsoft.Json.JsonProperty("long")]
         public string _long { get; set; }
+        [Newtonsoft.Json.JsonProperty("short")]
         public string _short { get; set; }
         public int elapsed { get; set; }
     }

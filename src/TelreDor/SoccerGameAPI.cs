@@ -3,7 +3,7 @@ namespace TelreDor
     public class Response3
     {
         public Fixture fixture { get; set; }
-        public League3 league { get; set; }
+        public League league { get; set; }
         public Teams3 teams { get; set; }
         public Goals3 goals { get; set; }
         public Score3 score { get; set; }

@@ -1975,8 +1975,4 @@ namespace TelreDor
             }
         }
     }
-    public class telrevexClass1
-    {
-        public List<QuaviZo.sources.MediaItems> list_mil;
-    }
 }
