@@ -28,11 +28,11 @@ namespace QuaviZo.Tests
             Assert.Equal("Light rain", past.data.current_condition[0].weatherDesc[0].value);
             Assert.Equal(4, past.data.weather[0].mintempC);
 
-            var tz = JsonConvert.DeserializeObject<premium.timezone.Timezone>("{'data':{'request':[{'type':'City','query':'Brest, France'}],"
-                + "'time_zone':[{'localtime':'2024-06-01 14:05','utcOffset':'2.0'}]}}");
-            Assert.Equal("City", tz.data.request[0].type);
-            Assert.Equal(14, tz.data.time_zone[0].localtime.Hour);
-            Assert.Equal(2f, tz.data.time_zone[0].utcOffset);
+            var tz = JsonConvert.DeserializeObject<premium.timezone.Timezone>("{'data':{'request':{'type':'City','query':'Brest, France'},"
+                + "'time_zone':{'localtime':'2024-06-01 14:05','utcOffset':'2.0'}}}");
+            Assert.Equal("City", tz.data.request.type);
+            Assert.Equal(14, tz.data.time_zone.localtime.Hour);
+            Assert.Equal(2f, tz.data.time_zone.utcOffset);
         }
     }
 }

@@ -12,8 +12,8 @@ namespace premium.timezone
 
     public class Data
     {
-        public System.Collections.Generic.List<Request> request;
-        public System.Collections.Generic.List<Time_Zone> time_zone;
+        public Request request;
+        public Time_Zone time_zone;
 
         public Data() { }
     }
