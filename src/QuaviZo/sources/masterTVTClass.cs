@@ -41,6 +41,10 @@ namespace QuaviZo.sources
         public Dictionary<int, RensListeDef> RensListeDic;
 
         public int typeDB;
+        public const int DBCE = 1;                      // SQL Server Compact
+        public const int DBSQL = 2;                     // SQL Server
+        public const int DATABASE_IS_SQL_CE = DBCE;
+        public const int DATABASE_IS_SQL_SERVEUR = DBSQL;
 
         public string extDB = "mdb";
 		public string sqlOptions = "";
