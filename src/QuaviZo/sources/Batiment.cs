@@ -92,7 +92,7 @@ namespace QuaviZo.sources
         public List<capteur> capteurs { get; set; }
         public List<int> deletedCapteurs { get; set; }
         public List<int> deletedIPX800s { get; set; }
-        public List<Floor> Floors { get; set; }
+        public List<TELREVEXFloor> Floors { get; set; }
         public List<int> deletedFloors { get; set; }
         [XmlIgnore]
         public string nomListeSalles = "";
@@ -119,7 +119,7 @@ namespace QuaviZo.sources
             capteurs = new List<capteur>();
             deletedCapteurs = new List<int>();
             deletedIPX800s = new List<int>();
-            Floors = new List<Floor>();
+            Floors = new List<TELREVEXFloor>();
             deletedFloors = new List<int>();
             nomListeSalles = "";
             IPX800URL = "";

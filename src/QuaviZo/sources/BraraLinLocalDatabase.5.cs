@@ -8,7 +8,7 @@ namespace QuaviZo.sources
 {
     public partial class TVToolsLocalDatabase
     {
-        public void TELREVEXRoomBraraLinEventUpdateSQL(QuaviZo.sources.TELREVEXRoomBraraLinEventBDD user)
+        public void TELREVEXRoomBraraLinEventUpdateSQL(QuaviZo.sources.TVTRoomTVToolsEventBDD user)
         {
             user.faitArgument();
             SqlConnection myConnection = null;
@@ -136,7 +136,7 @@ namespace QuaviZo.sources
             }
         }
 
-        public QuaviZo.sources.TELREVEXRoomBraraLinEventBDD TELREVEXRoomBraraLinEventAddSQL(QuaviZo.sources.TELREVEXRoomBraraLinEventBDD user)
+        public QuaviZo.sources.TVTRoomTVToolsEventBDD TELREVEXRoomBraraLinEventAddSQL(QuaviZo.sources.TVTRoomTVToolsEventBDD user)
         {
             user.faitArgument();
             SqlConnection myConnection = null;

@@ -13,7 +13,7 @@ namespace QuaviZo.sources
     [XmlRootAttribute("TELREVEXActionLog")]
     public class TELREVEXActionLog
     {
-        public List<TELREVEXActionLogElt> BElts = new List<TELREVEXActionLogElt>();
+        public List<TVTActionLogElt> BElts = new List<TVTActionLogElt>();
         public static String UTF8ByteArrayToString(Byte[] characters)
         {
             UTF8Encoding encoding = new UTF8Encoding();
@@ -95,7 +95,7 @@ namespace QuaviZo.sources
                 Console.WriteLine("error: " + e.Message.ToString());
             }
         }
-        public bool compare(TELREVEXActionLogElt t)
+        public bool compare(TVTActionLogElt t)
         {
             if (BElts != null && BElts.Count > 0)
             {

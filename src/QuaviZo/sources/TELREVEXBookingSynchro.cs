@@ -18,7 +18,7 @@ namespace QuaviZo.sources
         [XmlIgnore]
         public bool modifs;
         [XmlIgnore]
-        public TELREVEXBookingSynchroErrors tse;
+        public TVTBookingSynchroErrors tse;
 
         public string mailForReport = "";
         public static String UTF8ByteArrayToString(Byte[] characters)

@@ -8,7 +8,7 @@ namespace QuaviZo.sources
 {
     [System.Reflection.Obfuscation(Exclude = true)]  // applique [Obfuscation] à toute la classe et ses membres
     // ObfuscationAttribute(Exclude = True) masque la classe à l'obfuscation et empeche sa suppression
-    public class TELREVEXUser : basicParametersClass, IComparable
+    public class TVTUser : basicParametersClass, IComparable
     {
         public int Compteur;
         [XmlIgnore]
@@ -148,7 +148,7 @@ namespace QuaviZo.sources
         public string customAppUrl = "";
 
         public string AIApiKey = "";
-        public TELREVEXUser()
+        public TVTUser()
         {
             this.Compteur = 0;
             this.Name = "";
@@ -181,9 +181,9 @@ namespace QuaviZo.sources
         }
 
 
-        public TELREVEXUser copyUser()
+        public TVTUser copyUser()
         {
-            TELREVEXUser u = new TELREVEXUser();
+            TVTUser u = new TVTUser();
             u.Groupe =this.Groupe;
             u.email = this.email;
             u.info = this.info;
@@ -233,7 +233,7 @@ namespace QuaviZo.sources
         }
 
 
-        public void copyPreferenceFromReferencedUser( TELREVEXUser u)
+        public void copyPreferenceFromReferencedUser( TVTUser u)
         {
             this.flag = u.flag;
             this.startingLevel = u.startingLevel;
@@ -1003,7 +1003,7 @@ namespace QuaviZo.sources
 
         int IComparable.CompareTo(object obj)
         {
-            TELREVEXUser s = (TELREVEXUser)obj;
+            TVTUser s = (TVTUser)obj;
             return string.Compare(this.Name1, s.Name1);
         }
 

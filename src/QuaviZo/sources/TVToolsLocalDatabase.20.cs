@@ -228,7 +228,7 @@ namespace QuaviZo.sources
       return res;
     }
 
-    public List<MediaItems> getMediaItemsListSQL(int company_ID, TELREVEXUser user, int type, string alternativeConnexion = "")
+    public List<MediaItems> getMediaItemsListSQL(int company_ID, TVTUser user, int type, string alternativeConnexion = "")
     {
       List<MediaItems> mil = new List<MediaItems>();
 

@@ -24,7 +24,7 @@ namespace QuaviZo.sources
          public string Param4="";
          public string Param5="";
          [XmlIgnore]
-         public List<TVTDashboardItemMultiWall> mw;
+         public List<TELREVEXDashboardItemMultiWall> mw;
          [XmlIgnore]
          public int imageID = 0;
          [XmlIgnore]
@@ -103,7 +103,7 @@ namespace QuaviZo.sources
 
             if(Param4!="")
             {
-                mw = new  List<TVTDashboardItemMultiWall>();
+                mw = new  List<TELREVEXDashboardItemMultiWall>();
                 string num =getArgument(Param4, 1);
                 if(num!="")
                 {
@@ -114,7 +114,7 @@ namespace QuaviZo.sources
                         List<string> ls = num.Split(new char[] { ';' }).ToList();
                         try
                         {
-                            TVTDashboardItemMultiWall di = new TVTDashboardItemMultiWall();
+                            TELREVEXDashboardItemMultiWall di = new TELREVEXDashboardItemMultiWall();
                             di.name = ls[0];
                             di.dx = Int32.Parse(ls[1]);
                             di.dy = Int32.Parse(ls[2]);

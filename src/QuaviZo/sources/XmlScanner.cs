@@ -855,7 +855,7 @@ namespace QuaviZo.sources
         public DateTime dt = new DateTime(1900, 1, 1);
         public string Param1 = "", Param2 = "", Param3 = "", Param4 = "", Param5 = "";
         [XmlIgnore]
-        public TELREVEXBookingElt t;
+        public TVTBookingElt t;
         [XmlIgnore]
         public Batiment bat;
         [XmlIgnore]

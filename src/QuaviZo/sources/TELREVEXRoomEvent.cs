@@ -1,0 +1,9 @@
+using System.Reflection;
+
+namespace QuaviZo.sources
+{
+    [Obfuscation(Exclude = true)]
+    public class TELREVEXRoomEvent
+    {
+    }
+}
