@@ -41,6 +41,9 @@ namespace QuaviZo.sources
         public int archivedBy = 0;
         public string archivedByEmail = "";
 
+        // pour l'import d'une partie de base
+        [XmlIgnore]
+        public int tempId = 0;
         [XmlIgnore]
         public bool change = false;
         [XmlIgnore]

@@ -14,10 +14,10 @@ namespace QuaviZo.sources
         public int type = 0;
         public int recurType = 0;
         public int recurInterval = 0;
-        public DateTime beginDate;
-        public DateTime endDate;
-        public DateTime jobDate;
-        public DateTime lastExecuted;
+        public DateTime? beginDate;
+        public DateTime? endDate;
+        public DateTime? jobDate;
+        public DateTime? lastExecuted;
         public string Param1 = "";
         public string Param2 = "";
         public string Param3 = "";
