@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Data.SqlServerCe;
 using System.Text;
 using System.Drawing.Printing;
 using System.Windows.Forms;
@@ -547,6 +548,109 @@ namespace QuaviZo.sources
                 }
             }
             return (cam);
+        }
+
+        public MediaItems createMediaItems(int level, int type, int dirType, int company_ID, string name, string filename, int duration, int encoded, string user = "")
+        {
+            switch (TVT.typeDB)
+            {
+                case 1:
+                    return createMediaItemsCE(level, type, dirType, company_ID, name, filename, duration, encoded, user);
+                case 2:
+                    return createMediaItemsSQL(level, type, dirType, company_ID, name, filename, duration, encoded, user);
+            }
+            return null;
+        }
+
+        public MediaItems createMediaItemsCE(int level, int type, int dirType, int company_ID, string name, string filename, int duration, int encoded, string user = "")
+        {
+            MediaItems cam = new MediaItems();
+
+            SqlCeConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlCeConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    cam.level = level;
+                    cam.type = type;
+                    cam.dirType = dirType;
+                    cam.company_ID = company_ID;
+                    cam.name = filename;
+                    cam.title = name;
+                    if (cam.type == 1 && cam.dirType == 1) // directory de livres
+                    {
+                        cam.lastModified = new DateTime(1900, 1, 1, 0, 0, 0, 0);
+                    }
+                    else
+                    {
+                        cam.lastModified = DateTime.Now;
+                    }
+                    cam.created = DateTime.Now;
+                    cam.createdBy = user;
+                    cam.duration = duration;
+                    cam.encoded = encoded;
+                    if (cam.subtype == null)
+                        cam.subtype = "";
+
+                    string q = "INSERT INTO MediaItems([type],[level],[name],[nameForSearch],[dirType],[title],[subtype],[sizex],[sizey],[lastModified],[created],[createdBy],[company_ID],[Duration],[encoded]) VALUES (";
+                    q += "'" + cam.type.ToString() + "',";
+                    q += "'" + cam.level.ToString() + "',";
+                    q += "?,"; // name
+                    q += "?,"; // nameForSearch
+                    q += "'" + cam.dirType.ToString() + "',";
+                    q += "?,"; // title
+                    q += "?,"; // subtype
+                    q += "'" + cam.sizex.ToString() + "',";
+                    q += "'" + cam.sizey.ToString() + "',";
+                    q += "'" + cam.lastModified.ToString("yyyy-MM-dd HH:mm:ss") + "',";
+                    q += "'" + cam.created.ToString("yyyy-MM-dd HH:mm:ss") + "',";
+                    q += "?,"; // createdBy
+                    q += "'" + cam.company_ID.ToString() + "',";
+                    q += "'" + cam.duration.ToString() + "',";
+                    q += "'" + cam.encoded.ToString() + "');";
+
+                    SqlCeCommand myCommand = new SqlCeCommand(q);
+                    myCommand.Parameters.Add("@name", SqlDbType.NVarChar, 255).Value = cam.name ?? "";
+                    myCommand.Parameters.Add("@nameForSearch", SqlDbType.NVarChar, 255).Value = getNameForSearch(cam.name, cam.title) ?? "";
+                    myCommand.Parameters.Add("@title", SqlDbType.NVarChar, 255).Value = cam.title ?? "";
+                    myCommand.Parameters.Add("@subtype", SqlDbType.NVarChar, 255).Value = cam.subtype ?? "";
+                    myCommand.Parameters.Add("@createdBy", SqlDbType.NVarChar, 255).Value = cam.createdBy ?? "";
+                    myCommand.Connection = myConnection;
+                    myCommand.ExecuteNonQuery();
+
+                    q = "Select @@Identity";
+                    myCommand.CommandText = q;
+                    cam.compteur = Convert.ToInt32(myCommand.ExecuteScalar());
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message;
+                TVT.AjouteDebug("createMediaItemsCE error=" + error.ToString());
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+            return (cam);
+        }
+
+        public enum logType
+        {
+            MEDIADELETE = 20,
+            MEDIAARCHIVE = 21,
+            MEDIAUNARCHIVE = 22
         }
 
         

@@ -1008,5 +1008,280 @@ namespace QuaviZo.sources
                 AjouteDebugSQL("IPX800UpdateLastModifiedSQL1" + error);
             }
         }
+
+        public void BatimentUpdateUbeeLastModifiedSQL(int id, int com)
+        {
+            SqlConnection myConnection = null;
+
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+                    string myCommandText = "UPDATE Site SET Site.[ubeeStateLastModified]=@maDate,Site.[ubeeState]=@com WHERE ((Site.compteur)=@id);";
+                    SqlCommand myCommand = new SqlCommand(myCommandText);
+                    myCommand.Parameters.Add("@com", SqlDbType.Int).Value = com;
+                    myCommand.Parameters.Add("@id", SqlDbType.Int).Value = id;
+                    myCommand.Parameters.Add("@maDate", SqlDbType.DateTime).Value = DateTime.Now;
+                    myCommand.Connection = myConnection;
+                    myCommand.ExecuteNonQuery();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message;
+                AjouteDebugSQL("BatimentUpdateUbeeLastModifiedSQL=" + error);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == System.Data.ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+        }
+
+        public void IPX800ValsLastModifiedSQL(int id, int i1, int i2, int o1, int o2)
+        {
+            SqlConnection myConnection = null;
+
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+                    string myCommandText = "UPDATE IPX800 SET IPX800.[valslastModified]=@maDate,IPX800.[intput1]=@i1,IPX800.[intput2]=@i2,IPX800.[output1]=@o1,IPX800.[output2]=@o2 WHERE ((IPX800.compteur)=@id);";
+                    SqlCommand myCommand = new SqlCommand(myCommandText);
+                    myCommand.Parameters.Add("@i1", SqlDbType.Int).Value = i1;
+                    myCommand.Parameters.Add("@i2", SqlDbType.Int).Value = i2;
+                    myCommand.Parameters.Add("@o1", SqlDbType.Int).Value = o1;
+                    myCommand.Parameters.Add("@o2", SqlDbType.Int).Value = o2;
+                    myCommand.Parameters.Add("@id", SqlDbType.Int).Value = id;
+                    myCommand.Parameters.Add("@maDate", SqlDbType.DateTime).Value = DateTime.Now;
+                    myCommand.Connection = myConnection;
+                    myCommand.ExecuteNonQuery();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message;
+                AjouteDebugSQL("IPX800ValsLastModifiedSQL=" + error);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == System.Data.ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+        }
+
+        public List<Room> getRoomSQL(int site, int mode)
+        {
+            List<Room> mesRooms = new List<Room>();
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionStringRead);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+                    string myCommandText;
+                    if (mode == 0)
+                    {
+                        myCommandText = "SELECT * FROM Room WHERE ((Room.site)=@site) ORDER BY Room.name;";
+                    }
+                    else
+                    {
+                        myCommandText = "SELECT * FROM Room WHERE ((Room.compteur)=@site);";
+                    }
+                    SqlCommand myCommand = new SqlCommand(myCommandText);
+                    myCommand.Connection = myConnection;
+                    myCommand.Parameters.Add("@site", SqlDbType.Int).Value = site;
+                    SqlDataReader myReader = myCommand.ExecuteReader();
+
+                    while (myReader.Read())
+                    {
+                        Room mRoom = new Room();
+
+                        if (!myReader.IsDBNull(0)) mRoom.id = myReader.GetInt32(0);
+                        if (!myReader.IsDBNull(1)) mRoom.idBat = myReader.GetInt32(1);
+                        if (!myReader.IsDBNull(2)) mRoom.name = myReader.GetString(2);
+                        if (!myReader.IsDBNull(3)) mRoom.description = myReader.GetString(3);
+                        if (!myReader.IsDBNull(4)) mRoom.calendarName = myReader.GetString(4);
+                        if (!myReader.IsDBNull(5)) mRoom.calendarID = myReader.GetString(5);
+                        if (!myReader.IsDBNull(6)) mRoom.user = myReader.GetString(6);
+                        if (!myReader.IsDBNull(7)) mRoom.password = myReader.GetString(7);
+                        if (!myReader.IsDBNull(8)) mRoom.type = myReader.GetInt32(8);
+                        if (!myReader.IsDBNull(9)) mRoom.capacity = myReader.GetInt32(9);
+                        if (!myReader.IsDBNull(10)) mRoom.Flags1 = myReader.GetInt32(10);
+                        if (!myReader.IsDBNull(11)) mRoom.Flags2 = myReader.GetInt32(11);
+                        if (!myReader.IsDBNull(12)) mRoom.logoID = myReader.GetInt32(12);
+                        if (!myReader.IsDBNull(13)) mRoom.logo = myReader.GetString(13);
+                        if (!myReader.IsDBNull(14)) mRoom.mid = myReader.GetInt32(14);
+                        if (!myReader.IsDBNull(15)) mRoom.order = myReader.GetInt32(15);
+                        if (!myReader.IsDBNull(16)) mRoom.Param1 = myReader.GetString(16);
+                        if (!myReader.IsDBNull(17)) mRoom.Param2 = myReader.GetString(17);
+                        if (!myReader.IsDBNull(18)) mRoom.Param3 = myReader.GetString(18);
+                        if (!myReader.IsDBNull(19)) mRoom.Param4 = myReader.GetString(19);
+                        if (!myReader.IsDBNull(20)) mRoom.Param5 = myReader.GetString(20);
+                        if (!myReader.IsDBNull(21)) mRoom.lastStat = myReader.GetDateTime(21);
+                        if (!myReader.IsDBNull(22)) mRoom.lastError = myReader.GetDateTime(22);
+                        if (!myReader.IsDBNull(23)) mRoom.signageName = myReader.GetString(23);
+                        if (!myReader.IsDBNull(24)) mRoom.Param6 = myReader.GetString(24);
+                        if (!myReader.IsDBNull(25)) mRoom.occupied = myReader.GetInt32(25);
+                        if (!myReader.IsDBNull(26)) mRoom.lastModifiedEvent = myReader.GetDateTime(26);
+                        if (!myReader.IsDBNull(27)) mRoom.clign = myReader.GetInt32(27);
+                        if (!myReader.IsDBNull(28)) mRoom.clign1 = myReader.GetInt32(28);
+
+                        mesRooms.Add(mRoom);
+                    }
+                    myReader.Close();
+                    myReader.Dispose();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message;
+                AjouteDebugSQL("getRoomSQL: error=" + error);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == System.Data.ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+            return mesRooms;
+        }
+
+        public List<TELREVEXFloor> getFloorsSQL(int site, int mode)
+        {
+            List<TELREVEXFloor> mesFloors = new List<TELREVEXFloor>();
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionStringRead);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+                    string myCommandText;
+                    if (mode == 0)
+                    {
+                        myCommandText = "SELECT * FROM Floors WHERE ((Floors.idBat)=@site) ORDER BY Floors.[order];";
+                    }
+                    else
+                    {
+                        myCommandText = "SELECT * FROM Floors WHERE ((Floors.compteur)=@site);";
+                    }
+                    SqlCommand myCommand = new SqlCommand(myCommandText);
+                    myCommand.Connection = myConnection;
+                    myCommand.Parameters.Add("@site", SqlDbType.Int).Value = site;
+                    SqlDataReader myReader = myCommand.ExecuteReader();
+
+                    while (myReader.Read())
+                    {
+                        TELREVEXFloor mFloor = new TELREVEXFloor();
+
+                        if (!myReader.IsDBNull(0)) mFloor.id = myReader.GetInt32(0);
+                        if (!myReader.IsDBNull(1)) mFloor.idBat = myReader.GetInt32(1);
+                        if (!myReader.IsDBNull(2)) mFloor.name = myReader.GetString(2);
+                        if (!myReader.IsDBNull(3)) mFloor.description = myReader.GetString(3);
+                        if (!myReader.IsDBNull(4)) mFloor.order = myReader.GetInt32(4);
+                        if (!myReader.IsDBNull(6)) mFloor.planName = myReader.GetString(6);
+                        if (!myReader.IsDBNull(12)) mFloor.planName2 = myReader.GetString(12);
+                        if (!myReader.IsDBNull(14)) mFloor.planMask = myReader.GetString(14);
+
+                        mesFloors.Add(mFloor);
+                    }
+                    myReader.Close();
+                    myReader.Dispose();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message;
+                AjouteDebugSQL("getFloorsSQL: error=" + error);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == System.Data.ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+            return mesFloors;
+        }
+
+        public List<ressource> getressourcesSQL(SqlConnection myConnection, int owner, int ownerType, int mode)
+        {
+            List<ressource> mesRessources = new List<ressource>();
+            string myCommandText;
+            if (mode == 0)
+            {
+                myCommandText = "SELECT * FROM ressourcesTVT WHERE ((ressourcesTVT.ownerId)=@owner AND (ressourcesTVT.ownerType)=@ownerType) ORDER BY ressourcesTVT.Name;";
+            }
+            else
+            {
+                myCommandText = "SELECT * FROM ressourcesTVT WHERE ((ressourcesTVT.compteur)=@owner);";
+            }
+            SqlCommand myCommand = new SqlCommand(myCommandText);
+            myCommand.Connection = myConnection;
+            myCommand.Parameters.Add("@owner", SqlDbType.Int).Value = owner;
+            myCommand.Parameters.Add("@ownerType", SqlDbType.Int).Value = ownerType;
+            SqlDataReader myReader = myCommand.ExecuteReader();
+
+            while (myReader.Read())
+            {
+                ressource mRessource = new ressource();
+
+                if (!myReader.IsDBNull(0)) mRessource.id = myReader.GetInt32(0);
+                if (!myReader.IsDBNull(1)) mRessource.ownerId = myReader.GetInt32(1);
+                if (!myReader.IsDBNull(2)) mRessource.ownerType = myReader.GetInt32(2);
+                if (!myReader.IsDBNull(3)) mRessource.Type = myReader.GetInt32(3);
+                if (!myReader.IsDBNull(4)) mRessource.Name = myReader.GetString(4);
+                if (!myReader.IsDBNull(5)) mRessource.Param1 = myReader.GetString(5);
+                if (!myReader.IsDBNull(6)) mRessource.Param2 = myReader.GetString(6);
+                if (!myReader.IsDBNull(7)) mRessource.Param3 = myReader.GetString(7);
+                if (!myReader.IsDBNull(8)) mRessource.Param4 = myReader.GetString(8);
+                if (!myReader.IsDBNull(9)) mRessource.Param5 = myReader.GetString(9);
+                if (!myReader.IsDBNull(10)) mRessource.Flags = myReader.GetInt32(10);
+
+                mesRessources.Add(mRessource);
+            }
+            myReader.Close();
+            myReader.Dispose();
+            myCommand.Dispose();
+            return mesRessources;
+        }
+
+        public bool getBitFromValue(int val, int numByte)
+        {
+            int toTest = 1 << numByte;
+            if ((val & toTest) != 0) return true;
+            return false;
+        }
     }
 }

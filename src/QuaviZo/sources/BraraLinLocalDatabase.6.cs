@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using System.Data;
 using System.Data.SqlClient;
 
 namespace QuaviZo.sources
@@ -815,6 +816,323 @@ namespace QuaviZo.sources
 				}
 				error = err.Message;
 			}
+		}
+
+		public bool DoesTableExistSQL(ref SqlConnection myConnection, string tblName)
+		{
+			bool res = false;
+			String[] restrictions = new String[3];
+			restrictions[2] = tblName;
+
+			DataTable fromdt = myConnection.GetSchema("Tables", restrictions);
+			if (fromdt.Rows.Count == 0)
+			{
+				res = false;
+			}
+			else
+			{
+				res = true;
+			}
+			fromdt.Dispose();
+			return res;
+		}
+
+		public bool DoesFieldExistSQL(ref SqlConnection myConnection, string tblName, string fldName)
+		{
+			bool res = false;
+			DataTable fromdt = new DataTable();
+			string requete = "Select TOP 1 * from " + tblName;
+			SqlDataAdapter myAdapter = new SqlDataAdapter(requete, myConnection);
+			myAdapter.Fill(fromdt);
+
+			int idx = fromdt.Columns.IndexOf(fldName);
+			if (idx == -1)
+			{
+				res = false;
+			}
+			else
+			{
+				res = true;
+			}
+			fromdt.Dispose();
+			return res;
+		}
+
+		public void createTableSQL(ref SqlConnection myConnection, string tableName, string indexName)
+		{
+			if (DoesTableExistSQL(ref myConnection, tableName) == false)
+			{
+				string requete = "CREATE TABLE " + tableName + " ([" + indexName + "] INTEGER IDENTITY(1,1) PRIMARY KEY);";
+				SqlCommand myCommand = new SqlCommand(requete);
+				myCommand.Connection = myConnection;
+				myCommand.ExecuteNonQuery();
+				myCommand.Dispose();
+			}
+		}
+
+		public void createFieldSQL(ref SqlConnection myConnection, string tableName, string fieldName, string fieldType)
+		{
+			try
+			{
+				if (DoesFieldExistSQL(ref myConnection, tableName, fieldName) == false)
+				{
+					string requete = "ALTER TABLE " + tableName + " ADD [" + fieldName + "] " + fieldType + ";";
+					SqlCommand myCommand = new SqlCommand(requete);
+					myCommand.Connection = myConnection;
+					myCommand.ExecuteNonQuery();
+					myCommand.Dispose();
+				}
+			}
+			catch (Exception myErr)
+			{
+				error = myErr.Message;
+				AjouteDebugSQL("createFieldSQL error:" + error);
+			}
+		}
+
+		public void AddDefaultConstraintSQL(ref SqlConnection myConnection, string tableName, string fieldName, string defaultValue)
+		{
+			try
+			{
+				string requete = "IF NOT EXISTS (SELECT * FROM sys.default_constraints dc INNER JOIN sys.columns c ON dc.parent_object_id = c.object_id AND dc.parent_column_id = c.column_id WHERE dc.parent_object_id = OBJECT_ID(@tableName) AND c.name = @fieldName) ";
+				requete += "ALTER TABLE [" + tableName + "] ADD CONSTRAINT [DF_" + tableName + "_" + fieldName + "] DEFAULT (" + defaultValue + ") FOR [" + fieldName + "];";
+				SqlCommand myCommand = new SqlCommand(requete);
+				myCommand.Connection = myConnection;
+				myCommand.Parameters.Add("@tableName", SqlDbType.NVarChar, 255).Value = tableName;
+				myCommand.Parameters.Add("@fieldName", SqlDbType.NVarChar, 255).Value = fieldName;
+				myCommand.ExecuteNonQuery();
+				myCommand.Dispose();
+			}
+			catch (Exception myErr)
+			{
+				error = myErr.Message;
+				AjouteDebugSQL("AddDefaultConstraintSQL error:" + error);
+			}
+		}
+
+		public void CreateIndexSQL(ref SqlConnection myConnection, string tableName, string indexName, string fieldName)
+		{
+			try
+			{
+				string requete = "IF NOT EXISTS (SELECT * FROM sys.indexes WHERE name = @indexName AND object_id = OBJECT_ID(@tableName)) ";
+				requete += "CREATE INDEX [" + indexName + "] ON [" + tableName + "]([" + fieldName + "]);";
+				SqlCommand myCommand = new SqlCommand(requete);
+				myCommand.Connection = myConnection;
+				myCommand.Parameters.Add("@indexName", SqlDbType.NVarChar, 255).Value = indexName;
+				myCommand.Parameters.Add("@tableName", SqlDbType.NVarChar, 255).Value = tableName;
+				myCommand.ExecuteNonQuery();
+				myCommand.Dispose();
+			}
+			catch (Exception myErr)
+			{
+				error = myErr.Message;
+				AjouteDebugSQL("CreateIndexSQL error:" + error);
+			}
+		}
+
+		// crée la procédure stockée procedureName si elle n'existe pas encore
+		public void createProcedureSQL(string procedureName, string procedureSql)
+		{
+			SqlConnection myConnection = null;
+			try
+			{
+				myConnection = new SqlConnection(myConnectionString);
+				if (myConnection != null)
+				{
+					myConnection.Open();
+
+					bool procedureExists = false;
+					SqlCommand cmdCheck = new SqlCommand("SELECT OBJECT_ID(@procedureName, 'P')", myConnection);
+					cmdCheck.Parameters.Add("@procedureName", SqlDbType.NVarChar, 255).Value = procedureName;
+					object result = cmdCheck.ExecuteScalar();
+					procedureExists = (result != null && result != DBNull.Value);
+					cmdCheck.Dispose();
+
+					if (procedureExists == false)
+					{
+						SqlCommand myCommand = new SqlCommand(procedureSql, myConnection);
+						myCommand.ExecuteNonQuery();
+						myCommand.Dispose();
+						AjouteDebugSQL("Procédure " + procedureName + " créée");
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				error = ex.Message;
+				AjouteDebugSQL("createProcedureSQL " + procedureName + " error=" + error);
+			}
+			finally
+			{
+				if (myConnection != null)
+				{
+					if (myConnection.State == ConnectionState.Open)
+					{
+						myConnection.Close();
+					}
+					myConnection.Dispose();
+				}
+			}
+		}
+
+		// GetMediaItemsHierarchy : un média (ou dossier) et tous ses enfants, récursivement par MediaItems.level
+		public void EnsureStoredProcedureExists()
+		{
+			string storedProcedureSql = @"
+        CREATE PROCEDURE GetMediaItemsHierarchy
+            @id INT
+        AS
+        BEGIN
+            SET NOCOUNT ON;
+
+            WITH MediaHierarchy AS (
+                SELECT compteur, level, dirType FROM MediaItems WHERE compteur = @id
+                UNION ALL
+                SELECT mi.compteur, mi.level, mi.dirType
+                FROM MediaItems mi
+                INNER JOIN MediaHierarchy mh ON mi.level = mh.compteur
+            )
+            SELECT MediaItems.* FROM MediaItems
+            WHERE compteur IN (SELECT compteur FROM MediaHierarchy)
+            ORDER BY level, compteur
+            OPTION (MAXRECURSION 0);
+        END";
+			createProcedureSQL("GetMediaItemsHierarchy", storedProcedureSql);
+		}
+
+		public void EnsureLevelIndexExists()
+		{
+			SqlConnection myConnection = null;
+			try
+			{
+				myConnection = new SqlConnection(myConnectionString);
+				if (myConnection != null)
+				{
+					myConnection.Open();
+					CreateIndexSQL(ref myConnection, "MediaItems", "IX_MediaItems_level", "level");
+					CreateIndexSQL(ref myConnection, "ScheduleLevels", "IX_ScheduleLevels_level", "level");
+				}
+			}
+			catch (Exception ex)
+			{
+				error = ex.Message;
+				AjouteDebugSQL("EnsureLevelIndexExists error=" + error);
+			}
+			finally
+			{
+				if (myConnection != null)
+				{
+					if (myConnection.State == ConnectionState.Open)
+					{
+						myConnection.Close();
+					}
+					myConnection.Dispose();
+				}
+			}
+		}
+
+		// FindDuplicateMediaItems : les médias d'une société qui ont le même nom, type et dirType dans le même dossier
+		public void EnsureFindDuplicateMediaItemsProcedureExists()
+		{
+			string storedProcedureSql = @"
+        CREATE PROCEDURE FindDuplicateMediaItems
+            @company_ID INT
+        AS
+        BEGIN
+            SET NOCOUNT ON;
+
+            SELECT mi.compteur, mi.type, mi.level, mi.name, mi.title, mi.dirType
+            FROM MediaItems mi
+            INNER JOIN (
+                SELECT level, type, dirType, name
+                FROM MediaItems
+                WHERE company_ID = @company_ID
+                GROUP BY level, type, dirType, name
+                HAVING COUNT(*) > 1
+            ) d ON mi.level = d.level AND mi.type = d.type AND mi.dirType = d.dirType AND mi.name = d.name
+            WHERE mi.company_ID = @company_ID
+            ORDER BY mi.level, mi.name, mi.compteur;
+        END";
+			createProcedureSQL("FindDuplicateMediaItems", storedProcedureSql);
+		}
+
+		// GetFullScheduleLevelName : le chemin d'un niveau depuis la racine (non comprise), noms séparés par '\'
+		public void EnsureGetFullScheduleLevelNameProcedureExists()
+		{
+			string storedProcedureSql = @"
+        CREATE PROCEDURE GetFullScheduleLevelName
+            @id INT
+        AS
+        BEGIN
+            SET NOCOUNT ON;
+
+            DECLARE @fullName NVARCHAR(4000) = '';
+            DECLARE @current INT = @id;
+            DECLARE @name NVARCHAR(255);
+            DECLARE @parent INT;
+
+            WHILE @current IS NOT NULL AND @current <> 0
+            BEGIN
+                SET @name = NULL;
+                SET @parent = NULL;
+                SELECT @name = name, @parent = level FROM ScheduleLevels WHERE compteur = @current;
+                IF @parent IS NULL OR @parent = 0
+                    BREAK;
+                IF @fullName = ''
+                    SET @fullName = ISNULL(@name, '');
+                ELSE
+                    SET @fullName = ISNULL(@name, '') + '\' + @fullName;
+                SET @current = @parent;
+            END
+
+            SELECT @fullName AS fullName;
+        END";
+			createProcedureSQL("GetFullScheduleLevelName", storedProcedureSql);
+		}
+
+		// GetScheduleLevelIdFromPath : l'inverse, le compteur du niveau désigné par un chemin '\' depuis la racine de la société (0 si absent)
+		public void EnsureGetScheduleLevelIdFromPathProcedureExists()
+		{
+			string storedProcedureSql = @"
+        CREATE PROCEDURE GetScheduleLevelIdFromPath
+            @company_ID INT,
+            @path NVARCHAR(4000)
+        AS
+        BEGIN
+            SET NOCOUNT ON;
+
+            DECLARE @id INT;
+            DECLARE @next INT;
+            DECLARE @rest NVARCHAR(4000) = ISNULL(@path, '');
+            DECLARE @part NVARCHAR(255);
+            DECLARE @pos INT;
+
+            SELECT TOP 1 @id = compteur FROM ScheduleLevels WHERE company_ID = @company_ID AND level = 0 ORDER BY compteur;
+
+            WHILE @id IS NOT NULL AND LEN(@rest) > 0
+            BEGIN
+                SET @pos = CHARINDEX('\', @rest);
+                IF @pos = 0
+                BEGIN
+                    SET @part = @rest;
+                    SET @rest = '';
+                END
+                ELSE
+                BEGIN
+                    SET @part = LEFT(@rest, @pos - 1);
+                    SET @rest = SUBSTRING(@rest, @pos + 1, 4000);
+                END
+                IF @part <> ''
+                BEGIN
+                    SET @next = NULL;
+                    SELECT TOP 1 @next = compteur FROM ScheduleLevels WHERE company_ID = @company_ID AND level = @id AND name = @part ORDER BY compteur;
+                    SET @id = @next;
+                END
+            END
+
+            SELECT ISNULL(@id, 0) AS id;
+        END";
+			createProcedureSQL("GetScheduleLevelIdFromPath", storedProcedureSql);
 		}
 	}
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Data;
 using System.Data.OleDb;
+using System.Data.SqlClient;
+using System.Data.SqlServerCe;
 using System.Collections.Generic;
 
 namespace QuaviZo.sources
@@ -894,6 +896,392 @@ namespace QuaviZo.sources
                     TVTBookingDeleteSQL(bookingElt);
                     break;
             }
+        }
+
+        public void TVTUserAddSQL(TVTUser user, int company_ID)
+        {
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+                    string query = "INSERT INTO users([Name],[param1],[param2],[param3],[param4],[param5],[param6],[param7],[param8],[Groupe],[email],[info],[company_ID],[flag],[startingLevel],[rightString],[startingLevelDesigns],[startingLevelCommands],[startingLevelVideos],[startingLevelGroups],[startingLevelDashboard],[startingLevelMessage],[startingLevelTemplates],[startingLevelDatabase],[startingLevelMD],[startingLevelTemplates1],[startingLevelTemplates1b],[Admin],[dashboardNum],[referencedUser],[bookingConfigurationNum],[headLevelDesigns],[headLevelVideos],[headLevelTemplates],[headLevelDatabase],[headLevelTemplates1b],[headLevel],[userType],[var1],[var2],[NameForSearch],[fullName]) VALUES (@Name,@param1,@param2,@param3,@param4,@param5,@param6,@param7,@param8,@Groupe,@email,@info,@company_ID,@flag,@startingLevel,@rightString,@startingLevelDesigns,@startingLevelCommands,@startingLevelVideos,@startingLevelGroups,@startingLevelDashboard,@startingLevelMessage,@startingLevelTemplates,@startingLevelDatabase,@startingLevelMD,@startingLevelTemplates1,@startingLevelTemplates1b,@Admin,@dashboardNum,@referencedUser,@bookingConfigurationNum,@headLevelDesigns,@headLevelVideos,@headLevelTemplates,@headLevelDatabase,@headLevelTemplates1b,@headLevel,@userType,@var1,@var2,@NameForSearch,@fullName);";
+                    SqlCommand myCommand = new SqlCommand(query);
+                    myCommand.Parameters.Add("@Name", System.Data.SqlDbType.NVarChar, 50).Value = user.Name ?? "";
+                    myCommand.Parameters.Add("@param1", System.Data.SqlDbType.NVarChar, -1).Value = user.param1 ?? "";
+                    myCommand.Parameters.Add("@param2", System.Data.SqlDbType.NVarChar, -1).Value = user.param2 ?? "";
+                    myCommand.Parameters.Add("@param3", System.Data.SqlDbType.NVarChar, -1).Value = user.Password ?? "";
+                    myCommand.Parameters.Add("@param4", System.Data.SqlDbType.NVarChar, -1).Value = user.param4 ?? "";
+                    myCommand.Parameters.Add("@param5", System.Data.SqlDbType.NVarChar, -1).Value = user.param5 ?? "";
+                    myCommand.Parameters.Add("@param6", System.Data.SqlDbType.NVarChar, -1).Value = user.param6 ?? "";
+                    myCommand.Parameters.Add("@param7", System.Data.SqlDbType.NVarChar, -1).Value = user.param7 ?? "";
+                    myCommand.Parameters.Add("@param8", System.Data.SqlDbType.NVarChar, -1).Value = user.param8 ?? "";
+                    myCommand.Parameters.Add("@Groupe", System.Data.SqlDbType.Int).Value = user.Groupe;
+                    myCommand.Parameters.Add("@email", System.Data.SqlDbType.NVarChar, 50).Value = user.email ?? "";
+                    myCommand.Parameters.Add("@info", System.Data.SqlDbType.NVarChar, 512).Value = user.info ?? "";
+                    myCommand.Parameters.Add("@company_ID", System.Data.SqlDbType.Int).Value = company_ID;
+                    myCommand.Parameters.Add("@flag", System.Data.SqlDbType.Int).Value = user.flag;
+                    myCommand.Parameters.Add("@startingLevel", System.Data.SqlDbType.Int).Value = user.startingLevel;
+                    myCommand.Parameters.Add("@rightString", System.Data.SqlDbType.NVarChar, -1).Value = user.rightString ?? "";
+                    myCommand.Parameters.Add("@startingLevelDesigns", System.Data.SqlDbType.Int).Value = user.startingLevelDesigns;
+                    myCommand.Parameters.Add("@startingLevelCommands", System.Data.SqlDbType.Int).Value = user.startingLevelCommands;
+                    myCommand.Parameters.Add("@startingLevelVideos", System.Data.SqlDbType.Int).Value = user.startingLevelVideos;
+                    myCommand.Parameters.Add("@startingLevelGroups", System.Data.SqlDbType.Int).Value = user.startingLevelGroups;
+                    myCommand.Parameters.Add("@startingLevelDashboard", System.Data.SqlDbType.Int).Value = user.startingLevelDashboard;
+                    myCommand.Parameters.Add("@startingLevelMessage", System.Data.SqlDbType.Int).Value = user.startingLevelMessage;
+                    myCommand.Parameters.Add("@startingLevelTemplates", System.Data.SqlDbType.Int).Value = user.startingLevelTemplates;
+                    myCommand.Parameters.Add("@startingLevelDatabase", System.Data.SqlDbType.Int).Value = user.startingLevelDatabase;
+                    myCommand.Parameters.Add("@startingLevelMD", System.Data.SqlDbType.Int).Value = user.startingLevelMD;
+                    myCommand.Parameters.Add("@startingLevelTemplates1", System.Data.SqlDbType.NVarChar, -1).Value = user.startingLevelTemplates1 ?? "";
+                    myCommand.Parameters.Add("@startingLevelTemplates1b", System.Data.SqlDbType.Int).Value = user.startingLevelTemplates1b;
+                    myCommand.Parameters.Add("@Admin", System.Data.SqlDbType.Int).Value = user.Admin;
+                    myCommand.Parameters.Add("@dashboardNum", System.Data.SqlDbType.Int).Value = user.dashboardNum;
+                    myCommand.Parameters.Add("@referencedUser", System.Data.SqlDbType.Int).Value = user.referencedUser;
+                    myCommand.Parameters.Add("@bookingConfigurationNum", System.Data.SqlDbType.Int).Value = user.bookingConfigurationNum;
+                    myCommand.Parameters.Add("@headLevelDesigns", System.Data.SqlDbType.Int).Value = user.headLevelDesigns;
+                    myCommand.Parameters.Add("@headLevelVideos", System.Data.SqlDbType.Int).Value = user.headLevelVideos;
+                    myCommand.Parameters.Add("@headLevelTemplates", System.Data.SqlDbType.Int).Value = user.headLevelTemplates;
+                    myCommand.Parameters.Add("@headLevelDatabase", System.Data.SqlDbType.Int).Value = user.headLevelDatabase;
+                    myCommand.Parameters.Add("@headLevelTemplates1b", System.Data.SqlDbType.Int).Value = user.headLevelTemplates1b;
+                    myCommand.Parameters.Add("@headLevel", System.Data.SqlDbType.Int).Value = user.headLevel;
+                    myCommand.Parameters.Add("@userType", System.Data.SqlDbType.Int).Value = user.userType;
+                    myCommand.Parameters.Add("@var1", System.Data.SqlDbType.Int).Value = user.var1;
+                    myCommand.Parameters.Add("@var2", System.Data.SqlDbType.Int).Value = user.var2;
+                    myCommand.Parameters.Add("@NameForSearch", System.Data.SqlDbType.NVarChar, 255).Value = getNameForSearch(user.Name, "") ?? "";
+                    myCommand.Parameters.Add("@fullName", System.Data.SqlDbType.NVarChar, 255).Value = user.Name ?? "";
+                    myCommand.Connection = myConnection;
+                    myCommand.ExecuteNonQuery();
+
+                    query = "Select @@Identity";
+                    myCommand.CommandText = query;
+                    user.Compteur = Convert.ToInt32(myCommand.ExecuteScalar());
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception myException)
+            {
+                error = myException.Message;
+                AjouteDebugSQL("TVTUserAdd: error=" + error);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == System.Data.ConnectionState.Open)
+                        myConnection.Close();
+                    myConnection.Dispose();
+                }
+            }
+        }
+
+        public void TVTUserDeleteSQL(int id)
+        {
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+                    TVTUserDelete1SQL(ref myConnection, id);
+                }
+            }
+            catch (Exception myException)
+            {
+                error = myException.Message;
+                AjouteDebugSQL("TVTUserDelete: error=" + error);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == System.Data.ConnectionState.Open)
+                        myConnection.Close();
+                    myConnection.Dispose();
+                }
+            }
+        }
+
+        public List<TVTBookingElt> getTVTRoomBookingEltsSQL(int company_ID, int id)
+        {
+            List<TVTBookingElt> list = new List<TVTBookingElt>();
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionStringRead);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+                    string sql;
+                    if (id == 0)
+                    {
+                        sql = "SELECT * FROM bookingElt WHERE ((bookingElt.company_ID)=@company_ID) ORDER BY bookingElt.filename;";
+                    }
+                    else
+                    {
+                        sql = "SELECT * FROM bookingElt WHERE ((bookingElt.compteur)=@id);";
+                    }
+                    SqlCommand myCommand = new SqlCommand(sql);
+                    myCommand.Connection = myConnection;
+                    myCommand.Parameters.Add("@company_ID", SqlDbType.Int).Value = company_ID;
+                    myCommand.Parameters.Add("@id", SqlDbType.Int).Value = id;
+                    SqlDataReader myReader = myCommand.ExecuteReader();
+                    while (myReader.Read())
+                    {
+                        TVTBookingElt sObject = new TVTBookingElt();
+                        if (!myReader.IsDBNull(0)) sObject.idBElt = myReader.GetInt32(0);
+                        if (!myReader.IsDBNull(1)) sObject.company_ID = myReader.GetInt32(1);
+                        if (!myReader.IsDBNull(2)) sObject.filename = myReader.GetString(2);
+                        if (!myReader.IsDBNull(3)) sObject.mode = myReader.GetInt32(3);
+                        if (!myReader.IsDBNull(4)) sObject.mode1 = myReader.GetInt32(4);
+                        if (!myReader.IsDBNull(5)) sObject.Description = myReader.GetString(5);
+                        if (!myReader.IsDBNull(6)) sObject.nbreJours = myReader.GetInt32(6);
+                        if (!myReader.IsDBNull(7)) sObject.nbreJours1 = myReader.GetInt32(7);
+                        if (!myReader.IsDBNull(8)) sObject.url = myReader.GetString(8);
+                        if (!myReader.IsDBNull(9)) sObject.user = myReader.GetString(9);
+                        if (!myReader.IsDBNull(10)) sObject.password = myReader.GetString(10);
+                        if (!myReader.IsDBNull(11)) sObject.logoID = myReader.GetInt32(11);
+                        if (!myReader.IsDBNull(12)) sObject.logo = myReader.GetString(12);
+                        if (!myReader.IsDBNull(13)) sObject.calendarNum = myReader.GetInt32(13);
+                        if (!myReader.IsDBNull(14)) sObject.TVTKeyID = myReader.GetString(14);
+                        if (!myReader.IsDBNull(15)) sObject.TVTKeyRoomListG = myReader.GetString(15);
+                        if (!myReader.IsDBNull(16)) sObject.Flags1 = myReader.GetInt32(16);
+                        if (!myReader.IsDBNull(17)) sObject.Flags2 = myReader.GetInt32(17);
+                        if (!myReader.IsDBNull(18)) sObject.Param1 = myReader.GetString(18);
+                        if (!myReader.IsDBNull(19)) sObject.Param2 = myReader.GetString(19);
+                        if (!myReader.IsDBNull(20)) sObject.Param3 = myReader.GetString(20);
+                        if (!myReader.IsDBNull(21)) sObject.Param4 = myReader.GetString(21);
+                        if (!myReader.IsDBNull(22)) sObject.Param5 = myReader.GetString(22);
+
+                        list.Add(sObject);
+                    }
+                    myReader.Close();
+                    myReader.Dispose();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message;
+                AjouteDebugSQL("getTVTRoomBookingEltsSQL: error=" + error);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open) myConnection.Close();
+                    myConnection.Dispose();
+                }
+            }
+            return list;
+        }
+
+        public void TVTBookingUpdateSQL(TVTBookingElt user, int company_ID)
+        {
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+                    string sql;
+                    if (user.idBElt == 0)
+                    {
+                        sql = "INSERT INTO bookingElt([company_ID],[filename],[mode],[mode1],[Description],[nbreJours],[nbreJours1],[url],[user],[password],[logoID],[logo],[calendarNum],[TVTKeyID],[TVTKeyRoomListG],[Flags1],[Flags2],[Param1],[Param2],[Param3],[Param4],[Param5]) VALUES (@company_ID,@filename,@mode,@mode1,@Description,@nbreJours,@nbreJours1,@url,@user,@password,@logoID,@logo,@calendarNum,@TVTKeyID,@TVTKeyRoomListG,@Flags1,@Flags2,@Param1,@Param2,@Param3,@Param4,@Param5);";
+                    }
+                    else
+                    {
+                        sql = "UPDATE bookingElt SET bookingElt.[filename]=@filename,bookingElt.[mode]=@mode,bookingElt.[mode1]=@mode1,bookingElt.[Description]=@Description,bookingElt.[nbreJours]=@nbreJours,bookingElt.[nbreJours1]=@nbreJours1,bookingElt.[url]=@url,bookingElt.[user]=@user,bookingElt.[password]=@password,bookingElt.[logoID]=@logoID,bookingElt.[logo]=@logo,bookingElt.[calendarNum]=@calendarNum,bookingElt.[TVTKeyID]=@TVTKeyID,bookingElt.[TVTKeyRoomListG]=@TVTKeyRoomListG,bookingElt.[Flags1]=@Flags1,bookingElt.[Flags2]=@Flags2,bookingElt.[Param1]=@Param1,bookingElt.[Param2]=@Param2,bookingElt.[Param3]=@Param3,bookingElt.[Param4]=@Param4,bookingElt.[Param5]=@Param5 WHERE ((bookingElt.Compteur)=@id);";
+                    }
+                    AjouteDebugSQL("TVTBookingUpdate:" + sql);
+                    SqlCommand myCommand = new SqlCommand(sql);
+                    myCommand.Parameters.Add("@company_ID", SqlDbType.Int).Value = company_ID;
+                    myCommand.Parameters.Add("@id", SqlDbType.Int).Value = user.idBElt;
+                    myCommand.Parameters.Add("@filename", SqlDbType.NVarChar, 255).Value = user.filename ?? "";
+                    myCommand.Parameters.Add("@mode", SqlDbType.Int).Value = user.mode;
+                    myCommand.Parameters.Add("@mode1", SqlDbType.Int).Value = user.mode1;
+                    myCommand.Parameters.Add("@Description", SqlDbType.NVarChar, -1).Value = user.Description ?? "";
+                    myCommand.Parameters.Add("@nbreJours", SqlDbType.Int).Value = user.nbreJours;
+                    myCommand.Parameters.Add("@nbreJours1", SqlDbType.Int).Value = user.nbreJours1;
+                    myCommand.Parameters.Add("@url", SqlDbType.NVarChar, 255).Value = user.url ?? "";
+                    myCommand.Parameters.Add("@user", SqlDbType.NVarChar, 255).Value = user.user ?? "";
+                    myCommand.Parameters.Add("@password", SqlDbType.NVarChar, 255).Value = user.password ?? "";
+                    myCommand.Parameters.Add("@logoID", SqlDbType.Int).Value = user.logoID;
+                    myCommand.Parameters.Add("@logo", SqlDbType.NVarChar, 255).Value = user.logo ?? "";
+                    myCommand.Parameters.Add("@calendarNum", SqlDbType.Int).Value = user.calendarNum;
+                    myCommand.Parameters.Add("@TVTKeyID", SqlDbType.NVarChar, 255).Value = user.TVTKeyID ?? "";
+                    myCommand.Parameters.Add("@TVTKeyRoomListG", SqlDbType.NVarChar, 255).Value = user.TVTKeyRoomListG ?? "";
+                    myCommand.Parameters.Add("@Flags1", SqlDbType.Int).Value = user.Flags1;
+                    myCommand.Parameters.Add("@Flags2", SqlDbType.Int).Value = user.Flags2;
+                    myCommand.Parameters.Add("@Param1", SqlDbType.NVarChar, -1).Value = user.Param1 ?? "";
+                    myCommand.Parameters.Add("@Param2", SqlDbType.NVarChar, -1).Value = user.Param2 ?? "";
+                    myCommand.Parameters.Add("@Param3", SqlDbType.NVarChar, -1).Value = user.Param3 ?? "";
+                    myCommand.Parameters.Add("@Param4", SqlDbType.NVarChar, -1).Value = user.Param4 ?? "";
+                    myCommand.Parameters.Add("@Param5", SqlDbType.NVarChar, -1).Value = user.Param5 ?? "";
+                    myCommand.Connection = myConnection;
+                    myCommand.ExecuteNonQuery();
+
+                    if (user.idBElt == 0)
+                    {
+                        myCommand.CommandText = "Select @@Identity";
+                        user.idBElt = Convert.ToInt32(myCommand.ExecuteScalar());
+                    }
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message;
+                AjouteDebugSQL("TVTBookingUpdateSQL: error=" + error);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open) myConnection.Close();
+                    myConnection.Dispose();
+                }
+            }
+        }
+
+        public void TVTBookingDeleteSQL(int bookingElt)
+        {
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+                    string sql = "DELETE FROM bookingElt WHERE (((bookingElt.compteur)=@id));";
+                    SqlCommand myCommand = new SqlCommand(sql);
+                    myCommand.Connection = myConnection;
+                    myCommand.Parameters.Add("@id", SqlDbType.Int).Value = bookingElt;
+                    myCommand.ExecuteNonQuery();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message;
+                AjouteDebugSQL("TVTBookingDeleteSQL: error=" + error);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open) myConnection.Close();
+                    myConnection.Dispose();
+                }
+            }
+        }
+
+        public List<Batiment> getBatimentCE(int bookingElt)
+        {
+            List<Batiment> mesBatiments = new List<Batiment>();
+            SqlCeConnection myConnection = null;
+            string sql;
+
+            int tickCountStart = Environment.TickCount & Int32.MaxValue;
+            try
+            {
+                myConnection = new SqlCeConnection(myConnectionStringRead);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    sql = "SELECT * FROM Site WHERE ((Site.bookingElt)=" + bookingElt.ToString() + ") ORDER BY Site.name;";
+                    SqlCeCommand myCommand = new SqlCeCommand(sql);
+                    myCommand.Connection = myConnection;
+                    SqlCeDataReader myReader = myCommand.ExecuteReader();
+                    while (myReader.Read())
+                    {
+                        Batiment mBatiment = new Batiment();
+                        if (!myReader.IsDBNull(0)) mBatiment.id = myReader.GetInt32(0);
+                        if (!myReader.IsDBNull(1)) mBatiment.bookingElt = myReader.GetInt32(1);
+                        if (!myReader.IsDBNull(2)) mBatiment.name = myReader.GetString(2);
+                        if (!myReader.IsDBNull(3)) mBatiment.description = myReader.GetString(3);
+                        if (!myReader.IsDBNull(4)) mBatiment.Flags1 = myReader.GetInt32(4);
+                        if (!myReader.IsDBNull(5)) mBatiment.Flags2 = myReader.GetInt32(5);
+                        if (!myReader.IsDBNull(6)) mBatiment.Param1 = myReader.GetString(6);
+                        if (!myReader.IsDBNull(7)) mBatiment.Param2 = myReader.GetString(7);
+                        if (!myReader.IsDBNull(8)) mBatiment.Param3 = myReader.GetString(8);
+                        if (!myReader.IsDBNull(9)) mBatiment.Param4 = myReader.GetString(9);
+                        if (!myReader.IsDBNull(10)) mBatiment.Param5 = myReader.GetString(10);
+
+                        mesBatiments.Add(mBatiment);
+                    }
+                    myReader.Close();
+                    myReader.Dispose();
+                    myCommand.Dispose();
+
+                    for (int b = 0; b < mesBatiments.Count; b++)
+                    {
+                        List<Room> rooms = new List<Room>();
+                        sql = "SELECT * FROM Room WHERE ((Room.site)=" + mesBatiments[b].id.ToString() + ") ORDER BY Room.name;";
+                        myCommand = new SqlCeCommand(sql);
+                        myCommand.Connection = myConnection;
+                        myReader = myCommand.ExecuteReader();
+                        while (myReader.Read())
+                        {
+                            Room mRoom = new Room();
+                            if (!myReader.IsDBNull(0)) mRoom.id = myReader.GetInt32(0);
+                            if (!myReader.IsDBNull(1)) mRoom.idBat = myReader.GetInt32(1);
+                            if (!myReader.IsDBNull(2)) mRoom.name = myReader.GetString(2);
+                            if (!myReader.IsDBNull(3)) mRoom.description = myReader.GetString(3);
+                            if (!myReader.IsDBNull(4)) mRoom.calendarName = myReader.GetString(4);
+                            if (!myReader.IsDBNull(5)) mRoom.calendarID = myReader.GetString(5);
+                            if (!myReader.IsDBNull(6)) mRoom.user = myReader.GetString(6);
+                            if (!myReader.IsDBNull(7)) mRoom.password = myReader.GetString(7);
+                            if (!myReader.IsDBNull(8)) mRoom.type = myReader.GetInt32(8);
+                            if (!myReader.IsDBNull(9)) mRoom.capacity = myReader.GetInt32(9);
+                            if (!myReader.IsDBNull(10)) mRoom.Flags1 = myReader.GetInt32(10);
+                            if (!myReader.IsDBNull(11)) mRoom.Flags2 = myReader.GetInt32(11);
+                            if (!myReader.IsDBNull(12)) mRoom.logoID = myReader.GetInt32(12);
+                            if (!myReader.IsDBNull(13)) mRoom.logo = myReader.GetString(13);
+                            if (!myReader.IsDBNull(14)) mRoom.mid = myReader.GetInt32(14);
+                            if (!myReader.IsDBNull(15)) mRoom.order = myReader.GetInt32(15);
+                            if (!myReader.IsDBNull(16)) mRoom.Param1 = myReader.GetString(16);
+                            if (!myReader.IsDBNull(17)) mRoom.Param2 = myReader.GetString(17);
+                            if (!myReader.IsDBNull(18)) mRoom.Param3 = myReader.GetString(18);
+                            if (!myReader.IsDBNull(19)) mRoom.Param4 = myReader.GetString(19);
+                            if (!myReader.IsDBNull(20)) mRoom.Param5 = myReader.GetString(20);
+                            mRoom.idBElt = bookingElt;
+
+                            rooms.Add(mRoom);
+                        }
+                        myReader.Close();
+                        myReader.Dispose();
+                        myCommand.Dispose();
+                        mesBatiments[b].Rooms = rooms;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message;
+                TVT.AjouteDebug("getBatimentCE: error=" + error);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open) myConnection.Close();
+                    myConnection.Dispose();
+                }
+            }
+
+            if (TVT.traceDuration)
+            {
+                int dur = (Environment.TickCount & Int32.MaxValue) - tickCountStart;
+                TVT.AjouteDebug("getBatimentCE: duration of SQL: " + dur.ToString() + "ms");
+            }
+            return mesBatiments;
         }
     }//class
     #endregion

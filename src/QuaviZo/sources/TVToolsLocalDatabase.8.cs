@@ -93,6 +93,70 @@ namespace QuaviZo.sources
             }
         }
 
+        public void TVTDashboardAddCE(TVTDashboard user, int company_ID)
+        {
+            SqlCeConnection conn = null;
+            int tc = System.Environment.TickCount & Int32.MaxValue;
+            try
+            {
+                conn = new SqlCeConnection(myConnectionString);
+                if (conn != null)
+                {
+                    conn.Open();
+                    string sql = "INSERT INTO Applications([company_ID],[name],[Bdds],[Level],[dirType],[Param1],[Param2],[Param3],[Param4],[Param5]) VALUES (";
+                    sql += "'" + company_ID.ToString() + "',";
+                    sql += "?,"; // name
+                    sql += "?,"; // Bdds
+                    sql += "'" + user.level.ToString() + "',";
+                    sql += "'" + user.dirType.ToString() + "',";
+                    sql += "?,"; // Param1
+                    sql += "?,"; // Param2
+                    sql += "?,"; // Param3
+                    sql += "?,"; // Param4
+                    sql += "?);"; // Param5
+
+                    TVT.AjouteDebug("TVTDashboardAdd:" + user.name);
+                    SqlCeCommand dcmd = new SqlCeCommand(sql);
+                    dcmd.Parameters.Add("@name", SqlDbType.NVarChar, 255).Value = user.name ?? "";
+                    dcmd.Parameters.Add("@Bdds", SqlDbType.NVarChar, 255).Value = user.Bdds ?? "";
+                    dcmd.Parameters.Add("@Param1", SqlDbType.NVarChar, 4000).Value = user.Param1 ?? "";
+                    dcmd.Parameters.Add("@Param2", SqlDbType.NVarChar, 4000).Value = user.Param2 ?? "";
+                    dcmd.Parameters.Add("@Param3", SqlDbType.NVarChar, 4000).Value = user.Param3 ?? "";
+                    dcmd.Parameters.Add("@Param4", SqlDbType.NVarChar, 4000).Value = user.Param4 ?? "";
+                    dcmd.Parameters.Add("@Param5", SqlDbType.NVarChar, 4000).Value = user.Param5 ?? "";
+
+                    dcmd.Connection = conn;
+                    dcmd.ExecuteNonQuery();
+                    sql = "Select @@Identity";
+                    dcmd.CommandText = sql;
+                    user.compteur = Convert.ToInt32(dcmd.ExecuteScalar());
+                    dcmd.Dispose();
+                }
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message;
+                TVT.AjouteDebug("TVTDashboardAdd: error: " + error);
+            }
+            finally
+            {
+                if (conn != null)
+                {
+                    if (conn.State == ConnectionState.Open)
+                    {
+                        conn.Close();
+                    }
+                    conn.Dispose();
+                }
+            }
+            if (TVT.traceDuration)
+            {
+                int tp = System.Environment.TickCount & Int32.MaxValue;
+                tp = tp - tc;
+                TVT.AjouteDebug("TVTDashboardAdd: duration of SQL: " + tp.ToString() + "ms");
+            }
+        }
+
         //--------- TVTLicence ----------------------------
 
         public List<TVTLicenceItem> getTVTLicenceItemList(int dashboard)

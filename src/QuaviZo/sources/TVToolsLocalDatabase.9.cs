@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.OleDb;
+using System.Data.SqlServerCe;
 
 namespace QuaviZo.sources
 {
@@ -673,6 +674,67 @@ namespace QuaviZo.sources
             return LES;
 
 
+        }
+
+        public List<SEItem> readAllSEItemOfSElementCE(int compteur)
+        {
+            if (compteur == 0) return null;
+            List<SEItem> LES = new List<SEItem>();
+            SqlCeConnection myConnection = null;
+            int startT = Environment.TickCount & Int32.MaxValue;
+            try
+            {
+                myConnection = new SqlCeConnection(myConnectionStringRead);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    int vSEID = compteur;
+                    String SQLCommand = "SELECT ScheduleElementItems.* FROM ScheduleElementItems WHERE (((ScheduleElementItems.SEID)=" + vSEID.ToString() + ")) ORDER BY ScheduleElementItems.order1;";
+
+                    SqlCeCommand myCommand = new SqlCeCommand(SQLCommand);
+                    myCommand.Connection = myConnection;
+                    SqlCeDataReader myReader = myCommand.ExecuteReader();
+                    while (myReader.Read())
+                    {
+                        SEItem sei = new SEItem();
+                        if (!myReader.IsDBNull(0)) sei.CompteurSEI = myReader.GetInt32(0);
+                        if (!myReader.IsDBNull(1)) sei.SEID = myReader.GetInt32(1);
+                        if (!myReader.IsDBNull(2)) sei.MediaItemID = myReader.GetInt32(2);
+                        if (!myReader.IsDBNull(3)) sei.typeSEI = myReader.GetInt32(3);
+                        if (!myReader.IsDBNull(4)) sei.order = myReader.GetInt32(4);
+                        if (!myReader.IsDBNull(5)) sei._condSEI = myReader.GetString(5);
+                        if (!myReader.IsDBNull(6)) sei._duration = myReader.GetInt32(6);
+                        if (!myReader.IsDBNull(7)) sei._paramSEI = myReader.GetString(7);
+                        LES.Add(sei);
+                    }
+                    myReader.Close();
+                    myReader.Dispose();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception myerror)
+            {
+                error = myerror.Message;
+                TVT.AjouteDebug("readAllSEItemOfSElementCE error:" + error);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == System.Data.ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+            if (TVT.traceDuration)
+            {
+                int duration = (Environment.TickCount & Int32.MaxValue) - startT;
+                TVT.AjouteDebug("readAllSEItemOfSElement: duration of SQL: " + duration.ToString() + "ms");
+            }
+            return LES;
         }
 
         public void creeSEItem(ref OleDbConnection myConnection, ref SEItem sei)

@@ -1034,7 +1034,40 @@ namespace QuaviZo.sources
             return r;
         }
 
-        
+        public void chargeIDInfosFile(IDRens il, string realName)
+        {
+            if ((realName == null) || (realName == "")) return;
+
+            try
+            {
+                System.IO.FileInfo fi = new System.IO.FileInfo(realName);
+                if (fi.Exists)
+                {
+                    il._lid.Add(IDInfosFileElt("Nom", fi.Name, 0));
+                    il._lid.Add(IDInfosFileElt("Taille", fi.Length.ToString(), 0));
+                    il._lid.Add(IDInfosFileElt("Creation", fi.CreationTime.ToString("dd/MM/yyyy HH:mm"), 0));
+                    il._lid.Add(IDInfosFileElt("Modification", fi.LastWriteTime.ToString("dd/MM/yyyy HH:mm"), 0));
+                }
+            }
+            catch (Exception e)
+            {
+                error = e.Message;
+                TVT.AjouteDebug("chargeIDInfosFile error:" + error);
+            }
+        }
+
+        public static class type
+        {
+            public const int typeString = 1;
+            public const int typeNUMBERS = 2;
+            public const int typeMEMO = 3;
+            public const int typeDATE = 5;
+        }
+
+        public static class ListeType
+        {
+            public const int trieeTypeManuel = 2;
+        }
     }
 
 }
