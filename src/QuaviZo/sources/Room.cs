@@ -28,6 +28,14 @@ namespace QuaviZo.sources
         public string Param3 = "";
         public string Param4 = "";
         public string Param5 = "";
+        public DateTime lastStat;
+        public DateTime lastError;
+        public string signageName = "";
+        public string Param6 = "";
+        public int occupied;
+        public DateTime lastModifiedEvent;
+        public int clign;
+        public int clign1;
         public int idBElt;
 
         [XmlIgnore]

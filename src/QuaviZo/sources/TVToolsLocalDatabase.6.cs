@@ -1231,7 +1231,7 @@ namespace QuaviZo.sources
                         {
                             Room mRoom = new Room();
                             if (!myReader.IsDBNull(0)) mRoom.id = myReader.GetInt32(0);
-                            if (!myReader.IsDBNull(1)) mRoom.idBat = myReader.GetInt32(1);
+                            if (!myReader.IsDBNull(1)) mRoom.site = myReader.GetInt32(1);
                             if (!myReader.IsDBNull(2)) mRoom.name = myReader.GetString(2);
                             if (!myReader.IsDBNull(3)) mRoom.description = myReader.GetString(3);
                             if (!myReader.IsDBNull(4)) mRoom.calendarName = myReader.GetString(4);
