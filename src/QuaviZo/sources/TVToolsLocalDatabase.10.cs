@@ -5,6 +5,7 @@ using System.Windows.Forms.VisualStyles;
 using System.Data;
 using System.Data.OleDb;
 using System.Data.SqlServerCe;
+using System.Data.SqlClient;
 using System.Diagnostics.Eventing;
 using System.Diagnostics.Eventing.Reader;
 using System.Security.Policy;
@@ -1198,5 +1199,569 @@ namespace QuaviZo.sources
             }
         }
 
+
+        public int signaleChangementPourMediaItemCE(int IDMachine, int numID, int type, String user)
+        {
+            int resultat = 0;
+            SqlCeConnection myConnection = null;
+            int t = Environment.TickCount & Int32.MaxValue;
+            try
+            {
+                myConnection = new SqlCeConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    string Query = "INSERT INTO JournalModif([IDMachine],[type],[numID],[lockDate],[done],[user]) VALUES (";
+                    Query += "'" + IDMachine.ToString() + "',";
+                    Query += "'" + type.ToString() + "',";
+                    Query += "'" + numID.ToString() + "',";
+                    string newdate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                    Query += "'" + newdate + "',";
+                    Query += "'0',";
+                    Query += "?);";
+
+                    SqlCeCommand myCommand = new SqlCeCommand(Query);
+                    myCommand.Parameters.Add("@user", SqlDbType.NVarChar, 255).Value = user ?? "";
+                    myCommand.Connection = myConnection;
+                    myCommand.ExecuteNonQuery();
+
+                    myCommand.CommandText = "Select @@Identity";
+                    resultat = Convert.ToInt32(myCommand.ExecuteScalar());
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception err)
+            {
+                error = err.Message;
+                TVT.AjouteDebug("signaleChangementPourMediaItemCE error: " + err.Message);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+            if (TVT.traceDuration)
+            {
+                int t1 = (Environment.TickCount & Int32.MaxValue) - t;
+                TVT.AjouteDebug("signaleChangementPourMediaItem: duration of SQL: " + t1 + "ms");
+            }
+            return resultat;
+        }
+
+        public int signaleChangementPourMediaItemSQL(int IDMachine, int numID, int type, String user)
+        {
+            int resultat = 0;
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    string myQuery = "INSERT INTO JournalModif([IDMachine],[type],[numID],[lockDate],[done],[user]) VALUES (@IDMachine,@type,@numID,@lockDate,@done,@user);";
+                    SqlCommand myCommand = new SqlCommand(myQuery);
+                    myCommand.Parameters.Add("@IDMachine", SqlDbType.Int).Value = IDMachine;
+                    myCommand.Parameters.Add("@type", SqlDbType.Int).Value = type;
+                    myCommand.Parameters.Add("@numID", SqlDbType.Int).Value = numID;
+                    myCommand.Parameters.Add("@lockDate", SqlDbType.DateTime).Value = DateTime.Now;
+                    myCommand.Parameters.Add("@done", SqlDbType.Int).Value = 0;
+                    myCommand.Parameters.Add("@user", SqlDbType.NVarChar, 255).Value = user ?? "";
+                    myCommand.Connection = myConnection;
+                    myCommand.ExecuteNonQuery();
+
+                    myCommand.CommandText = "Select @@Identity";
+                    resultat = Convert.ToInt32(myCommand.ExecuteScalar());
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception err)
+            {
+                error = err.Message;
+                AjouteDebugSQL("signaleChangementPourMediaItemSQL error: " + err.Message);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+            return resultat;
+        }
+
+        public void cleanJournalModifCE(int numID, int type)
+        {
+            SqlCeConnection myConnection = null;
+            int t = Environment.TickCount & Int32.MaxValue;
+            try
+            {
+                myConnection = new SqlCeConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    string Query = "DELETE FROM JournalModif WHERE (((JournalModif.numID)=" + numID.ToString() + ") AND ((JournalModif.type)=" + type.ToString() + "));";
+
+                    SqlCeCommand myCommand = new SqlCeCommand(Query);
+                    myCommand.Connection = myConnection;
+                    myCommand.ExecuteNonQuery();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception err)
+            {
+                error = err.Message;
+                TVT.AjouteDebug("cleanJournalModifCE error: " + err.Message);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+            if (TVT.traceDuration)
+            {
+                int t1 = (Environment.TickCount & Int32.MaxValue) - t;
+                TVT.AjouteDebug("cleanJournalModif: duration of SQL: " + t1 + "ms");
+            }
+        }
+
+        public void cleanJournalModifSQL(int numID, int type)
+        {
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    string myQuery = "DELETE FROM JournalModif WHERE (((JournalModif.numID)=@numID) AND ((JournalModif.type)=@type));";
+                    SqlCommand myCommand = new SqlCommand(myQuery);
+                    myCommand.Parameters.Add("@numID", SqlDbType.Int).Value = numID;
+                    myCommand.Parameters.Add("@type", SqlDbType.Int).Value = type;
+                    myCommand.Connection = myConnection;
+                    myCommand.ExecuteNonQuery();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception err)
+            {
+                error = err.Message;
+                AjouteDebugSQL("cleanJournalModifSQL error: " + err.Message);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+        }
+
+        public void finChangementPourMediaItemCE(int compteurJournalModif, int done, int IDMachine, int numID, int type, String user)
+        {
+            SqlCeConnection myConnection = null;
+            int t = Environment.TickCount & Int32.MaxValue;
+            string Query = "";
+            try
+            {
+                myConnection = new SqlCeConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    string newdate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                    if (compteurJournalModif == 0)
+                    {
+                        Query = "INSERT INTO JournalModif([IDMachine],[type],[numID],[lockDate],[unlockDate],[done]) VALUES (";
+                        Query += "'" + IDMachine.ToString() + "',";
+                        Query += "'" + type.ToString() + "',";
+                        Query += "'" + numID.ToString() + "',";
+                        Query += "'" + newdate + "',";
+                        Query += "'" + newdate + "',";
+                        Query += "'" + done.ToString() + "');";
+                    }
+                    else
+                    {
+                        Query = "UPDATE JournalModif SET";
+                        Query += " JournalModif.[unlockDate]='" + newdate + "',JournalModif.[done]='" + done.ToString() + "'";
+                        Query += " WHERE ((JournalModif.compteur)=" + compteurJournalModif.ToString() + ");";
+                    }
+
+                    SqlCeCommand myCommand = new SqlCeCommand(Query);
+                    myCommand.Connection = myConnection;
+                    myCommand.ExecuteNonQuery();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception err)
+            {
+                error = err.Message;
+                TVT.AjouteDebug("finChangementPourMediaItemCE Query: " + Query);
+                TVT.AjouteDebug("finChangementPourMediaItemCE error: " + err.Message);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+            if (TVT.traceDuration)
+            {
+                int t1 = (Environment.TickCount & Int32.MaxValue) - t;
+                TVT.AjouteDebug("finChangementPourMediaItem: duration of SQL: " + t1 + "ms");
+            }
+        }
+
+        public void finChangementPourMediaItemSQL(int compteurJournalModif, int done, int IDMachine, int numID, int type, String user)
+        {
+            SqlConnection myConnection = null;
+            string myQuery = "";
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    SqlCommand myCommand;
+                    if (compteurJournalModif == 0)
+                    {
+                        myQuery = "INSERT INTO JournalModif([IDMachine],[type],[numID],[lockDate],[unlockDate],[done]) VALUES (@IDMachine,@type,@numID,@maDate,@maDate,@done);";
+                        myCommand = new SqlCommand(myQuery);
+                        myCommand.Parameters.Add("@IDMachine", SqlDbType.Int).Value = IDMachine;
+                        myCommand.Parameters.Add("@type", SqlDbType.Int).Value = type;
+                        myCommand.Parameters.Add("@numID", SqlDbType.Int).Value = numID;
+                    }
+                    else
+                    {
+                        myQuery = "UPDATE JournalModif SET JournalModif.[unlockDate]=@maDate,JournalModif.[done]=@done WHERE ((JournalModif.compteur)=@compteur);";
+                        myCommand = new SqlCommand(myQuery);
+                        myCommand.Parameters.Add("@compteur", SqlDbType.Int).Value = compteurJournalModif;
+                    }
+                    myCommand.Parameters.Add("@maDate", SqlDbType.DateTime).Value = DateTime.Now;
+                    myCommand.Parameters.Add("@done", SqlDbType.Int).Value = done;
+                    myCommand.Connection = myConnection;
+                    myCommand.ExecuteNonQuery();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception err)
+            {
+                error = err.Message;
+                AjouteDebugSQL("finChangementPourMediaItemSQL myQuery: " + myQuery);
+                AjouteDebugSQL("finChangementPourMediaItemSQL error: " + err.Message);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+        }
+
+        public String verifieChangementPourMediaItemCE(int IDMachine, int numID, int type, DateTime dt)
+        {
+            String result = "";
+            SqlCeConnection myConnection = null;
+            int t = Environment.TickCount & Int32.MaxValue;
+            try
+            {
+                myConnection = new SqlCeConnection(myConnectionStringRead);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    string newdate = dt.ToString("yyyy-MM-dd HH:mm:ss");
+                    string Query = "SELECT JournalModif.[user],JournalModif.[done] FROM JournalModif WHERE (";
+                    Query += "((JournalModif.[IDMachine])<>" + IDMachine.ToString() + ") AND ";
+                    Query += "((JournalModif.[type])=" + type.ToString() + ") AND ";
+                    Query += "((JournalModif.[numID])=" + numID.ToString() + ") AND ";
+                    Query += "(((JournalModif.[done])=0) OR ";
+                    Query += "(((JournalModif.[unlockDate])>'" + newdate + "') AND ((JournalModif.[done])=1))));";
+
+                    SqlCeCommand myCommand = new SqlCeCommand(Query);
+                    myCommand.Connection = myConnection;
+                    SqlCeDataReader myReader = myCommand.ExecuteReader();
+                    if (myReader.Read())
+                    {
+                        result = myReader["user"].ToString();
+                        int done = myIntParse(myReader["done"].ToString());
+                        if (done == 1)
+                        {
+                            result = "changed";
+                        }
+                    }
+                    myReader.Close();
+                    myReader.Dispose();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception err)
+            {
+                error = err.Message;
+                TVT.AjouteDebug("verifieChangementPourMediaItemCE error: " + err.Message);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+            if (TVT.traceDuration)
+            {
+                int t1 = (Environment.TickCount & Int32.MaxValue) - t;
+                TVT.AjouteDebug("verifieChangementPourMediaItem: duration of SQL: " + t1 + "ms");
+            }
+            return result;
+        }
+
+        public String verifieChangementPourMediaItemSQL(int IDMachine, int numID, int type, DateTime dt)
+        {
+            String result = "";
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionStringRead);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    string myQuery = "SELECT JournalModif.[user],JournalModif.[done] FROM JournalModif WHERE (";
+                    myQuery += "((JournalModif.[IDMachine])<>@IDMachine) AND ";
+                    myQuery += "((JournalModif.[type])=@type) AND ";
+                    myQuery += "((JournalModif.[numID])=@numID) AND ";
+                    myQuery += "(((JournalModif.[done])=0) OR ";
+                    myQuery += "(((JournalModif.[unlockDate])>@maDate) AND ((JournalModif.[done])=1))));";
+
+                    SqlCommand myCommand = new SqlCommand(myQuery);
+                    myCommand.Parameters.Add("@IDMachine", SqlDbType.Int).Value = IDMachine;
+                    myCommand.Parameters.Add("@type", SqlDbType.Int).Value = type;
+                    myCommand.Parameters.Add("@numID", SqlDbType.Int).Value = numID;
+                    myCommand.Parameters.Add("@maDate", SqlDbType.DateTime).Value = dt;
+                    myCommand.Connection = myConnection;
+                    SqlDataReader myReader = myCommand.ExecuteReader();
+                    if (myReader.Read())
+                    {
+                        result = myReader["user"].ToString();
+                        int done = myIntParse(myReader["done"].ToString());
+                        if (done == 1)
+                        {
+                            result = "changed";
+                        }
+                    }
+                    myReader.Close();
+                    myReader.Dispose();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception err)
+            {
+                error = err.Message;
+                AjouteDebugSQL("verifieChangementPourMediaItemSQL error: " + err.Message);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+            return result;
+        }
+
+
+        public List<encodeJob> chercheEncodeJobsCE()
+        {
+            List<encodeJob> resultat = null;
+            SqlCeConnection myConnection = null;
+            int t = Environment.TickCount & Int32.MaxValue;
+            try
+            {
+                myConnection = new SqlCeConnection(myConnectionStringRead);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    // je récupère les retours d'encodage
+                    string Query = "SELECT * FROM jobs;";
+                    SqlCeCommand myCommand = new SqlCeCommand(Query);
+                    myCommand.Connection = myConnection;
+                    SqlCeDataReader myReader1 = myCommand.ExecuteReader();
+                    while (myReader1.Read())
+                    {
+                        if (resultat == null)
+                        {
+                            resultat = new List<encodeJob>();
+                        }
+                        encodeJob myNew = new encodeJob();
+                        if (!myReader1.IsDBNull(0)) myNew._compteur = myReader1.GetInt32(0);
+                        if (!myReader1.IsDBNull(1)) myNew._typeJob = myReader1.GetInt32(1);
+                        if (!myReader1.IsDBNull(2)) myNew._doneJob = myReader1.GetInt32(2);
+                        if (!myReader1.IsDBNull(3)) myNew._errorJob = myReader1.GetString(3);
+                        if (!myReader1.IsDBNull(4)) myNew._numID = myReader1.GetInt32(4);
+                        if (!myReader1.IsDBNull(5)) myNew._user = myReader1.GetString(5);
+                        if (!myReader1.IsDBNull(6)) myNew.creationDate = myReader1.GetDateTime(6);
+                        if (!myReader1.IsDBNull(7)) myNew.effectiveDate = myReader1.GetDateTime(7);
+                        if (!myReader1.IsDBNull(8)) myNew.s1 = myReader1.GetString(8);
+                        if (!myReader1.IsDBNull(9)) myNew.s2 = myReader1.GetString(9);
+                        if (!myReader1.IsDBNull(10)) myNew.s3 = myReader1.GetString(10);
+                        if (!myReader1.IsDBNull(11)) myNew.s4 = myReader1.GetString(11);
+                        if (!myReader1.IsDBNull(12)) myNew.s5 = myReader1.GetString(12);
+                        if (!myReader1.IsDBNull(13)) myNew.s6 = myReader1.GetString(13);
+                        if (!myReader1.IsDBNull(14)) myNew.s7 = myReader1.GetString(14);
+                        if (!myReader1.IsDBNull(15)) myNew.s8 = myReader1.GetString(15);
+                        if (!myReader1.IsDBNull(16)) myNew.v1 = myReader1.GetInt32(16);
+                        if (!myReader1.IsDBNull(17)) myNew.v2 = myReader1.GetInt32(17);
+                        if (!myReader1.IsDBNull(18)) myNew.v3 = myReader1.GetInt32(18);
+                        if (!myReader1.IsDBNull(19)) myNew.v4 = myReader1.GetInt32(19);
+                        if (!myReader1.IsDBNull(20)) myNew.v5 = myReader1.GetInt32(20);
+                        if (!myReader1.IsDBNull(21)) myNew.v6 = myReader1.GetInt32(21);
+                        if (!myReader1.IsDBNull(22)) myNew.v7 = myReader1.GetInt32(22);
+                        if (!myReader1.IsDBNull(23)) myNew.v8 = myReader1.GetInt32(23);
+                        resultat.Add(myNew);
+                    }
+                    myReader1.Close();
+                    myReader1.Dispose();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception err)
+            {
+                error = err.Message;
+                TVT.AjouteDebug("chercheEncodeJobsCE error: " + err.Message);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+            if (TVT.traceDuration)
+            {
+                int t1 = (Environment.TickCount & Int32.MaxValue) - t;
+                TVT.AjouteDebug("chercheEncodeJobs: duration of SQL: " + t1 + "ms");
+            }
+            return resultat;
+        }
+
+        public List<encodeJob> chercheEncodeJobsSQL()
+        {
+            List<encodeJob> resultat = null;
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionStringRead);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    // je récupère les retours d'encodage
+                    string myQuery = "SELECT * FROM jobs;";
+                    SqlCommand myCommand = new SqlCommand(myQuery);
+                    myCommand.Connection = myConnection;
+                    SqlDataReader myReader1 = myCommand.ExecuteReader();
+                    while (myReader1.Read())
+                    {
+                        if (resultat == null)
+                        {
+                            resultat = new List<encodeJob>();
+                        }
+                        encodeJob myNew = new encodeJob();
+                        if (!myReader1.IsDBNull(0)) myNew._compteur = myReader1.GetInt32(0);
+                        if (!myReader1.IsDBNull(1)) myNew._typeJob = myReader1.GetInt32(1);
+                        if (!myReader1.IsDBNull(2)) myNew._doneJob = myReader1.GetInt32(2);
+                        if (!myReader1.IsDBNull(3)) myNew._errorJob = myReader1.GetString(3);
+                        if (!myReader1.IsDBNull(4)) myNew._numID = myReader1.GetInt32(4);
+                        if (!myReader1.IsDBNull(5)) myNew._user = myReader1.GetString(5);
+                        if (!myReader1.IsDBNull(6)) myNew.creationDate = myReader1.GetDateTime(6);
+                        if (!myReader1.IsDBNull(7)) myNew.effectiveDate = myReader1.GetDateTime(7);
+                        if (!myReader1.IsDBNull(8)) myNew.s1 = myReader1.GetString(8);
+                        if (!myReader1.IsDBNull(9)) myNew.s2 = myReader1.GetString(9);
+                        if (!myReader1.IsDBNull(10)) myNew.s3 = myReader1.GetString(10);
+                        if (!myReader1.IsDBNull(11)) myNew.s4 = myReader1.GetString(11);
+                        if (!myReader1.IsDBNull(12)) myNew.s5 = myReader1.GetString(12);
+                        if (!myReader1.IsDBNull(13)) myNew.s6 = myReader1.GetString(13);
+                        if (!myReader1.IsDBNull(14)) myNew.s7 = myReader1.GetString(14);
+                        if (!myReader1.IsDBNull(15)) myNew.s8 = myReader1.GetString(15);
+                        if (!myReader1.IsDBNull(16)) myNew.v1 = myReader1.GetInt32(16);
+                        if (!myReader1.IsDBNull(17)) myNew.v2 = myReader1.GetInt32(17);
+                        if (!myReader1.IsDBNull(18)) myNew.v3 = myReader1.GetInt32(18);
+                        if (!myReader1.IsDBNull(19)) myNew.v4 = myReader1.GetInt32(19);
+                        if (!myReader1.IsDBNull(20)) myNew.v5 = myReader1.GetInt32(20);
+                        if (!myReader1.IsDBNull(21)) myNew.v6 = myReader1.GetInt32(21);
+                        if (!myReader1.IsDBNull(22)) myNew.v7 = myReader1.GetInt32(22);
+                        if (!myReader1.IsDBNull(23)) myNew.v8 = myReader1.GetInt32(23);
+                        resultat.Add(myNew);
+                    }
+                    myReader1.Close();
+                    myReader1.Dispose();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception err)
+            {
+                error = err.Message;
+                AjouteDebugSQL("chercheEncodeJobsSQL error: " + err.Message);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+            return resultat;
+        }
     }
 }

@@ -4,6 +4,8 @@ namespace QuaviZo.sources
     using System.Collections.Generic;
     using System.Data;
     using System.Data.OleDb;
+    using System.Data.SqlClient;
+    using System.Data.SqlServerCe;
     using System.Globalization;
     using System.Windows.Forms;
 
@@ -1010,6 +1012,218 @@ namespace QuaviZo.sources
                     connection.Close();
                 }
             }
+        }
+
+        public bool chercheChangementsBoolCE(int IDMachine, DateTime dt)
+        {
+            bool flag = false;
+            SqlCeConnection connection = null;
+            try
+            {
+                connection = new SqlCeConnection(this.myConnectionStringRead);
+                if (connection != null)
+                {
+                    connection.Open();
+                    string str2 = dt.ToString("yyyy-MM-dd HH:mm:ss");
+                    string commandText = "SELECT DISTINCT JournalModif.[type],JournalModif.[numID] FROM JournalModif WHERE (";
+                    commandText = commandText + "((JournalModif.[IDMachine])<>" + IDMachine.ToString() + ") AND " + "((JournalModif.[type])<>1) AND ";
+                    commandText = commandText + "((JournalModif.[unlockDate])>'" + str2 + "'));";
+                    SqlCeCommand command = new SqlCeCommand(commandText)
+                    {
+                        Connection = connection
+                    };
+                    SqlCeDataReader reader = command.ExecuteReader();
+                    if (reader.Read())
+                    {
+                        flag = true;
+                    }
+                    reader.Close();
+                    reader.Dispose();
+                    command.Dispose();
+                }
+            }
+            catch (Exception exception)
+            {
+                this.error = exception.Message;
+                this.TVT.AjouteDebug("chercheChangementsBoolCE error: " + exception.Message);
+            }
+            finally
+            {
+                if (connection != null)
+                {
+                    if (connection.State == ConnectionState.Open)
+                    {
+                        connection.Close();
+                    }
+                    connection.Dispose();
+                }
+            }
+            return flag;
+        }
+
+        public bool chercheChangementsBoolSQL(int IDMachine, DateTime dt)
+        {
+            bool flag = false;
+            SqlConnection connection = null;
+            try
+            {
+                connection = new SqlConnection(this.myConnectionStringRead);
+                if (connection != null)
+                {
+                    connection.Open();
+                    string commandText = "SELECT DISTINCT JournalModif.[type],JournalModif.[numID] FROM JournalModif WHERE (";
+                    commandText = commandText + "((JournalModif.[IDMachine])<>@IDMachine) AND ((JournalModif.[type])<>1) AND ";
+                    commandText = commandText + "((JournalModif.[unlockDate])>@maDate));";
+                    SqlCommand command = new SqlCommand(commandText)
+                    {
+                        Connection = connection
+                    };
+                    command.Parameters.Add("@IDMachine", SqlDbType.Int).Value = IDMachine;
+                    command.Parameters.Add("@maDate", SqlDbType.DateTime).Value = dt;
+                    SqlDataReader reader = command.ExecuteReader();
+                    if (reader.Read())
+                    {
+                        flag = true;
+                    }
+                    reader.Close();
+                    reader.Dispose();
+                    command.Dispose();
+                }
+            }
+            catch (Exception exception)
+            {
+                this.error = exception.Message;
+                this.AjouteDebugSQL("chercheChangementsBoolSQL error: " + exception.Message);
+            }
+            finally
+            {
+                if (connection != null)
+                {
+                    if (connection.State == ConnectionState.Open)
+                    {
+                        connection.Close();
+                    }
+                    connection.Dispose();
+                }
+            }
+            return flag;
+        }
+
+        public List<changementsBase> chercheChangementsCE(int IDMachine, DateTime dt)
+        {
+            List<changementsBase> list = null;
+            SqlCeConnection connection = null;
+            int num = Environment.TickCount & 0x7fffffff;
+            try
+            {
+                connection = new SqlCeConnection(this.myConnectionStringRead);
+                if (connection != null)
+                {
+                    connection.Open();
+                    string str2 = dt.ToString("yyyy-MM-dd HH:mm:ss");
+                    string commandText = "SELECT DISTINCT JournalModif.[type],JournalModif.[numID],JournalModif.[IDMachine] FROM JournalModif WHERE (";
+                    commandText = commandText + "((JournalModif.[IDMachine])<>" + IDMachine.ToString() + ") AND " + "((JournalModif.[type])<>1) AND ";
+                    commandText = commandText + "((JournalModif.[unlockDate])>'" + str2 + "'));";
+                    SqlCeCommand command = new SqlCeCommand(commandText)
+                    {
+                        Connection = connection
+                    };
+                    SqlCeDataReader reader = command.ExecuteReader();
+                    while (reader.Read())
+                    {
+                        if (list == null)
+                        {
+                            list = new List<changementsBase>();
+                        }
+                        changementsBase base2 = new changementsBase();
+                        base2.type = this.myIntParse(reader["type"].ToString());
+                        base2.id = this.myIntParse(reader["numID"].ToString());
+                        base2.IDMachine = this.myIntParse(reader["IDMachine"].ToString());
+                        list.Add(base2);
+                    }
+                    reader.Close();
+                    reader.Dispose();
+                    command.Dispose();
+                }
+            }
+            catch (Exception exception)
+            {
+                this.error = exception.Message;
+                this.TVT.AjouteDebug("chercheChangementsCE error: " + exception.Message);
+            }
+            finally
+            {
+                if (connection != null)
+                {
+                    if (connection.State == ConnectionState.Open)
+                    {
+                        connection.Close();
+                    }
+                    connection.Dispose();
+                }
+            }
+            if (this.TVT.traceDuration)
+            {
+                num = (Environment.TickCount & 0x7fffffff) - num;
+                this.TVT.AjouteDebug("chercheChangements: duration of SQL: " + num.ToString() + "ms");
+            }
+            return list;
+        }
+
+        public List<changementsBase> chercheChangementsSQL(int IDMachine, DateTime dt)
+        {
+            List<changementsBase> list = null;
+            SqlConnection connection = null;
+            try
+            {
+                connection = new SqlConnection(this.myConnectionStringRead);
+                if (connection != null)
+                {
+                    connection.Open();
+                    string commandText = "SELECT DISTINCT JournalModif.[type],JournalModif.[numID],JournalModif.[IDMachine] FROM JournalModif WHERE (";
+                    commandText = commandText + "((JournalModif.[IDMachine])<>@IDMachine) AND ((JournalModif.[type])<>1) AND ";
+                    commandText = commandText + "((JournalModif.[unlockDate])>@maDate));";
+                    SqlCommand command = new SqlCommand(commandText)
+                    {
+                        Connection = connection
+                    };
+                    command.Parameters.Add("@IDMachine", SqlDbType.Int).Value = IDMachine;
+                    command.Parameters.Add("@maDate", SqlDbType.DateTime).Value = dt;
+                    SqlDataReader reader = command.ExecuteReader();
+                    while (reader.Read())
+                    {
+                        if (list == null)
+                        {
+                            list = new List<changementsBase>();
+                        }
+                        changementsBase base2 = new changementsBase();
+                        base2.type = this.myIntParse(reader["type"].ToString());
+                        base2.id = this.myIntParse(reader["numID"].ToString());
+                        base2.IDMachine = this.myIntParse(reader["IDMachine"].ToString());
+                        list.Add(base2);
+                    }
+                    reader.Close();
+                    reader.Dispose();
+                    command.Dispose();
+                }
+            }
+            catch (Exception exception)
+            {
+                this.error = exception.Message;
+                this.AjouteDebugSQL("chercheChangementsSQL error: " + exception.Message);
+            }
+            finally
+            {
+                if (connection != null)
+                {
+                    if (connection.State == ConnectionState.Open)
+                    {
+                        connection.Close();
+                    }
+                    connection.Dispose();
+                }
+            }
+            return list;
         }
     }
 }

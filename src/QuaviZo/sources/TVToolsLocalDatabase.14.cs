@@ -367,6 +367,78 @@ namespace QuaviZo.sources
 
         }
 
+        public void RoomAddAllCE(Batiment b)
+        {
+            SqlCeConnection myConnection = null;
+            string sql;
+
+            int tickCountStart = Environment.TickCount & Int32.MaxValue;
+            try
+            {
+                myConnection = new SqlCeConnection(myConnectionString);
+                if (myConnection != null && b.Rooms != null)
+                {
+                    myConnection.Open();
+
+                    for (int i = 0; i < b.Rooms.Count; i++)
+                    {
+                        Room ro = b.Rooms[i];
+                        ro.idBElt = b.bookingElt;
+
+                        sql = "INSERT INTO Room([site],[name],[Description],[Flags1],[Flags2],[Param1],[Param2],[Param3],[Param4],[Param5]) VALUES (";
+                        sql += "'" + b.id.ToString() + "',";
+                        sql += "?,"; //name
+                        sql += "?,"; //desc
+                        sql += "'" + ro.Flags1.ToString() + "',";
+                        sql += "'" + ro.Flags2.ToString() + "',";
+                        sql += "?,"; //param1
+                        sql += "?,"; //param2
+                        sql += "?,"; //param3
+                        sql += "?,"; //param4
+                        sql += "?);"; //param5
+                        SqlCeCommand myCommand = new SqlCeCommand(sql);
+                        myCommand.Parameters.Add("@name", SqlDbType.NVarChar, 255).Value = ro.name ?? "";
+                        myCommand.Parameters.Add("@Description", SqlDbType.NVarChar, 4000).Value = ro.description ?? "";
+                        myCommand.Parameters.Add("@Param1", SqlDbType.NVarChar, 4000).Value = ro.Param1 ?? "";
+                        myCommand.Parameters.Add("@Param2", SqlDbType.NVarChar, 4000).Value = ro.Param2 ?? "";
+                        myCommand.Parameters.Add("@Param3", SqlDbType.NVarChar, 4000).Value = ro.Param3 ?? "";
+                        myCommand.Parameters.Add("@Param4", SqlDbType.NVarChar, 4000).Value = ro.Param4 ?? "";
+                        myCommand.Parameters.Add("@Param5", SqlDbType.NVarChar, 4000).Value = ro.Param5 ?? "";
+
+                        myCommand.Connection = myConnection;
+                        myCommand.ExecuteNonQuery();
+                        // put id
+                        sql = "Select @@Identity";
+                        myCommand.CommandText = sql;
+                        ro.id = Convert.ToInt32(myCommand.ExecuteScalar());
+                        myCommand.Dispose();
+                    }
+                }
+
+            }
+            catch (Exception ex)
+            {
+
+                error = ex.Message;
+                TVT.AjouteDebug("RoomAddAllCE: error:" + error);
+
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open) myConnection.Close();
+                    myConnection.Dispose();
+                }
+            }
+
+            if (TVT.traceDuration)
+            {
+                int dur = (Environment.TickCount & Int32.MaxValue) - tickCountStart;
+                TVT.AjouteDebug("RoomAddAllCE: duration of SQL: " + dur.ToString() + "ms");
+            }
+        }
+
         // ------------------------------- bookingElt -------------------------------------------
 
 

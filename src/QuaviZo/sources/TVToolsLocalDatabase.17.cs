@@ -671,6 +671,247 @@ namespace QuaviZo.sources
             updateScheduleCE(ref myConnection, ref s);
         }
 
+        public void detruitScheduleCE(ref SqlCeConnection myConnection, int compteurS)
+        {
+            string sSQLStr;
+            SqlCeCommand myCommand;
+
+            if (compteurS == 0) return;
+            TVT.AjouteDebug("doit detruire Schedule Compteur:" + compteurS.ToString());
+
+            // on cherche les elements enfant
+            sSQLStr = "SELECT ScheduleElements.CompteurSE FROM ScheduleElements WHERE (((ScheduleElements.ScheduleID)=" + compteurS.ToString() + "));";
+            myCommand = new SqlCeCommand(sSQLStr);
+            myCommand.Connection = myConnection;
+            SqlCeDataReader myReader = myCommand.ExecuteReader();
+            List<int> compteurSEl = new List<int>();
+            while (myReader.Read())
+            {
+                if (!myReader.IsDBNull(0)) compteurSEl.Add(myReader.GetInt32(0));
+            }
+            myReader.Close();
+            myReader.Dispose();
+            myCommand.Dispose();
+
+            // on detruit les items enfants
+            for (int i = 0; i < compteurSEl.Count; i++)
+            {
+                sSQLStr = "DELETE FROM ScheduleElementItems WHERE ((SEID)=" + compteurSEl[i].ToString() + ");";
+                myCommand = new SqlCeCommand(sSQLStr);
+                myCommand.Connection = myConnection;
+                myCommand.ExecuteNonQuery();
+                myCommand.Dispose();
+            }
+
+            // on detruit les elements enfants
+            sSQLStr = "DELETE FROM ScheduleElements WHERE (((ScheduleElements.ScheduleID)=" + compteurS.ToString() + "));";
+            myCommand = new SqlCeCommand(sSQLStr);
+            myCommand.Connection = myConnection;
+            myCommand.ExecuteNonQuery();
+            myCommand.Dispose();
+
+            // on detruit le schedule
+            sSQLStr = "DELETE FROM Schedules WHERE ((CompteurS)=" + compteurS.ToString() + ");";
+            myCommand = new SqlCeCommand(sSQLStr);
+            myCommand.Connection = myConnection;
+            myCommand.ExecuteNonQuery();
+            myCommand.Dispose();
+        }
+
+        public void creeSElementCE(ref SqlCeConnection myConnection, ref SElement se)
+        {
+            string sSQLStr;
+            SqlCeCommand myCommand;
+
+            string StartTimeStr = se._StartTime.ToString("yyyy-MM-dd HH:mm");
+            string EndTimeStr = se._EndTime.ToString("yyyy-MM-dd HH:mm");
+
+            sSQLStr = "INSERT INTO ScheduleElements([SEName],[StartTime],[EndTime],[ScheduleID],[paramSE]) VALUES (";
+            sSQLStr += "?,";
+            sSQLStr += "'" + StartTimeStr + "',";
+            sSQLStr += "'" + EndTimeStr + "',";
+            sSQLStr += "'" + se.ScheduleID.ToString() + "',";
+            sSQLStr += "?);";
+
+            TVT.AjouteDebug("creeSElement:" + sSQLStr);
+            if (se.SEName == null) se.SEName = "";
+            if (se.paramSE == null) se.paramSE = "";
+            myCommand = new SqlCeCommand(sSQLStr);
+            myCommand.Parameters.Add("@SEName", SqlDbType.NVarChar, 50).Value = se.SEName;
+            myCommand.Parameters.Add("@paramSE", SqlDbType.NVarChar, 4000).Value = se.paramSE;
+            myCommand.Connection = myConnection;
+            myCommand.ExecuteNonQuery();
+
+            sSQLStr = "Select @@Identity";
+            myCommand.CommandText = sSQLStr;
+            se.CompteurSE = Convert.ToInt32(myCommand.ExecuteScalar());
+
+            myCommand.Dispose();
+        }
+
+        public void updateSElementCE(ref SqlCeConnection myConnection, ref SElement se)
+        {
+            string sSQLStr;
+            SqlCeCommand myCommand;
+
+            string StartTimeStr = se._StartTime.ToString("yyyy-MM-dd HH:mm");
+            string EndTimeStr = se._EndTime.ToString("yyyy-MM-dd HH:mm");
+
+            sSQLStr = "UPDATE ScheduleElements SET ScheduleElements.[SEName]=?,";
+            sSQLStr += " ScheduleElements.[StartTime]='" + StartTimeStr + "',";
+            sSQLStr += " ScheduleElements.[EndTime]='" + EndTimeStr + "',";
+            sSQLStr += " ScheduleElements.[paramSE]=?";
+            sSQLStr += " WHERE ((ScheduleElements.CompteurSE)=" + se.CompteurSE.ToString() + ");";
+
+            TVT.AjouteDebug("updateSElement:" + sSQLStr);
+            if (se.SEName == null) se.SEName = "";
+            if (se.paramSE == null) se.paramSE = "";
+            myCommand = new SqlCeCommand(sSQLStr);
+            myCommand.Parameters.Add("@SEName", SqlDbType.NVarChar, 50).Value = se.SEName;
+            myCommand.Parameters.Add("@paramSE", SqlDbType.NVarChar, 4000).Value = se.paramSE;
+            myCommand.Connection = myConnection;
+            myCommand.ExecuteNonQuery();
+
+            myCommand.Dispose();
+        }
+
+        public void updateSElementOuCreeCE(ref SqlCeConnection myConnection, ref SElement se, int scheduleID)
+        {
+            if (se.CompteurSE == 0)
+            {
+                se.ScheduleID = scheduleID;
+                creeSElementCE(ref myConnection, ref se);
+                return;
+            }
+
+            string sSQLStr = "SELECT ScheduleElements.* FROM ScheduleElements WHERE (((ScheduleElements.CompteurSE)=" + se.CompteurSE.ToString() + "));";
+            SqlCeCommand myCommand = new SqlCeCommand(sSQLStr);
+            myCommand.Connection = myConnection;
+            SqlCeDataReader myReader = myCommand.ExecuteReader();
+            bool exists = myReader.Read();
+            myReader.Close();
+            myReader.Dispose();
+            myCommand.Dispose();
+            if (exists)
+            {
+                updateSElementCE(ref myConnection, ref se);
+            }
+            else
+            {
+                creeSElementCE(ref myConnection, ref se);
+            }
+        }
+
+        public void detruitSElementCE(ref SqlCeConnection myConnection, int compteurSE)
+        {
+            string sSQLStr;
+            SqlCeCommand myCommand;
+
+            TVT.AjouteDebug("doit detruire SElement Compteur:" + compteurSE.ToString());
+            sSQLStr = "DELETE FROM ScheduleElements WHERE ((CompteurSE)=" + compteurSE.ToString() + ");";
+            myCommand = new SqlCeCommand(sSQLStr);
+            myCommand.Connection = myConnection;
+            myCommand.ExecuteNonQuery();
+            myCommand.Dispose();
+
+            // on detruit les items enfants
+            sSQLStr = "DELETE FROM ScheduleElementItems WHERE ((SEID)=" + compteurSE.ToString() + ");";
+            myCommand = new SqlCeCommand(sSQLStr);
+            myCommand.Connection = myConnection;
+            myCommand.ExecuteNonQuery();
+            myCommand.Dispose();
+        }
+
+        public void creeSEItemCE(ref SqlCeConnection myConnection, ref SEItem sei)
+        {
+            string sSQLStr;
+            SqlCeCommand myCommand;
+
+            sSQLStr = "INSERT INTO ScheduleElementItems([SEID],[MediaItemID],[typeSEI],[order1],[condSEI],[duration],[FlagsWA],[paramSEI]) VALUES (";
+            sSQLStr += "'" + sei.SEID.ToString() + "',";
+            sSQLStr += "'" + sei.MediaItemID.ToString() + "',";
+            sSQLStr += "'" + sei.typeSEI.ToString() + "',";
+            sSQLStr += "'" + sei.order.ToString() + "',";
+            sSQLStr += "?,";
+            sSQLStr += "'" + sei._duration.ToString() + "',";
+            sSQLStr += "'" + sei._FlagsWA.ToString() + "',";
+            sSQLStr += "?);";
+
+            TVT.AjouteDebug("creeSEItem:" + sSQLStr);
+            myCommand = new SqlCeCommand(sSQLStr);
+            myCommand.Parameters.Add("@condSEI", SqlDbType.NVarChar, 4000).Value = sei._condSEI ?? "";
+            myCommand.Parameters.Add("@paramSEI", SqlDbType.NVarChar, 4000).Value = sei._paramSEI ?? "";
+            myCommand.Connection = myConnection;
+            myCommand.ExecuteNonQuery();
+
+            sSQLStr = "Select @@Identity";
+            myCommand.CommandText = sSQLStr;
+            sei.CompteurSEI = Convert.ToInt32(myCommand.ExecuteScalar());
+
+            myCommand.Dispose();
+        }
+
+        public void updateSEItemCE(ref SqlCeConnection myConnection, ref SEItem sei)
+        {
+            string sSQLStr;
+            SqlCeCommand myCommand;
+
+            sSQLStr = "UPDATE ScheduleElementItems SET ScheduleElementItems.[MediaItemID]='" + sei.MediaItemID.ToString() + "'";
+            sSQLStr += ",ScheduleElementItems.[typeSEI]='" + sei.typeSEI.ToString() + "'";
+            sSQLStr += ",ScheduleElementItems.[order1]='" + sei.order.ToString() + "'";
+            sSQLStr += ",ScheduleElementItems.[condSEI]=?";
+            sSQLStr += ",ScheduleElementItems.[duration]='" + sei._duration.ToString() + "'";
+            sSQLStr += ",ScheduleElementItems.[FlagsWA]='" + sei._FlagsWA.ToString() + "'";
+            sSQLStr += ",ScheduleElementItems.[paramSEI]=?";
+            sSQLStr += " WHERE ((ScheduleElementItems.CompteurSEI)=" + sei.CompteurSEI.ToString() + ");";
+
+            TVT.AjouteDebug("updateSEItem:" + sSQLStr);
+            myCommand = new SqlCeCommand(sSQLStr);
+            myCommand.Parameters.Add("@condSEI", SqlDbType.NVarChar, 4000).Value = sei._condSEI ?? "";
+            myCommand.Parameters.Add("@paramSEI", SqlDbType.NVarChar, 4000).Value = sei._paramSEI ?? "";
+            myCommand.Connection = myConnection;
+            myCommand.ExecuteNonQuery();
+
+            myCommand.Dispose();
+        }
+
+        public void updateSEItemOuCreeCE(ref SqlCeConnection myConnection, ref SEItem sei, int SEID)
+        {
+            if (sei.CompteurSEI == 0)
+            {
+                sei.SEID = SEID;
+                creeSEItemCE(ref myConnection, ref sei);
+                return;
+            }
+
+            string sSQLStr = "SELECT ScheduleElementItems.* FROM ScheduleElementItems WHERE (((ScheduleElementItems.CompteurSEI)=" + sei.CompteurSEI.ToString() + "));";
+            SqlCeCommand myCommand = new SqlCeCommand(sSQLStr);
+            myCommand.Connection = myConnection;
+            SqlCeDataReader myReader = myCommand.ExecuteReader();
+            bool exists = myReader.Read();
+            myReader.Close();
+            myReader.Dispose();
+            myCommand.Dispose();
+            if (exists)
+            {
+                updateSEItemCE(ref myConnection, ref sei);
+            }
+            else
+            {
+                creeSEItemCE(ref myConnection, ref sei);
+            }
+        }
+
+        public void detruitSEItemCE(ref SqlCeConnection myConnection, int compteurSEI)
+        {
+            TVT.AjouteDebug("doit detruire SEItem Compteur:" + compteurSEI.ToString());
+            string sSQLStr = "DELETE FROM ScheduleElementItems WHERE ((CompteurSEI)=" + compteurSEI.ToString() + ");";
+            SqlCeCommand myCommand = new SqlCeCommand(sSQLStr);
+            myCommand.Connection = myConnection;
+            myCommand.ExecuteNonQuery();
+            myCommand.Dispose();
+        }
+
         #endregion // Schedule
     }
 

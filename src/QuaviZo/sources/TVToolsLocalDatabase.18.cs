@@ -950,5 +950,479 @@ namespace QuaviZo.sources
                 TVT.AjouteDebug(error);
             }
         }
+
+        public int findServeurSQL(string key, string company, string myDatas, string url, ref string dts, ref int problem, ref string message)
+        {
+            int findServeurSQL = 0;
+            dts = "";
+
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+                    string sKey, sCompany;
+                    sKey = "";
+                    sCompany = "";
+
+                    string Query;
+                    string problemString = "";
+                    bool doit = false;
+                    SqlCommand myCommand;
+                    SqlDataReader myReader;
+                    Query = "SELECT * FROM Serveurs;";
+                    if (url != "")
+                    {
+                        // find company and url
+                        myCommand = new SqlCommand(Query);
+                        myCommand.Connection = myConnection;
+                        myReader = myCommand.ExecuteReader();
+                        while (myReader.Read())
+                        {
+                            sCompany = myReader["Company"].ToString();
+                            sCompany = sCompany + "_" + url;
+                            string sTmp = myReader["compteur"].ToString();
+                            if (company == sCompany)
+                            {
+                                sKey = myReader["key1"].ToString();
+                                message += "company Trouvée! company_url=" + company + " sKey=" + sKey + " key=" + key + "\r\n";
+                                if (sKey == key)
+                                {
+                                    message += "même key!!\r\n";
+                                    doit = true;
+                                    findServeurSQL = 0;
+                                    try
+                                    {
+                                        findServeurSQL = myIntParse(sTmp);
+                                    }
+                                    catch { }
+                                    problemString = myReader["Problem"].ToString();
+                                    try
+                                    {
+                                        problem = int.Parse(problemString);
+                                    }
+                                    catch { }
+                                    break;
+                                }
+                                else
+                                {
+                                    message += "not the same key!\r\n";
+                                }
+                            }
+                        }
+                        myReader.Close();
+                        myReader.Dispose();
+                        myCommand.Dispose();
+                    }
+                    if (doit == false)
+                    {
+                        // find only company
+                        myCommand = new SqlCommand(Query);
+                        myCommand.Connection = myConnection;
+                        myReader = myCommand.ExecuteReader();
+                        while (myReader.Read())
+                        {
+                            sCompany = myReader["Company"].ToString();
+                            string sTmp = myReader["compteur"].ToString();
+                            if (company == sCompany)
+                            {
+                                sKey = myReader["key1"].ToString();
+                                if (sKey == key)
+                                {
+                                    message += "même key!!\r\n";
+                                    doit = true;
+                                    findServeurSQL = 0;
+                                    try
+                                    {
+                                        findServeurSQL = myIntParse(sTmp);
+                                    }
+                                    catch { }
+                                    problemString = myReader["Problem"].ToString();
+                                    try
+                                    {
+                                        problem = int.Parse(problemString);
+                                    }
+                                    catch { }
+                                    break;
+                                }
+                                else
+                                {
+                                    message += "not the same key!\r\n";
+                                    message += "sKey=" + sKey + " key=" + key + "\r\n";
+                                }
+                            }
+                        }
+                        myReader.Close();
+                        myReader.Dispose();
+                        myCommand.Dispose();
+                    }
+
+                    if (findServeurSQL != 0)
+                    {
+                        message += "ID=" + findServeurSQL + "\r\n";
+                        // alors mise a jour last connexion
+                        DateTime Now = System.DateTime.Now;
+                        CultureInfo fr = new CultureInfo("fr-FR");
+                        dts = Now.ToString("dd/MM/yyyy", fr) + " " + Now.ToShortTimeString();
+
+                        Query = "UPDATE Serveurs SET Serveurs.[Last Connexion]=@LastConnexion,Serveurs.[URL]=@URL WHERE ((Serveurs.compteur)=@compteur);";
+                        myCommand = new SqlCommand(Query);
+                        myCommand.Connection = myConnection;
+                        myCommand.Parameters.Add("@LastConnexion", SqlDbType.NVarChar, 255).Value = dts;
+                        myCommand.Parameters.Add("@URL", SqlDbType.NVarChar, 255).Value = myDatas ?? "";
+                        myCommand.Parameters.Add("@compteur", SqlDbType.Int).Value = findServeurSQL;
+                        myCommand.ExecuteNonQuery();
+                        myCommand.Dispose();
+                    }
+                    else
+                    {
+                        message += "ID=0!!!\r\n";
+                    }
+                    if (doit == false)
+                    {
+                        message += "doit=false!!!\r\n";
+                        findServeurSQL = 0;
+                    }
+                }
+                else
+                {
+                    message += "myConnection is null \r\n";
+                }
+            }
+            catch (Exception err)
+            {
+                error = "findServeurSQL " + err.Message;
+                message += " exception: " + err.Message;
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+            return findServeurSQL;
+        }
+
+        public bool findServeur1SQL(int ID, string dts, ref string dtsBase, ref string name)
+        {
+            bool findServeur = false;
+            dtsBase = "";
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    string Query = "SELECT * FROM Serveurs WHERE ((Serveurs.compteur)=@compteur);";
+                    SqlCommand myCommand = new SqlCommand(Query);
+                    myCommand.Connection = myConnection;
+                    myCommand.Parameters.Add("@compteur", SqlDbType.Int).Value = ID;
+                    SqlDataReader myReader = myCommand.ExecuteReader();
+                    if (myReader.Read())
+                    {
+                        dtsBase = myReader["Last Connexion"].ToString();
+                        if (dtsBase == dts)
+                        {
+                            findServeur = true;
+                        }
+                        name = myReader["Company"].ToString();
+                    }
+                    else
+                    {
+                        error = "findServeur1SQL error cannot find id=" + ID;
+                    }
+                    myReader.Close();
+                    myReader.Dispose();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception err)
+            {
+                error = "findServeur1SQL " + err.Message;
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+            return findServeur;
+        }
+
+        public int findServeur2SQL(string serveurName, string key)
+        {
+            int ServeurID = 0;
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    string Query = "SELECT * FROM Serveurs;";
+                    SqlCommand myCommand = new SqlCommand(Query);
+                    myCommand.Connection = myConnection;
+                    string s = "";
+                    bool find = false;
+                    SqlDataReader myReader = myCommand.ExecuteReader();
+                    while (myReader.Read())
+                    {
+                        s = myReader["Company"].ToString();
+                        string sTmp = myReader["compteur"].ToString();
+                        ServeurID = 0;
+                        try
+                        {
+                            ServeurID = myIntParse(sTmp);
+                        }
+                        catch { }
+                        if (serveurName == s)
+                        {
+                            find = true;
+                            break;
+                        }
+                    }
+                    myReader.Close();
+                    myReader.Dispose();
+                    myCommand.Dispose();
+
+                    if (find == true)
+                    {
+                        Query = "UPDATE Serveurs SET Serveurs.[key1]=@key1,Serveurs.[Problem]=0 WHERE ((Serveurs.compteur)=@compteur);";
+                        myCommand = new SqlCommand(Query);
+                        myCommand.Parameters.Add("@key1", SqlDbType.NVarChar, 255).Value = key ?? "";
+                        myCommand.Parameters.Add("@compteur", SqlDbType.Int).Value = ServeurID;
+                        myCommand.Connection = myConnection;
+                        myCommand.ExecuteNonQuery();
+                        myCommand.Dispose();
+                    }
+                    else
+                    {
+                        Query = "INSERT INTO Serveurs([Company],[key1]) VALUES (@Company,@key1);";
+                        myCommand = new SqlCommand(Query);
+                        myCommand.Parameters.Add("@Company", SqlDbType.NVarChar, 255).Value = serveurName ?? "";
+                        myCommand.Parameters.Add("@key1", SqlDbType.NVarChar, 255).Value = key ?? "";
+                        myCommand.Connection = myConnection;
+                        myCommand.ExecuteNonQuery();
+                        myCommand.Dispose();
+                    }
+                }
+            }
+            catch (Exception err)
+            {
+                error = "findServeur2SQL " + err.Message;
+                ServeurID = 0;
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+            return ServeurID;
+        }
+
+        public void resetJournalModifSQL()
+        {
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    string Query = "DELETE FROM Journal;";
+                    SqlCommand myCommand = new SqlCommand(Query);
+                    myCommand.Connection = myConnection;
+                    myCommand.ExecuteNonQuery();
+                    myCommand.Dispose();
+
+                    Query = "DELETE FROM JournalModif;";
+                    myCommand = new SqlCommand(Query);
+                    myCommand.Connection = myConnection;
+                    myCommand.ExecuteNonQuery();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception err)
+            {
+                error = err.Message;
+                AjouteDebugSQL("resetJournalModifSQL error: " + err.Message);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+        }
+
+        public void clearJobsSQL()
+        {
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    string Query = "DELETE FROM Jobs;";
+                    SqlCommand myCommand = new SqlCommand(Query);
+                    myCommand.Connection = myConnection;
+                    myCommand.ExecuteNonQuery();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception err)
+            {
+                error = err.Message;
+                AjouteDebugSQL("clearJobsSQL error: " + err.Message);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+        }
+
+        public void clearInfosIDSQL(int id)
+        {
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    string[] tables = { "RensDate", "RensNum", "RensString", "RensMemo" };
+                    for (int i = 0; i < tables.Length; i++)
+                    {
+                        string Query = "DELETE FROM " + tables[i] + " WHERE (((" + tables[i] + ".numId)=@numId));";
+                        SqlCommand myCommand = new SqlCommand(Query);
+                        myCommand.Connection = myConnection;
+                        myCommand.Parameters.Add("@numId", SqlDbType.Int).Value = id;
+                        myCommand.ExecuteNonQuery();
+                        myCommand.Dispose();
+                    }
+                }
+            }
+            catch (Exception err)
+            {
+                error = err.Message;
+                AjouteDebugSQL("clearInfosIDSQL error: " + err.Message);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+        }
+
+        public void resetDatabaseSQL(int myCompanyID)
+        {
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    string[] tables = { "MediaItems", "RensDate", "RensNum", "RensString", "RensMemo", "Schedules", "ScheduleLevels", "ScheduleGroups", "ScheduleElements", "ScheduleElementItems" };
+                    for (int i = 0; i < tables.Length; i++)
+                    {
+                        SqlCommand myCommand = new SqlCommand("DELETE FROM " + tables[i] + ";");
+                        myCommand.Connection = myConnection;
+                        myCommand.ExecuteNonQuery();
+                        myCommand.Dispose();
+                    }
+
+                    SqlCommand myCommand1 = new SqlCommand("DELETE FROM Companies WHERE ((Companies.companyID)<>@companyID);");
+                    myCommand1.Connection = myConnection;
+                    myCommand1.Parameters.Add("@companyID", SqlDbType.Int).Value = myCompanyID;
+                    myCommand1.ExecuteNonQuery();
+                    myCommand1.Dispose();
+
+                    tables = new string[] { "users", "usersLog", "usersOptions" };
+                    for (int i = 0; i < tables.Length; i++)
+                    {
+                        SqlCommand myCommand = new SqlCommand("DELETE FROM " + tables[i] + ";");
+                        myCommand.Connection = myConnection;
+                        myCommand.ExecuteNonQuery();
+                        myCommand.Dispose();
+                    }
+
+                    myCommand1 = new SqlCommand("DELETE FROM mainOptions WHERE ((mainOptions.company_ID)<>@companyID);");
+                    myCommand1.Connection = myConnection;
+                    myCommand1.Parameters.Add("@companyID", SqlDbType.Int).Value = myCompanyID;
+                    myCommand1.ExecuteNonQuery();
+                    myCommand1.Dispose();
+
+                    tables = new string[] { "Journal", "JournalModif", "Jobs" };
+                    for (int i = 0; i < tables.Length; i++)
+                    {
+                        SqlCommand myCommand = new SqlCommand("DELETE FROM " + tables[i] + ";");
+                        myCommand.Connection = myConnection;
+                        myCommand.ExecuteNonQuery();
+                        myCommand.Dispose();
+                    }
+                }
+            }
+            catch (Exception er)
+            {
+                error = er.Message;
+                AjouteDebugSQL("resetDatabaseSQL: error:" + error);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+        }
     }
 }

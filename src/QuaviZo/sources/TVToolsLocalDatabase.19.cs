@@ -728,5 +728,91 @@ namespace QuaviZo.sources
         }
 
 
+
+        public void updateSLLEltSQL(int compteur, int level)
+        {
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    string req = "UPDATE ScheduleLevels";
+                    req = req + " SET ScheduleLevels.[masterLevel]=@level";
+                    req = req + " WHERE ((ScheduleLevels.[compteur])=@compteur);";
+                    SqlCommand cmd0 = new SqlCommand(req);
+
+                    cmd0.Connection = myConnection;
+                    cmd0.Parameters.Add("@level", System.Data.SqlDbType.Int).Value = level;
+                    cmd0.Parameters.Add("@compteur", System.Data.SqlDbType.Int).Value = compteur;
+                    cmd0.ExecuteNonQuery();
+                    cmd0.Dispose();
+                }
+            }
+            catch (Exception ex)
+            {
+                if (ex.Message != null)
+                {
+                    AjouteDebugSQL("updateSLLEltSQL error:" + ex.Message);
+                }
+                error = ex.Message;
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == System.Data.ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+        }
+
+        public void updateMILEltSQL(int compteur, int level)
+        {
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+
+                    string req = "UPDATE MediaItems";
+                    req = req + " SET MediaItems.[masterLevel]=@level";
+                    req = req + " WHERE ((MediaItems.[compteur])=@compteur);";
+                    SqlCommand cmd0 = new SqlCommand(req);
+
+                    cmd0.Connection = myConnection;
+                    cmd0.Parameters.Add("@level", System.Data.SqlDbType.Int).Value = level;
+                    cmd0.Parameters.Add("@compteur", System.Data.SqlDbType.Int).Value = compteur;
+                    cmd0.ExecuteNonQuery();
+                    cmd0.Dispose();
+                }
+            }
+            catch (Exception ex)
+            {
+                if (ex.Message != null)
+                {
+                    AjouteDebugSQL("updateMILEltSQL error:" + ex.Message);
+                }
+                error = ex.Message;
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == System.Data.ConnectionState.Open)
+                    {
+                        myConnection.Close();
+                    }
+                    myConnection.Dispose();
+                }
+            }
+        }
     }
 }

@@ -750,5 +750,427 @@ namespace QuaviZo.sources {
 				}
 			}
 		}
+		public void effectueModifsCE(valiseAModif vAM){
+			TVT.AjouteDebug("effectueModifs");
+			SqlCeConnection myConnection=null;
+			int t=Environment.TickCount & Int32.MaxValue;
+			try{
+				myConnection=new SqlCeConnection(myConnectionString);
+				if (myConnection!=null){
+					myConnection.Open();
+					List<Schedule> sl=vAM.sl;
+					if (sl!=null && sl.Count>0){
+						for (int i=0;i<sl.Count;i++){
+							Schedule s=sl[i];
+							if (s!=null){
+								updateScheduleOuCreeCE(ref myConnection,ref s);
+								if (s.sel!=null && s.sel.Count>0){
+									for (int j=0;j<s.sel.Count;j++){
+										SElement se=s.sel[j];
+										updateSElementOuCreeCE(ref myConnection,ref se,s.CompteurS);
+										if (se._seil!=null && se._seil.Count>0){
+											for (int k=0;k<se._seil.Count;k++){
+												SEItem sei=se._seil[k];
+												if (!sei.lie)
+													updateSEItemOuCreeCE(ref myConnection,ref sei,se.CompteurSE);
+											}
+										}
+									}
+								}
+							}
+						}
+					}
+					List<SElement> sel=vAM.se;
+					if (sel!=null && sel.Count>0){
+						for (int i=0;i<sel.Count;i++){
+							SElement se=sel[i];
+							updateSElementOuCreeCE(ref myConnection,ref se,se.ScheduleID);
+							if (se._seil!=null && se._seil.Count>0){
+								for (int k=0;k<se._seil.Count;k++){
+									SEItem sei=se._seil[k];
+									if (!sei.lie)
+										updateSEItemOuCreeCE(ref myConnection,ref sei,se.CompteurSE);
+								}
+							}
+						}
+					}
+					List<SEItem> sei2=vAM.sei;
+					if (sei2!=null && sei2.Count>0){
+						for (int i=0;i<sei2.Count;i++){
+							SEItem sei=sei2[i];
+							if (!sei.lie)
+								updateSEItemOuCreeCE(ref myConnection,ref sei,sei.SEID);
+						}
+					}
+					if (vAM.SElementAVirer!=null && vAM.SElementAVirer.Count>0){
+						for (int i=0;i<vAM.SElementAVirer.Count;i++){
+							detruitSElementCE(ref myConnection,vAM.SElementAVirer[i]);
+						}
+					}
+					if (vAM.SEItemAVirer!=null && vAM.SEItemAVirer.Count>0){
+						for (int i=0;i<vAM.SEItemAVirer.Count;i++){
+							detruitSEItemCE(ref myConnection,vAM.SEItemAVirer[i]);
+						}
+					}
+					if (vAM.ScheduleAVirer!=null && vAM.ScheduleAVirer.Count>0){
+						for (int i=0;i<vAM.ScheduleAVirer.Count;i++){
+							detruitScheduleCE(ref myConnection,vAM.ScheduleAVirer[i]);
+						}
+					}
+				}
+			}
+			catch (Exception ex){
+				error=ex.Message;
+				TVT.AjouteDebug("effectueModifsCE: error:"+error);
+			}
+			finally {
+				if (myConnection!=null) {
+					if (myConnection.State==ConnectionState.Open)
+						myConnection.Close();
+					myConnection.Dispose();
+				}
+			}
+			if (TVT.traceDuration){
+				int t1=(Environment.TickCount & Int32.MaxValue)-t;
+				TVT.AjouteDebug("effectueModifs: duration of SQL: "+t1.ToString()+"ms");
+			}
+			TVT.AjouteDebug("effectueModifs fin");
+		}
+		public bool deleteDatabaseCE(int myCompanyID){
+			SqlCeConnection myConnection=null;
+			int numCompanies=0;
+			try{
+				myConnection=new SqlCeConnection(myConnectionString);
+				if (myConnection!=null){
+					myConnection.Open();
+					string queryCompanies="SELECT * FROM Companies;";
+					SqlCeCommand queryCompaniescommand = new SqlCeCommand(queryCompanies);
+					queryCompaniescommand.Connection = myConnection;
+					SqlCeDataReader queryCommand = queryCompaniescommand.ExecuteReader();
+					while (queryCommand.Read()){
+						numCompanies++;
+					}
+					queryCommand.Close();
+					queryCommand.Dispose();
+					queryCompaniescommand.Dispose();
+				}
+			}
+			catch (Exception ex){
+				error=ex.Message;
+				TVT.AjouteDebug("deleteDatabaseCE: error:"+error);
+			}
+			finally {
+				if (myConnection!=null) {
+					if (myConnection.State==ConnectionState.Open)
+						myConnection.Close();
+					myConnection.Dispose();
+				}
+			}
+			if (numCompanies<2) {
+				return false;
+			} else {
+				resetDatabaseCE(myCompanyID);
+				return true;
+			}
+		}
+		public RechercheElementRes DoSearchCompleterCE(ref SqlCeConnection myConnection,RechercheElementRes source,RechercheElementInfoT search
+		                              ,int colonne){
+			RechercheElementRes res=source;
+			string myQuery="";
+			switch (search.type){
+				case (int)RechercheElementType.reElementNombre:
+				myQuery="SELECT RensNum.[val] "+
+					" FROM RensNum "+
+					" WHERE (((RensNum.[numeroChamp])="+search.numeroChamp.ToString()+") AND ((RensNum.[numId])="+source.id.ToString()+"))";
+				break;
+				case (int)RechercheElementType.reElementString:
+				myQuery="SELECT RensString.[datas] "+
+					" FROM RensString "+
+					" WHERE (((RensString.[numeroChamp])="+search.numeroChamp.ToString()+") AND ((RensString.[numId])="+source.id.ToString()+"))";
+				break;
+				case (int)RechercheElementType.reElementMemo:
+				myQuery="SELECT RensMemo.[val] "+
+					" FROM RensMemo "+
+					" WHERE (((RensMemo.[numeroChamp])="+search.numeroChamp.ToString()+") AND ((RensMemo.[numId])="+source.id.ToString()+"))";
+				break;
+				case (int)RechercheElementType.reElementDate:
+				myQuery="SELECT RensDate.[val] "+
+					" FROM RensDate "+
+					" WHERE (((RensDate.[numeroChamp])="+search.numeroChamp.ToString()+") AND ((RensDate.[numId])="+source.id.ToString()+"))";
+				break;
+				default:return res;
+			}
+			SqlCeCommand SelectCommand=new SqlCeCommand(myQuery);
+			SelectCommand.Connection = myConnection;
+			SqlCeDataReader myReader = SelectCommand.ExecuteReader();
+			if (myReader.Read())
+			{
+				RechercheElementResColumn cr=new RechercheElementResColumn();
+				cr.id=res.id;
+				switch (search.type){
+					case (int)RechercheElementType.reElementNombre:
+					if (!myReader.IsDBNull(0))
+						cr.valNum=myReader.GetInt32(0);
+					break;
+					case (int)RechercheElementType.reElementString:
+					case (int)RechercheElementType.reElementMemo:
+					if (!myReader.IsDBNull(0))
+						cr.valString=myReader.GetString(0);
+					break;
+					case (int)RechercheElementType.reElementDate:
+					if (!myReader.IsDBNull(0))
+						cr.valDate=myReader.GetDateTime(0);
+					break;
+				}
+				res.columns[colonne]=cr;
+			}
+			myReader.Close();
+			myReader.Dispose();
+			SelectCommand.Dispose();
+			return res;
+		}
+		public List<RechercheElementRes> DoSearchCE(List<RechercheElementInfoT> myQueryL){
+			string myQuery="";
+			List<int> res=null;
+			Dictionary<int,RechercheElementRes> reel=new Dictionary<int, RechercheElementRes>();
+			List<RechercheElementRes> resComplet=null;
+			SqlCeConnection myConnection=null;
+			int t=Environment.TickCount & Int32.MaxValue;
+			try{
+				myConnection=new SqlCeConnection(myConnectionStringRead);
+				if (myConnection!=null){
+					myConnection.Open();
+					for (int i=0;i<myQueryL.Count;i++){
+						if (myQueryL[i].myQuery!=""){
+							myQuery=myQueryL[i].myQuery;
+							SqlCeCommand SelectCommand=new SqlCeCommand(myQuery);
+							SelectCommand.Connection = myConnection;
+							SqlCeDataReader myReader = SelectCommand.ExecuteReader();
+							List<int> res1=new List<int>();
+							while (myReader.Read())
+							{
+								bool found=false;
+								int myCompteur=0;
+								if (!myReader.IsDBNull(0)){
+									myCompteur=myReader.GetInt32(0);
+									res1.Add(myCompteur);
+									found=true;
+								}
+								if (found && myQueryL[i].sort!=0){
+									int type=myQueryL[i].type;
+									RechercheElementResColumn cr=new RechercheElementResColumn();
+									cr.id=myCompteur;
+									switch (type){
+										case (int)RechercheElementType.reElementNombre:
+										if (!myReader.IsDBNull(1))
+											cr.valNum=myReader.GetInt32(1);
+										break;
+										case (int)RechercheElementType.reElementString:
+										case (int)RechercheElementType.reElementMemo:
+										if (!myReader.IsDBNull(1))
+											cr.valString=myReader.GetString(1);
+										break;
+										case (int)RechercheElementType.reElementDate:
+										if (!myReader.IsDBNull(1))
+											cr.valDate=myReader.GetDateTime(1);
+										break;
+									}
+									if (reel.ContainsKey(myCompteur)){
+										RechercheElementRes re=reel[myCompteur];
+										re.columns[i]=cr;
+									}
+									else{
+										RechercheElementRes re=new RechercheElementRes();
+										re.columns=new RechercheElementResColumn[myQueryL.Count];
+										re.id=myCompteur;
+										re.columns[i]=cr;
+										reel.Add(myCompteur,re);
+									}
+								}
+							}
+							myReader.Close();
+							myReader.Dispose();
+							SelectCommand.Dispose();
+							if (myQueryL[i].andOr==0){
+								if (res1.Count==0){
+									res=null;
+									break;
+								}
+								else{
+									if (res==null){
+										res=new List<int>();
+										res.AddRange(res1);
+									}
+									else
+										res.RemoveAll(elem => !res1.Contains(elem));
+								}
+							}
+							else{
+								if (res1.Count>0){
+									if (res==null){
+										res=new List<int>();
+										res.AddRange(res1);
+									}
+									else{
+										List<int> res12=res1.FindAll(elem => !res.Contains(elem));
+										foreach(int i12 in res12){ res.Add(i12); }
+									}
+								}
+							}
+						}
+					}
+					if (res!=null && res.Count>0){
+						resComplet=new List<RechercheElementRes>();
+						for (int i=0;i<res.Count;i++){
+							if (reel.ContainsKey(res[i]))
+								resComplet.Add(reel[res[i]]);
+							else{
+								RechercheElementRes re2=new RechercheElementRes();
+								re2.id=res[i];
+								resComplet.Add(re2);
+							}
+						}
+						for (int i=0;i<myQueryL.Count;i++){
+							if (myQueryL[i].myQuery=="" && myQueryL[i].sort!=0 && myQueryL[i].type!=0){
+								for (int j=0;j<resComplet.Count;j++){
+									resComplet[j]=DoSearchCompleterCE(ref myConnection,resComplet[j],myQueryL[i],i);
+								}
+							}
+						}
+					}
+				}
+			}
+			catch (Exception ex){
+				error=ex.Message;
+				TVT.AjouteDebug("DoSearchCE: error:"+error);
+			}
+			finally {
+				if (myConnection!=null) {
+					if (myConnection.State==ConnectionState.Open)
+						myConnection.Close();
+					myConnection.Dispose();
+				}
+			}
+			if (TVT.traceDuration){
+				int t1=(Environment.TickCount & Int32.MaxValue)-t;
+				TVT.AjouteDebug("DoSearch: duration of SQL:"+t1.ToString()+"ms");
+			}
+			return resComplet;
+		}
+		public List<int> DoSearchQueryCE(string myQuery){
+			List<int> resultat=null;
+			if (myQuery==null || myQuery=="")return null;
+			SqlCeConnection myConnection=null;
+			try{
+				myConnection=new SqlCeConnection(myConnectionStringRead);
+				if (myConnection!=null){
+					myConnection.Open();
+					SqlCeCommand SelectCommand=new SqlCeCommand(myQuery);
+					SelectCommand.Connection = myConnection;
+					SqlCeDataReader myReader = SelectCommand.ExecuteReader();
+					while (myReader.Read())
+					{
+						int myCompteur=0;
+						if (!myReader.IsDBNull(0)){
+							myCompteur=myReader.GetInt32(0);
+							if (resultat==null)
+								resultat=new List<int>();
+							resultat.Add(myCompteur);
+						}
+					}
+					myReader.Close();
+					myReader.Dispose();
+					SelectCommand.Dispose();
+				}
+			}
+			catch (Exception ex){
+				error=ex.Message;
+				TVT.AjouteDebug(error);
+			}
+			finally {
+				if (myConnection!=null) {
+					if (myConnection.State==ConnectionState.Open)
+						myConnection.Close();
+					myConnection.Dispose();
+				}
+			}
+			return resultat;
+		}
+		public void createNewJobCE(int numID,string filename,int mustVLC,string serverFileName,int dirPictures){
+			SqlCeConnection myConnection=null;
+			int t=Environment.TickCount & Int32.MaxValue;
+			try{
+				myConnection=new SqlCeConnection(myConnectionString);
+				if (myConnection!=null){
+					myConnection.Open();
+					string myQuery="";
+					SqlCeCommand myQueryCommand;
+					bool doit=true;
+					myQuery="SELECT jobs.[numID] "+
+						" FROM jobs WHERE ( ((jobs.[typeJob])=1) "+
+						" AND ((jobs.[doneJob])=0) AND ((jobs.[numID])="+numID.ToString()+") );";
+					TVT.AjouteDebug("createNewJob myQuery: "+myQuery);
+					myQueryCommand=new SqlCeCommand(myQuery);
+					myQueryCommand.Connection = myConnection;
+					SqlCeDataReader dataReader=myQueryCommand.ExecuteReader();
+					if (dataReader.Read()){
+						TVT.AjouteDebug("createNewJob: Job is allready there for this ID!");
+						doit=false;
+					}
+					dataReader.Close();
+					dataReader.Dispose();
+					myQueryCommand.Dispose();
+					TVT.AjouteDebug("createNewJob doit: "+doit.ToString());
+					if (doit)
+					{
+						string newdate=DateTime.Now.ToString("yyyy-MM-dd HH:mm");
+						myQuery="INSERT INTO jobs"+
+							"([typeJob],[doneJob],[numID],[v2],[v3],[creationDate],[s1],[s2])"+
+							" VALUES ("+
+							"'1',"+
+							"'0',"+
+							"'"+numID.ToString()+"',"+
+							"'"+mustVLC.ToString()+"',"+
+							"'"+dirPictures.ToString()+"',"+
+							"'"+newdate+"',"+
+							"?,"+
+							"?);";
+						TVT.AjouteDebug(myQuery);
+						myQueryCommand=new SqlCeCommand(myQuery);
+						myQueryCommand.Parameters.Add("@s1",SqlDbType.NVarChar, 255).Value=(filename==null)? "" : filename;
+						myQueryCommand.Parameters.Add("@s2",SqlDbType.NVarChar, 255).Value=(serverFileName==null)? "" : serverFileName;
+						myQueryCommand.Connection = myConnection;
+						myQueryCommand.ExecuteNonQuery();
+						myQueryCommand.Dispose();
+					}
+				}
+			}
+			catch (Exception ex){
+				error=ex.Message;
+				TVT.AjouteDebug("createNewJob error:"+ex.Message);
+			}
+			finally {
+				if (myConnection!=null) {
+					if (myConnection.State==ConnectionState.Open)
+						myConnection.Close();
+					myConnection.Dispose();
+				}
+			}
+			if (TVT.traceDuration){
+				int t1=(Environment.TickCount & Int32.MaxValue)-t;
+				TVT.AjouteDebug("createNewJob: duration of SQL: "+t1.ToString()+"ms");
+			}
+		}
+	}
+	public enum logsType {
+		typeAddElement=3,
+		typeCreateElement=3,
+		typeDeleteElement=5
+	}
+	public enum RechercheElementType {
+		reElementNombre=1,
+		reElementString=2,
+		reElementDate=3,
+		reElementMemo=6
 	}
 }

@@ -67,7 +67,7 @@ namespace QuaviZo.sources
       catch (Exception e)
       {
         error = e.Message;
-        TELREVEX.AjouteDebug("getScheduleGroupsCE error=" + error);
+        TVT.AjouteDebug("getScheduleGroupsCE error=" + error);
       }
       finally
       {
@@ -78,10 +78,10 @@ namespace QuaviZo.sources
           myConnection.Dispose();
         }
       }
-      if (TELREVEX.traceDuration)
+      if (TVT.traceDuration)
       {
         int delai = (System.Environment.TickCount & Int32.MaxValue) - tickCount;
-        TELREVEX.AjouteDebug("getScheduleGroupsList: duration of SQL: " + delai.ToString() + "ms");
+        TVT.AjouteDebug("getScheduleGroupsList: duration of SQL: " + delai.ToString() + "ms");
       }
       return dirItem;
     }
@@ -189,7 +189,7 @@ namespace QuaviZo.sources
       catch (Exception e)
       {
         error = e.Message;
-        TELREVEX.AjouteDebug("getScheduleGroupsList error=" + error);
+        TVT.AjouteDebug("getScheduleGroupsList error=" + error);
       }
       finally
       {
@@ -200,10 +200,10 @@ namespace QuaviZo.sources
           myConnection.Dispose();
         }
       }
-      if (TELREVEX.traceDuration)
+      if (TVT.traceDuration)
       {
         int delai = (System.Environment.TickCount & Int32.MaxValue) - tickCount;
-        TELREVEX.AjouteDebug("getScheduleGroupsList: duration of SQL: " + delai.ToString() + "ms");
+        TVT.AjouteDebug("getScheduleGroupsList: duration of SQL: " + delai.ToString() + "ms");
       }
       return dirItemList;
     }
@@ -220,7 +220,7 @@ namespace QuaviZo.sources
           myConnection.Open();
           string sql = "UPDATE ScheduleGroups SET ScheduleGroups.[name]=?";
           sql += " WHERE ((ScheduleGroups.compteur)=" + id.ToString() + ");";
-          TELREVEX.AjouteDebug("ScheduleGroupsRename:" + sql);
+          TVT.AjouteDebug("ScheduleGroupsRename:" + sql);
           SqlCeCommand myCommand = new SqlCeCommand(sql);
 
           myCommand.Parameters.Add("@name", SqlDbType.NVarChar, 50).Value = name;
@@ -233,7 +233,7 @@ namespace QuaviZo.sources
       catch (Exception e)
       {
         error = e.Message;
-        TELREVEX.AjouteDebug("ScheduleGroupsRename error=" + error);
+        TVT.AjouteDebug("ScheduleGroupsRename error=" + error);
       }
       finally
       {
@@ -244,10 +244,10 @@ namespace QuaviZo.sources
           myConnection.Dispose();
         }
       }
-      if (TELREVEX.traceDuration)
+      if (TVT.traceDuration)
       {
         int delai = (System.Environment.TickCount & Int32.MaxValue) - tickCount;
-        TELREVEX.AjouteDebug("ScheduleGroupsRename: duration of SQL: " + delai.ToString() + "ms");
+        TVT.AjouteDebug("ScheduleGroupsRename: duration of SQL: " + delai.ToString() + "ms");
       }
     }
 
@@ -301,7 +301,7 @@ namespace QuaviZo.sources
             leng += 1;
             myCommand.Parameters.Add("@condSEI", SqlDbType.NVarChar, leng * 2).Value = mi.condSEI;
           }
-          TELREVEX.AjouteDebug("updateModifsScheduleGroups:" + sql);
+          TVT.AjouteDebug("updateModifsScheduleGroups:" + sql);
 
           myCommand.ExecuteNonQuery();
           myCommand.Dispose();
@@ -311,7 +311,7 @@ namespace QuaviZo.sources
       catch (Exception e)
       {
         error = e.Message;
-        TELREVEX.AjouteDebug("updateModifsScheduleGroups error:" + error);
+        TVT.AjouteDebug("updateModifsScheduleGroups error:" + error);
       }
       finally
       {
@@ -322,10 +322,10 @@ namespace QuaviZo.sources
           myConnection.Dispose();
         }
       }
-      if (TELREVEX.traceDuration)
+      if (TVT.traceDuration)
       {
         int delai = (System.Environment.TickCount & Int32.MaxValue) - tickCount;
-        TELREVEX.AjouteDebug("updateModifsScheduleGroups: duration of SQL: " + delai.ToString() + "ms");
+        TVT.AjouteDebug("updateModifsScheduleGroups: duration of SQL: " + delai.ToString() + "ms");
       }
     }
 
@@ -397,7 +397,7 @@ namespace QuaviZo.sources
       catch (Exception e)
       {
         error = e.Message;
-        TELREVEX.AjouteDebug("ScheduleGroupsDelete: error=" + error);
+        TVT.AjouteDebug("ScheduleGroupsDelete: error=" + error);
       }
       finally
       {
@@ -408,10 +408,10 @@ namespace QuaviZo.sources
           myConnection.Dispose();
         }
       }
-      if (TELREVEX.traceDuration)
+      if (TVT.traceDuration)
       {
         int delai = (System.Environment.TickCount & Int32.MaxValue) - tickCount;
-        TELREVEX.AjouteDebug("ScheduleGroupsDelete: duration of SQL: " + delai.ToString() + "ms");
+        TVT.AjouteDebug("ScheduleGroupsDelete: duration of SQL: " + delai.ToString() + "ms");
       }
     }
 
@@ -435,7 +435,7 @@ namespace QuaviZo.sources
           sql += "'" + type.ToString() + "',";
           sql += "'0');";
 
-          TELREVEX.AjouteDebug("ScheduleGroupsAddSubLevel:" + master.ToString() + " name:" + name);
+          TVT.AjouteDebug("ScheduleGroupsAddSubLevel:" + master.ToString() + " name:" + name);
           if (name == null)
           {
             name = "";
@@ -462,7 +462,7 @@ namespace QuaviZo.sources
       catch (Exception e)
       {
         error = e.Message;
-        TELREVEX.AjouteDebug("ScheduleGroupsAddSubLevel: error=" + error);
+        TVT.AjouteDebug("ScheduleGroupsAddSubLevel: error=" + error);
       }
       finally
       {
@@ -473,10 +473,10 @@ namespace QuaviZo.sources
           myConnection.Dispose();
         }
       }
-      if (TELREVEX.traceDuration)
+      if (TVT.traceDuration)
       {
         int delai = (System.Environment.TickCount & Int32.MaxValue) - tickCount;
-        TELREVEX.AjouteDebug("ScheduleGroupsAddSubLevel: duration of SQL: " + delai.ToString() + "ms");
+        TVT.AjouteDebug("ScheduleGroupsAddSubLevel: duration of SQL: " + delai.ToString() + "ms");
       }
       return wc;
     }
@@ -503,7 +503,7 @@ namespace QuaviZo.sources
           sql += "'" + type.ToString() + "',";
           sql += "'0');";
 
-          TELREVEX.AjouteDebug("ScheduleGroupsAddSubLevel:" + level.ToString() + " name:" + name);
+          TVT.AjouteDebug("ScheduleGroupsAddSubLevel:" + level.ToString() + " name:" + name);
           if (name == null)
           {
             name = "";
@@ -540,10 +540,10 @@ namespace QuaviZo.sources
           myConnection.Dispose();
         }
       }
-      if (TELREVEX.traceDuration)
+      if (TVT.traceDuration)
       {
         int delai = (System.Environment.TickCount & Int32.MaxValue) - tickCount;
-        TELREVEX.AjouteDebug("creeScheduleGroup: duration of SQL: " + delai.ToString() + "ms");
+        TVT.AjouteDebug("creeScheduleGroup: duration of SQL: " + delai.ToString() + "ms");
       }
       return wc;
     }
@@ -573,7 +573,7 @@ namespace QuaviZo.sources
           sql += "'0',";
           sql += "'0');";
 
-          TELREVEX.AjouteDebug("ScheduleGroupsAddSubLevel:" + level.ToString() + " name:" + name);
+          TVT.AjouteDebug("ScheduleGroupsAddSubLevel:" + level.ToString() + " name:" + name);
           if (name == null)
           {
             name = "";
@@ -604,10 +604,10 @@ namespace QuaviZo.sources
           myConnection.Dispose();
         }
       }
-      if (TELREVEX.traceDuration)
+      if (TVT.traceDuration)
       {
         int delai = (System.Environment.TickCount & Int32.MaxValue) - tickCount;
-        TELREVEX.AjouteDebug("ScheduleGroupsCreateGroup: duration of SQL: " + delai.ToString() + "ms");
+        TVT.AjouteDebug("ScheduleGroupsCreateGroup: duration of SQL: " + delai.ToString() + "ms");
       }
       return resultat;
     }
@@ -651,7 +651,7 @@ namespace QuaviZo.sources
       catch (Exception e)
       {
         error = e.Message;
-        TELREVEX.AjouteDebug("readAllSEItemOfScheduleGroup: error=" + error);
+        TVT.AjouteDebug("readAllSEItemOfScheduleGroup: error=" + error);
       }
       finally
       {
@@ -662,10 +662,10 @@ namespace QuaviZo.sources
           myConnection.Dispose();
         }
       }
-      if (TELREVEX.traceDuration)
+      if (TVT.traceDuration)
       {
         int delai = (System.Environment.TickCount & Int32.MaxValue) - tickCount;
-        TELREVEX.AjouteDebug("readAllSEItemOfScheduleGroup: duration of SQL: " + delai.ToString() + "ms");
+        TVT.AjouteDebug("readAllSEItemOfScheduleGroup: duration of SQL: " + delai.ToString() + "ms");
       }
       return themesItemsList;
     }
@@ -707,7 +707,7 @@ namespace QuaviZo.sources
       catch (Exception e)
       {
         error = e.Message;
-        TELREVEX.AjouteDebug("readAllSEItemOfScheduleGroup: error=" + error);
+        TVT.AjouteDebug("readAllSEItemOfScheduleGroup: error=" + error);
       }
       finally
       {
@@ -718,10 +718,10 @@ namespace QuaviZo.sources
           myConnection.Dispose();
         }
       }
-      if (TELREVEX.traceDuration)
+      if (TVT.traceDuration)
       {
         int delai = (System.Environment.TickCount & Int32.MaxValue) - tickCount;
-        TELREVEX.AjouteDebug("readAllSEItemOfScheduleGroup: duration of SQL: " + delai.ToString() + "ms");
+        TVT.AjouteDebug("readAllSEItemOfScheduleGroup: duration of SQL: " + delai.ToString() + "ms");
       }
       return toReturn;
     }
@@ -756,10 +756,10 @@ namespace QuaviZo.sources
           myConnection.Dispose();
         }
       }
-      if (TELREVEX.traceDuration)
+      if (TVT.traceDuration)
       {
         int delai = (System.Environment.TickCount & Int32.MaxValue) - tickCount;
-        TELREVEX.AjouteDebug("saveScheduleGroup: duration of SQL: " + delai.ToString() + "ms");
+        TVT.AjouteDebug("saveScheduleGroup: duration of SQL: " + delai.ToString() + "ms");
       }
     }
 
@@ -813,7 +813,7 @@ namespace QuaviZo.sources
       catch (Exception e)
       {
         error = e.Message;
-        TELREVEX.AjouteDebug(error);
+        TVT.AjouteDebug(error);
       }
       finally
       {
@@ -824,14 +824,29 @@ namespace QuaviZo.sources
           myConnection.Dispose();
         }
       }
-      if (TELREVEX.traceDuration)
+      if (TVT.traceDuration)
       {
         int delai = (System.Environment.TickCount & Int32.MaxValue) - tickCount;
-        TELREVEX.AjouteDebug("getCompaniesLevelsList: duration of SQL: " + delai.ToString() + "ms");
+        TVT.AjouteDebug("getCompaniesLevelsList: duration of SQL: " + delai.ToString() + "ms");
       }
       return companiesLevelsList;
     }
 
 
+
+    public SEItem readSEItemCE(SqlCeDataReader myReader)
+    {
+      SEItem SEI = new SEItem();
+      if (!myReader.IsDBNull(0)) SEI.CompteurSEI = myReader.GetInt32(0);
+      if (!myReader.IsDBNull(1)) SEI.SEID = myReader.GetInt32(1);
+      if (!myReader.IsDBNull(2)) SEI.MediaItemID = myReader.GetInt32(2);
+      if (!myReader.IsDBNull(3)) SEI.typeSEI = myReader.GetInt32(3);
+      if (!myReader.IsDBNull(4)) SEI.order = myReader.GetInt32(4);
+      if (!myReader.IsDBNull(5)) SEI._condSEI = myReader.GetString(5);
+      if (!myReader.IsDBNull(6)) SEI._duration = myReader.GetInt32(6);
+      if (!myReader.IsDBNull(7)) SEI._paramSEI = myReader.GetString(7);
+      if (!myReader.IsDBNull(8)) SEI._FlagsWA = myReader.GetInt32(8);
+      return SEI;
+    }
   }
 }
