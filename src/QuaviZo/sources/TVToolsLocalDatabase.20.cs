@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Data.SqlServerCe;
 using System.Drawing.Imaging;
 
 using System.Linq;
@@ -344,6 +345,162 @@ namespace QuaviZo.sources
             sqlConnection.Close();
           sqlConnection.Dispose();
         }
+      }
+      return mil;
+    }
+
+    public List<MediaItems> getMediaItemsList(int company_ID, TELREVEXUser user)
+    {
+      switch (TVT.typeDB)
+      {
+        case 1:
+          return getMediaItemsListCE(company_ID, user, 0);
+        case 2:
+          return getMediaItemsListSQL(company_ID, user, 0);
+      }
+      return null;
+    }
+
+    public List<MediaItems> getMediaItemsListCE(int company_ID, TELREVEXUser user, int type)
+    {
+      List<MediaItems> mil = new List<MediaItems>();
+
+      SqlCeConnection myConnection = null;
+      int tickCount = Environment.TickCount & Int32.MaxValue;
+      try
+      {
+        myConnection = new SqlCeConnection(myConnectionStringRead);
+        if (myConnection != null)
+        {
+          bool secu = false;
+          if (user != null)
+          {
+            if (user.headLevelDesigns != 0) secu = true;
+            if (user.headLevelVideos != 0) secu = true;
+            if (user.headLevelTemplates != 0) secu = true;
+            if (user.headLevelDatabase != 0) secu = true;
+            if (user.headLevelTemplates1b != 0) secu = true;
+          }
+          secu = false;
+
+          myConnection.Open();
+          string query;
+          if (type != 0)
+          {
+            type--;
+            if (company_ID != 0)
+              query = "SELECT * FROM MediaItems WHERE (((MediaItems.company_ID)=" + company_ID.ToString() + ") AND ((MediaItems.type)=" + type.ToString() + ") ) ORDER BY MediaItems.compteur;";
+            else
+              query = "SELECT * FROM MediaItems WHERE ((MediaItems.type)=" + type.ToString() + ");";
+          }
+          else
+          {
+            if (company_ID != 0)
+              query = "SELECT * FROM MediaItems WHERE (((MediaItems.company_ID)=" + company_ID.ToString() + ")) ORDER BY MediaItems.compteur;";
+            else
+              query = "SELECT * FROM MediaItems;";
+          }
+          SqlCeCommand cmd = new SqlCeCommand(query);
+          cmd.Connection = myConnection;
+          SqlCeDataReader reader = cmd.ExecuteReader();
+
+          while (reader.Read())
+          {
+            MediaItems item = new MediaItems();
+              if (!reader.IsDBNull(0)) item.compteur = reader.GetInt32(0);
+              if (!reader.IsDBNull(1)) item.type = reader.GetInt32(1);
+              if (!reader.IsDBNull(2)) item.level = reader.GetInt32(2);
+              if (!reader.IsDBNull(3)) item.name = reader.GetString(3);
+              if (!reader.IsDBNull(4)) item.dirType = reader.GetInt32(4);
+              if (!reader.IsDBNull(5)) item.title = reader.GetString(5);
+              if (!reader.IsDBNull(6)) item.description = reader.GetString(6);
+              if (!reader.IsDBNull(7)) item.subtype = reader.GetString(7);
+              if (!reader.IsDBNull(8)) item.sizex = reader.GetInt32(8);
+              if (!reader.IsDBNull(9)) item.sizey = reader.GetInt32(9);
+              if (!reader.IsDBNull(10)) item.lastModified = reader.GetDateTime(10);
+              if (!reader.IsDBNull(11)) item.company_ID = reader.GetInt32(11);
+              if (!reader.IsDBNull(13)) item.duration = reader.GetInt32(13);
+              if (!reader.IsDBNull(14)) item.paramSEI = reader.GetString(14);
+              if (!reader.IsDBNull(15)) item.condSEI = reader.GetString(15);
+              if (!reader.IsDBNull(16)) item.descriptionRTF = reader.GetString(16);
+              if (!reader.IsDBNull(17)) item._typeIDRens = reader.GetInt32(17);
+              if (!reader.IsDBNull(18)) item.realName = reader.GetString(18);
+              if (!reader.IsDBNull(19)) item.created = reader.GetDateTime(19);
+              if (!reader.IsDBNull(20)) item.encoded = reader.GetInt32(20);
+              if (!reader.IsDBNull(21)) item.masterLevel = reader.GetInt32(21);
+              if (!reader.IsDBNull(22)) item.Param6 = reader.GetString(22);
+              if (!reader.IsDBNull(23)) item.canvaId = reader.GetString(23);
+              if (!reader.IsDBNull(24)) item.createdBy = reader.GetString(24);
+              if (!reader.IsDBNull(25)) item.lastModifiedBy = reader.GetString(25);
+              if (!reader.IsDBNull(26)) item.nameForSearch = reader.GetString(26);
+            try
+            {
+                if (reader.FieldCount > 27 && !reader.IsDBNull(27)) item.archived = reader.GetBoolean(27);
+                if (reader.FieldCount > 28 && !reader.IsDBNull(28)) item.archivedDate = reader.GetDateTime(28);
+                if (reader.FieldCount > 29 && !reader.IsDBNull(29)) item.archiveType = reader.GetInt32(29);
+                if (reader.FieldCount > 30 && !reader.IsDBNull(30)) item.archivedBy = reader.GetInt32(30);
+                if (reader.FieldCount > 31 && !reader.IsDBNull(31)) item.archivedByEmail = reader.GetString(31);
+            }
+            catch
+            {
+            }
+            item.change = false;
+
+            bool flag = true;
+            if (item.level != 0)
+            {
+              if (secu)
+              {
+                switch (item.type)
+                {
+                  case 0: //design
+                    if ((user.headLevelDesigns != 0) && (item.masterLevel != user.headLevelDesigns))
+                      flag = false;
+                    break;
+                  case 1: //video
+                    if ((user.headLevelVideos != 0) && (item.masterLevel != user.headLevelVideos))
+                      flag = false;
+                    break;
+                  case 4: //template
+                    if ((user.headLevelTemplates != 0) && (item.masterLevel != user.headLevelTemplates))
+                      flag = false;
+                    break;
+                  case 5: //datamatrix
+                    if ((user.headLevelDatabase != 0) && (item.masterLevel != user.headLevelDatabase))
+                      flag = false;
+                    break;
+                  case 6: //templates 1b.
+                    if ((user.headLevelTemplates1b != 0) && (item.masterLevel != user.headLevelTemplates1b))
+                      flag = false;
+                    break;
+                }
+              }
+            }
+            if (flag) mil.Add(item);
+          }
+          reader.Close();
+          reader.Dispose();
+          cmd.Dispose();
+        }
+      }
+      catch (Exception myE)
+      {
+        error = "getMediaItemsListCE error=" + myE.Message;
+        TVT.AjouteDebug(error);
+      }
+      finally
+      {
+        if (myConnection != null)
+        {
+          if (myConnection.State == ConnectionState.Open)
+            myConnection.Close();
+          myConnection.Dispose();
+        }
+      }
+      if (TVT.traceDuration)
+      {
+        int delai = (Environment.TickCount & Int32.MaxValue) - tickCount;
+        TVT.AjouteDebug("getMediaItemsList: duration of SQL: " + delai.ToString() + "ms");
       }
       return mil;
     }

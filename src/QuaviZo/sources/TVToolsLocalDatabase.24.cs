@@ -339,6 +339,74 @@ namespace QuaviZo.sources
                 AjouteDebugSQL("logsCleanSQL error:" + error1.Message);
             }
         }
+
+        public void CleanupExpiredTokens()
+        {
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+                    string cmdText = "DELETE FROM RefreshTokens WHERE (RefreshTokens.expires_at<@maDate) OR (RefreshTokens.is_revoked=1);";
+                    SqlCommand myCommand = new SqlCommand(cmdText);
+                    myCommand.Connection = myConnection;
+                    myCommand.CommandTimeout = 300;
+                    myCommand.Parameters.Add("@maDate", SqlDbType.DateTime).Value = DateTime.Now;
+                    myCommand.ExecuteNonQuery();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception error1)
+            {
+                error = error1.Message;
+                AjouteDebugSQL("CleanupExpiredTokens error:" + error);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                        myConnection.Close();
+                    myConnection.Dispose();
+                }
+            }
+        }
+
+        public void ViewbagCleanupExpiredEntriesSQL()
+        {
+            SqlConnection myConnection = null;
+            try
+            {
+                myConnection = new SqlConnection(myConnectionString);
+                if (myConnection != null)
+                {
+                    myConnection.Open();
+                    string cmdText = "DELETE FROM UserSessionCache WHERE (UserSessionCache.ExpiresAt<@maDate);";
+                    SqlCommand myCommand = new SqlCommand(cmdText);
+                    myCommand.Connection = myConnection;
+                    myCommand.CommandTimeout = 300;
+                    myCommand.Parameters.Add("@maDate", SqlDbType.DateTime).Value = DateTime.Now;
+                    myCommand.ExecuteNonQuery();
+                    myCommand.Dispose();
+                }
+            }
+            catch (Exception error1)
+            {
+                error = error1.Message;
+                AjouteDebugSQL("ViewbagCleanupExpiredEntriesSQL error:" + error);
+            }
+            finally
+            {
+                if (myConnection != null)
+                {
+                    if (myConnection.State == ConnectionState.Open)
+                        myConnection.Close();
+                    myConnection.Dispose();
+                }
+            }
+        }
         #endregion cleanup
 
         #region logsStats

@@ -423,5 +423,109 @@ namespace QuaviZo.sources
                 AjouteDebugSQL($"ProcessComplexFilter [Profondeur {depth}] - Filtre complexe final: {filterSql}");
                 return filterSql;
             }
+
+            private string ProcessSimpleFilter(string field, string op, object value, SqlCommand command)
+            {
+                AjouteDebugSQL($"ProcessSimpleFilter - Début avec champ={field}, op={op}, valeur={value}");
+
+                // Validation du nom de colonne pour éviter l'injection SQL
+                if (string.IsNullOrEmpty(field) || !IsValidColumnName(field))
+                {
+                    AjouteDebugSQL($"ProcessSimpleFilter - Colonne refusée: {field}");
+                    return "";
+                }
+
+                object val = value;
+                if (val is JValue)
+                {
+                    val = (val as JValue).Value;
+                }
+
+                string column = "[" + field + "]";
+                string lowerOp = (op ?? "").ToLowerInvariant();
+
+                if (val == null)
+                {
+                    if (lowerOp == "=" || lowerOp == "equal")
+                        return column + " IS NULL";
+                    if (lowerOp == "<>" || lowerOp == "notequal")
+                        return column + " IS NOT NULL";
+                    AjouteDebugSQL($"ProcessSimpleFilter - Valeur nulle pour l'opérateur {op}");
+                    return "";
+                }
+
+                string paramName = "@filtre" + command.Parameters.Count.ToString();
+                string sql;
+                switch (lowerOp)
+                {
+                    case "=":
+                    case "equal":
+                        sql = column + "=" + paramName;
+                        break;
+                    case "<>":
+                    case "notequal":
+                        sql = column + "<>" + paramName;
+                        break;
+                    case ">":
+                    case "greaterthan":
+                        sql = column + ">" + paramName;
+                        break;
+                    case ">=":
+                    case "greaterthanorequal":
+                        sql = column + ">=" + paramName;
+                        break;
+                    case "<":
+                    case "lessthan":
+                        sql = column + "<" + paramName;
+                        break;
+                    case "<=":
+                    case "lessthanorequal":
+                        sql = column + "<=" + paramName;
+                        break;
+                    case "contains":
+                        sql = column + " LIKE " + paramName;
+                        val = "%" + val.ToString() + "%";
+                        break;
+                    case "notcontains":
+                        sql = column + " NOT LIKE " + paramName;
+                        val = "%" + val.ToString() + "%";
+                        break;
+                    case "startswith":
+                        sql = column + " LIKE " + paramName;
+                        val = val.ToString() + "%";
+                        break;
+                    case "endswith":
+                        sql = column + " LIKE " + paramName;
+                        val = "%" + val.ToString();
+                        break;
+                    default:
+                        AjouteDebugSQL($"ProcessSimpleFilter - Opérateur non géré: {op}");
+                        return "";
+                }
+
+                command.Parameters.AddWithValue(paramName, val);
+                AjouteDebugSQL($"ProcessSimpleFilter - Filtre simple final: {sql}");
+                return sql;
+            }
+
+            private string ProcessPairFilter(IList pair, string condition, SqlCommand command, int depth)
+            {
+                AjouteDebugSQL($"ProcessPairFilter - Début avec condition={condition}, depth={depth}");
+
+                string logicOp = string.Equals(condition, "and", StringComparison.OrdinalIgnoreCase) ? " AND " : " OR ";
+
+                // Le premier élément est soit un filtre, soit le SQL déjà produit par la paire précédente
+                string left = pair[1] is string ? (string)pair[1] : ConvertFilterToSql(pair[1], command, depth + 1);
+                string right = ConvertFilterToSql(pair[2], command, depth + 1);
+
+                if (string.IsNullOrEmpty(left))
+                    return right ?? "";
+                if (string.IsNullOrEmpty(right))
+                    return left;
+
+                string filterSql = "(" + left + ")" + logicOp + "(" + right + ")";
+                AjouteDebugSQL($"ProcessPairFilter [Profondeur {depth}] - Filtre de paire final: {filterSql}");
+                return filterSql;
+            }
         }
     }

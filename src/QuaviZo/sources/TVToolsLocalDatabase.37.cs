@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.Sql;
 using System.Data.SqlClient;
+using System.Data.SqlServerCe;
 using System.Reflection;
 using QuaviZo.sources;
 
@@ -461,6 +462,217 @@ namespace QuaviZo.sources
 			{
 				error = e.Message;
 				AjouteDebugSQL("sauveOptionsCE error=" + error.ToString());
+			}
+			finally
+			{
+				if (conn != null)
+				{
+					if (conn.State == System.Data.ConnectionState.Open)
+						conn.Close();
+					conn.Dispose();
+				}
+			}
+		}
+
+		public TVTOptionsEVW chargeOptions(int company_ID, bool special)
+		{
+			switch (TVT.typeDB)
+			{
+				case 1:
+					return chargeOptionsCE(company_ID, special);
+				case 2:
+					return chargeOptionsSQL(company_ID, special);
+			}
+			return null;
+		}
+
+		public void sauveOptions(TVTOptionsEVW tvto, int company_ID)
+		{
+			switch (TVT.typeDB)
+			{
+				case 1:
+					sauveOptionsCE(tvto, company_ID);
+					return;
+				case 2:
+					sauveOptionsSQL(tvto, company_ID);
+					return;
+			}
+		}
+
+		public TVTOptionsEVW chargeOptionsCE(int company_ID, bool special)
+		{
+			TVTOptionsEVW tvto = null;
+			error = null;
+			SqlCeConnection conn = null;
+			try
+			{
+				conn = new SqlCeConnection(myConnectionStringRead);
+
+				if (conn != null)
+				{
+					conn.Open();
+
+					// il faut s'assurer que la base soit à jour!
+					if (special) updateDatabaseDefinitionCE(ref conn);
+
+					string myQuery = "SELECT * FROM mainOptions WHERE ((mainOptions.company_ID)=" + company_ID.ToString() + ");";
+					SqlCeCommand cmd = new SqlCeCommand(myQuery);
+					cmd.Connection = conn;
+					SqlCeDataReader reader = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
+
+					if (reader.Read())
+					{
+						tvto = new TVTOptionsEVW();
+
+						if (reader["tvtoolsLocalDir"] != null)
+						{
+							tvto.tvtoolsLocalDir = reader["tvtoolsLocalDir"].ToString();
+						}
+						else
+						{
+							tvto.tvtoolsLocalDir = null;
+						}
+
+						int i = 0;
+						for (i = 0; i < tvto.optionsNumber; i++)
+						{
+							string myS = "bufSX" + (i + 1).ToString();
+
+							if (reader[myS] != null)
+							{
+								tvto.bufSX[i] = reader[myS].ToString();
+							}
+							else
+							{
+								tvto.bufSX[i] = null;
+							}
+
+							myS = "bufVX" + (i + 1).ToString();
+							if (reader[myS] != null)
+							{
+								string mySS = reader[myS].ToString();
+								tvto.bufVX[i] = myIntParse(mySS);
+							}
+							else
+							{
+								tvto.bufVX[i] = 0;
+							}
+						}
+						if (tvto.bufSX[11] == null || tvto.bufSX[11] == "")
+						{
+							if (tvto.bufSX[10] != null && tvto.bufSX[10] != "")
+							{
+								tvto.bufSX[11] = tvto.bufSX[10] + "/videos";
+							}
+						}
+						try
+						{
+							String myS = "bufMemo1";
+							if (reader[myS] != null)
+							{
+								tvto.bufMemo1 = reader[myS].ToString();
+							}
+							else
+							{
+								tvto.bufMemo1 = null;
+							}
+							myS = "bufMemo2";
+							if (reader[myS] != null)
+							{
+								tvto.bufMemo2 = reader[myS].ToString();
+							}
+							else
+							{
+								tvto.bufMemo2 = null;
+							}
+						}
+						catch { }
+						ok = 1;
+					}
+					reader.Close();
+					reader.Dispose();
+					cmd.Dispose();
+				}
+			}
+			catch (Exception e)
+			{
+				error = e.Message;
+				TVT.AjouteDebug("chargeOptionsCE error=" + error.ToString());
+			}
+			finally
+			{
+				if (conn != null)
+				{
+					if (conn.State == System.Data.ConnectionState.Open)
+						conn.Close();
+					conn.Dispose();
+				}
+			}
+
+			return tvto;
+		}
+
+		public void sauveOptionsCE(TVTOptionsEVW tvto, int company_ID)
+		{
+			error = null;
+			SqlCeConnection conn = null;
+			try
+			{
+				conn = new SqlCeConnection(myConnectionString);
+
+				if (conn != null)
+				{
+					conn.Open();
+					// si les option n'existent pas on les crée
+					string myQuery = "SELECT * FROM mainOptions WHERE ((mainOptions.company_ID)=" + company_ID.ToString() + ");";
+					SqlCeCommand cmd = new SqlCeCommand(myQuery);
+					cmd.Connection = conn;
+					bool bCreateOptions = false;
+					SqlCeDataReader reader = cmd.ExecuteReader();
+					if (!reader.Read())
+					{
+						bCreateOptions = true;
+					}
+					reader.Close();
+					reader.Dispose();
+					cmd.Dispose();
+					if (bCreateOptions)
+					{
+						TVT.AjouteDebug("cannot find Options in mainOptions Table. ReCreate Options for this company");
+						myQuery = "INSERT INTO mainOptions([company_ID]) VALUES ('" + company_ID.ToString() + "');";
+						cmd = new SqlCeCommand(myQuery);
+						cmd.Connection = conn;
+						cmd.ExecuteNonQuery();
+						cmd.Dispose();
+					}
+
+					myQuery = "UPDATE mainOptions SET ";
+					myQuery += "mainOptions.[tvtoolsLocalDir]=?,";
+					int i = 0;
+					for (i = 0; i < tvto.optionsNumber; i++)
+						myQuery += " mainOptions.[bufVX" + (i + 1).ToString() + "]='" + tvto.bufVX[i].ToString() + "',";
+					for (i = 2; i < tvto.optionsNumber; i++)
+						myQuery += " mainOptions.[bufSX" + (i + 1).ToString() + "]=?,";
+
+					myQuery += " mainOptions.[bufMemo1]=?,mainOptions.[bufMemo2]=? WHERE ((mainOptions.company_ID)=" + company_ID.ToString() + ");";
+					cmd = new SqlCeCommand(myQuery);
+					cmd.Parameters.Add("@tvtoolsLocalDir", System.Data.SqlDbType.NVarChar, 255).Value = tvto.tvtoolsLocalDir ?? "";
+					for (i = 2; i < tvto.optionsNumber; i++)
+					{
+						String name = "@bufSX" + (i + 1).ToString();
+						cmd.Parameters.Add(name, System.Data.SqlDbType.NVarChar, 255).Value = tvto.bufSX[i] ?? "";
+					}
+					cmd.Parameters.Add("@bufMemo1", System.Data.SqlDbType.NVarChar, 4000).Value = tvto.bufMemo1 ?? "";
+					cmd.Parameters.Add("@bufMemo2", System.Data.SqlDbType.NVarChar, 4000).Value = tvto.bufMemo2 ?? "";
+					cmd.Connection = conn;
+					cmd.ExecuteNonQuery();
+					cmd.Dispose();
+				}
+			}
+			catch (Exception e)
+			{
+				error = e.Message;
+				TVT.AjouteDebug("sauveOptionsCE error=" + error.ToString());
 			}
 			finally
 			{

@@ -926,4 +926,9 @@ namespace QuaviZo.sources
             return rVal;
         }
     }
+
+    public enum LogType
+    {
+        ltUpdateScheduleLevel = 7
+    }
 }
