@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Data.SqlServerCe;
+using QuaviZo.sources;
 
 namespace QuaviZo
 {
@@ -6,8 +10,69 @@ namespace QuaviZo
     {
         public static int Main(string[] args)
         {
-            Console.WriteLine("usage: QuaviZo.exe <data directory>");
-            return 1;
+            if (args.Length != 1)
+            {
+                Console.WriteLine("usage: QuaviZo.exe <data directory>");
+                return 1;
+            }
+            masterTVTClass TVT = Start(args[0]);
+            tvtClass tvt = TVT.tvt;
+            List<string> roots = new List<string>();
+            foreach (MediaItems mi in tvt.list_mil)
+            {
+                if (mi.level == 0) roots.Add(mi.title);
+            }
+            Console.WriteLine("company levels: " + tvt.list_cll.Count);
+            Console.WriteLine("schedule levels: " + tvt.list_sll.Count);
+            Console.WriteLine("schedule groups: " + tvt.list_sgl.Count);
+            Console.WriteLine("media items: " + tvt.list_mil.Count + " (root folders: " + string.Join(", ", roots) + ")");
+            Console.WriteLine("users: " + tvt.TVTUserL.Count);
+            Console.WriteLine("user groups: " + tvt.TVTUserGroupL.Count);
+            Console.WriteLine("info fields: " + tvt.m_nomsChamps.Count);
+            Console.WriteLine("categories: " + tvt.m_rensCategory.Count);
+            Console.WriteLine("lists: " + tvt.m_RensListeDef.Count);
+            Console.WriteLine("dashboards: " + tvt.list_tvapl.Count);
+            Console.WriteLine("messages: " + tvt.list_tvmpl.Count);
+            Console.WriteLine("languages: " + tvt.list_langues.ldi.Count);
+            if (!string.IsNullOrEmpty(TVT.tvtEVW.error))
+            {
+                Console.WriteLine("error: " + TVT.tvtEVW.error);
+                return 2;
+            }
+            return 0;
+        }
+
+        // crée le contexte sur le répertoire de données, la base CE si elle n'existe pas, puis charge les données
+        public static masterTVTClass Start(string dataDirectory)
+        {
+            masterTVTClass TVT = new masterTVTClass(dataDirectory, 0, true);
+            TVT.typeDB = masterTVTClass.DBCE;
+            TVT.extDB = "sdf";
+            string dataSource = Path.Combine(dataDirectory, "TVTools." + TVT.extDB);
+            bool nouvelle = !File.Exists(dataSource);
+            TVT.tvtEVW = new TVToolsLocalDatabase(TVT, dataSource, "QuaviZo");
+            if (nouvelle)
+            {
+                new SqlCeEngine(TVT.tvtEVW.myConnectionString).CreateDatabase();
+                using (SqlCeConnection myConnection = new SqlCeConnection(TVT.tvtEVW.myConnectionString))
+                {
+                    myConnection.Open();
+                    string req = "";
+                    foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TVToolsLocalDatabaseCE.sql")))
+                    {
+                        if (line.StartsWith("--")) continue;
+                        req += line + "\n";
+                        if (line.TrimEnd().EndsWith(";"))
+                        {
+                            using (SqlCeCommand cmd = new SqlCeCommand(req, myConnection)) cmd.ExecuteNonQuery();
+                            req = "";
+                        }
+                    }
+                }
+            }
+            TVT.tvtEVW.updateDatabaseDefinitionCE();
+            TVT.loadDatas(0, 0, null);
+            return TVT;
         }
     }
 }

@@ -344,7 +344,7 @@ namespace QuaviZo.sources
                         {
                             myConnection.Open();
 
-                            sSQLStr = "INSERT INTO Languages([name],[extension ],[filename]) VALUES (";
+                            sSQLStr = "INSERT INTO Languages([name],[extension],[filename]) VALUES (";
                             sSQLStr += "?,";
                             sSQLStr += "?,";
                             sSQLStr += "?);";

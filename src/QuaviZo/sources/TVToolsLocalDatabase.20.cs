@@ -349,7 +349,7 @@ namespace QuaviZo.sources
       return mil;
     }
 
-    public List<MediaItems> getMediaItemsList(int company_ID, TELREVEXUser user)
+    public List<MediaItems> getMediaItemsList(int company_ID, TVTUser user)
     {
       switch (TVT.typeDB)
       {
@@ -361,7 +361,7 @@ namespace QuaviZo.sources
       return null;
     }
 
-    public List<MediaItems> getMediaItemsListCE(int company_ID, TELREVEXUser user, int type)
+    public List<MediaItems> getMediaItemsListCE(int company_ID, TVTUser user, int type)
     {
       List<MediaItems> mil = new List<MediaItems>();
 

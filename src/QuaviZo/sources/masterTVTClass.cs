@@ -750,7 +750,7 @@ namespace QuaviZo.sources
 
         void regardeSiHeadMediaItemsCree()
         {
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < 6; i++)
             {
                 regardeSiHeadMediaItemsCree(i);
             }
