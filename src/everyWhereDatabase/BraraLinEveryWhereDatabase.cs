@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
-using System.Windows.Forms;
 using System.Data.OleDb;
 using System.Data;
-using System.Data.SqlServerCe;
-using Newtonsoft.Json;
 using QuaviZo.sources;
 
 namespace everyWhereDatabase
@@ -136,7 +132,7 @@ namespace everyWhereDatabase
                 if (cnn != null)
                 {
                     cnn.Open();
-                    string sql = "UPDATE MediasI SET [idTELREVEX]=" + computer.idTELREVEX.ToString()+",[Title]=?,[filename]=?";
+                    string sql = "UPDATE MediasI SET [idTVT]=" + computer.idTVT.ToString()+",[Title]=?,[filename]=?";
                     if (computer.startD.HasValue)
                     {
                         DateTime dt = computer.startD.Value;
@@ -236,13 +232,13 @@ namespace everyWhereDatabase
                 if (cnn != null)
                 {
                     cnn.Open();
-                    string sql = "INSERT INTO MediasI([idTELREVEX],[Title],[filename],[maxCount],[param1],[param2],[param3],[param4]";
+                    string sql = "INSERT INTO MediasI([idTVT],[Title],[filename],[maxCount],[param1],[param2],[param3],[param4]";
                     if (computer.startD.HasValue)
                         sql += ",[startD]";
                     if (computer.endD.HasValue)
                         sql += ",[endD]";
                     sql += ") VALUES (";
-                    sql += "'" + computer.idTELREVEX.ToString() + "',";
+                    sql += "'" + computer.idTVT.ToString() + "',";
                     sql += "?,";
                     sql += "?,";
                     sql += "'" + computer.maxCount.ToString() + "',";
@@ -360,7 +356,7 @@ namespace everyWhereDatabase
                         if (!reader.IsDBNull(0))
                             p.compteur = reader.GetInt32(0);
                         if (!reader.IsDBNull(1))
-                            p.idTELREVEX = reader.GetInt32(1);
+                            p.idTVT = reader.GetInt32(1);
                         if (!reader.IsDBNull(2))
                             p.Title = reader.GetString(2);
                         if (!reader.IsDBNull(3))

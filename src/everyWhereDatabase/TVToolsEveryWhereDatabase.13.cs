@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 
 
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
 
-using QuaviZo;
 using QuaviZo.sources;
 
 

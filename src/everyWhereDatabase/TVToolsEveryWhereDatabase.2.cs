@@ -1,13 +1,6 @@
 using System;
 using System.Data;
-using System.Security.Cryptography;
 using System.Data.OleDb;
-using System.Data.SqlServerCe;
-using System.Data.SqlClient;
-using System.Net.Http;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Converters;
-using System.Web;
 using QuaviZo.sources;
 namespace everyWhereDatabase
 {

@@ -1,11 +1,82 @@
 using System;
 using System.Data;
-using System.Windows.Forms;
 
 namespace everyWhereDatabase
 {
     public partial class TVToolsEveryWhereDatabase
     {
+
+        public TVToolsEveryWhereDatabase(int typeDB1, string dataSource, string sqlOptions = "")
+        {
+            this.typeDB = typeDB1;
+            string pwd = "YOUR_DB_PASSWORD";
+            this.debugFilename = dataSource + ".log";
+
+            switch (typeDB)
+            {
+                case 1: // CE
+
+                    myConnectionString = "Data Source=" + dataSource + ";Persist Security Info=false;password=" + pwd + ";";
+                    break;
+                case 2: // SQL
+                    myConnectionString = "Data Source = " + dataSource;
+                    if (sqlOptions == "")
+                        myConnectionString += "; Trusted_Connection = true; Initial Catalog = tvtoolsEVW";
+                    else
+                        myConnectionString += ";" + sqlOptions + "; Initial Catalog = tvtoolsEVW";
+                    this.debugFilename = AppDomain.CurrentDomain.BaseDirectory + "logEVW.txt";
+                    break;
+                default:
+                    string provider = "Microsoft.Jet.OLEDB.4.0";
+                    this.myConnectionString = "Provider=" + provider + ";Data Source=" + dataSource + ";Persist Security Info=false;Jet OLEDB:Database Password=" + pwd + ";";
+                    break;
+            }
+            this.ok = 0;
+
+        }
+
+        public int myIntParse(string source)
+        {
+            if (source == null || source == "") { return 0; }
+            try { return Int32.Parse(source); } catch { }
+            return 0;
+        }
+
+        public string getArgument(string source, int num)
+        {
+            int end = -1;
+            int pos = -1;
+            int n = -1;
+            try
+            {
+                if (source == null || source == "")
+                    return "";
+
+                do
+                {
+                    pos = source.IndexOf(',', end + 1);
+                    if (pos == -1)
+                        return "";
+                    string num1 = source.Substring(end + 1, pos - end - 1);
+                    n = Int32.Parse(num1);
+                    if (n > num)
+                        return "";
+                    if (n == num)
+                    {
+                        end = source.IndexOf('¤', pos + 1);
+                        if (end == -1)
+                            return source.Substring(pos + 1);
+                        return source.Substring(pos + 1, end - pos - 1);
+                    }
+                    end = source.IndexOf('¤', pos + 1);
+                } while (end != -1);
+
+                return "";
+            }
+            catch
+            { }
+            return "";
+        }
 
         #region calculeHash
         public uint calculeHash(string name)
@@ -180,6 +251,14 @@ namespace everyWhereDatabase
 
 
         #region searchKey
+        public string searchKey(int id, ref string errorT)
+        {
+            if (typeDB == 1)
+                return searchKeyCE(id, ref errorT);
+            if (typeDB == 2)
+                return searchKeySQL(id, ref errorT);
+            return "0";
+        }
         public string searchKeyCE(int id, ref string errorT)
         {
             string myKey = "0";

@@ -1,11 +1,6 @@
 using System;
-using System.ComponentModel;
-using System.Windows.Forms;
 using System.Data.SqlServerCe;
 using System.Data;
-using System.Data.SqlClient;
-using System.Text;
-using System.Timers;
 using System.Collections.Generic;
 using QuaviZo.sources;
 

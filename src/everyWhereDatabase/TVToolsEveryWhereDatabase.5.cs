@@ -1,10 +1,7 @@
 using System;
 using System.Data.SqlServerCe;
 using System.Data;
-using System.Text;
-using System.Security.Cryptography;
 
-using System.Web;
 using System.Collections.Generic;
 using QuaviZo.sources;
 

@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using System.Collections.Generic;
 using System.Data.SqlServerCe;
 using QuaviZo.sources;

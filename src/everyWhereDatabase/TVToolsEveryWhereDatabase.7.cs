@@ -540,6 +540,22 @@ namespace everyWhereDatabase
             }
         }
 
+        public void AjouteDebug(string mes)
+        {
+            try
+            {
+                StreamWriter sw;
+                if (File.Exists(debugFilename))
+                    sw = File.AppendText(debugFilename);
+                else
+                    sw = File.CreateText(debugFilename);
+                sw.WriteLine(DateTime.Now.ToString() + ":" + mes);
+                sw.Flush();
+                sw.Close();
+                sw.Dispose();
+            }
+            catch { }
+        }
         public void AjouteDebugSQL(string mess)
         {
             AjouteDebug(mess);

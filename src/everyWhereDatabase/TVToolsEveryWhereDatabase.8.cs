@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.Xml;
-using System.Xml.Serialization;
 using QuaviZo.sources;
 namespace everyWhereDatabase
 {

@@ -2,11 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Text;
-using System.Xml.Serialization;
-using System.Xml.XPath;
-using System.Net.NetworkInformation;
-using System.Net.Sockets;
-using System.Linq.Expressions;
 
 namespace everyWhereDatabase
 {

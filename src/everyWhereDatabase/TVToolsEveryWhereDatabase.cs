@@ -1,16 +1,21 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Text;
 using System.Data.OleDb;
 using QuaviZo.sources;
-using System.Data.SqlClient;
 using System.Data;
 
 namespace everyWhereDatabase
 {
     public partial class TVToolsEveryWhereDatabase
     {
+        public int typeDB;
+        public int ok;
+        public string myConnectionString;
+        public string debugFilename;
+        public int optionsNumber = 30;
+        public string[] bufSX = new string[30];
+        public int[] bufVX = new int[30];
+
         //---------------------------- Find device function -------------E
         public string findDevice(int type, string name, string machineCode, string mac, string ipLocal,
             string freeSpace, ref string scheduleLevel, int myCompanyID, string ipC, ref bool mustSetIP, ref int level,

@@ -1,9 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using System.Drawing.Printing;
-using System.Net.NetworkInformation;
-using System.Xml.XPath;
-using static everyWhereDatabase.TVToolsEveryWhereDatabase;
 
 namespace everyWhereDatabase
 {
