@@ -45,10 +45,11 @@ namespace QuaviZo
         // crée le contexte sur le répertoire de données, la base CE si elle n'existe pas, puis charge les données
         public static masterTVTClass Start(string dataDirectory)
         {
-            masterTVTClass TVT = new masterTVTClass(dataDirectory, 0, true);
+            // le code joint les chemins avec '\\' : le répertoire finit par le séparateur du système pour que ces noms y restent
+            masterTVTClass TVT = new masterTVTClass(dataDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, 0, true);
             TVT.typeDB = masterTVTClass.DBCE;
             TVT.extDB = "sdf";
-            string dataSource = Path.Combine(dataDirectory, "TVTools." + TVT.extDB);
+            string dataSource = TVT.TVToolsLocalDirectory + "\\TVTools." + TVT.extDB;
             bool nouvelle = !File.Exists(dataSource);
             TVT.tvtEVW = new TVToolsLocalDatabase(TVT, dataSource, "QuaviZo");
             if (nouvelle)
