@@ -37,13 +37,12 @@ namespace QuaviZo.sources
                     bool doit = false;
                     SqlCeCommand myCommand;
                     SqlCeDataReader myReader;
-                    Query = "SELECT * FROM Serveurs WHERE ((Serveurs.Name)=?);";
+                    Query = "SELECT * FROM Serveurs;";
                     if (url != "")
                     {
                         // find company and url
                         myCommand = new SqlCeCommand(Query);
                         myCommand.Connection = myConnection;
-                        myCommand.Parameters.AddWithValue("@Name", company ?? "");
                         myReader = myCommand.ExecuteReader();
                         while (myReader.Read())
                         {
@@ -86,7 +85,6 @@ namespace QuaviZo.sources
                         // find only company
                         myCommand = new SqlCeCommand(Query);
                         myCommand.Connection = myConnection;
-                        myCommand.Parameters.AddWithValue("@Name", company ?? "");
                         myReader = myCommand.ExecuteReader();
                         while (myReader.Read())
                         {
@@ -329,6 +327,8 @@ namespace QuaviZo.sources
 
                         myCommand.Connection = myConnection;
                         myCommand.ExecuteNonQuery();
+                        myCommand.CommandText = "Select @@Identity";
+                        ServeurID = Convert.ToInt32(myCommand.ExecuteScalar());
                         myCommand.Dispose();
                     }
                 }
@@ -1218,6 +1218,8 @@ namespace QuaviZo.sources
                         myCommand.Parameters.Add("@key1", SqlDbType.NVarChar, 255).Value = key ?? "";
                         myCommand.Connection = myConnection;
                         myCommand.ExecuteNonQuery();
+                        myCommand.CommandText = "Select @@Identity";
+                        ServeurID = Convert.ToInt32(myCommand.ExecuteScalar());
                         myCommand.Dispose();
                     }
                 }
