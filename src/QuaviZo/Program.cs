@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Data.SqlServerCe;
 using QuaviZo.sources;
 
@@ -72,6 +73,8 @@ namespace QuaviZo
             }
             TVT.tvtEVW.updateDatabaseDefinitionCE();
             TVT.loadDatas(0, 0, null);
+            TVT.ChampsDic = TVT.tvt.m_nomsChamps.ToDictionary(c => c._CompteurNomsChamps);
+            TVT.RensListeDic = TVT.tvt.m_RensListeDef.ToDictionary(l => l._compteurLRD);
             return TVT;
         }
     }
