@@ -42,7 +42,7 @@ namespace QuaviZo.sources
                         break;
                     }
                 }
-                if (num == 0 || num == hbl.Count)
+                if (num == hbl.Count)
                 {
                     hbl.Add(hb);
                 }

@@ -1874,12 +1874,13 @@ namespace QuaviZo.sources
                                                     }
                                                 }
 
-                                                System.Xml.XmlNode fie2 = nodeChild3.ChildNodes[0];
+                                                System.Xml.XmlNode fie2 = nodeChild3["sfields"];
 
                                                 if (fie2 != null)
                                                 {
                                                     if (fie2.Name == "sfields")
                                                     {
+                                                        f.type = f.type.Substring(0, f.type.Length - fie2.InnerText.Length);
                                                         for (count2 = 0; count2 < fie2.ChildNodes.Count; count2++)
                                                         {
                                                             System.Xml.XmlNode fie3 = fie2.ChildNodes[count2];
