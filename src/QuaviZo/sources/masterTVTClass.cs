@@ -338,7 +338,7 @@ namespace QuaviZo.sources
                     {
                         outPutFile = DstFile + "\\" + entry.Name;
                     }
-                    outPutFile = outPutFile.Replace('/', '\\');
+                    outPutFile = DstFile + outPutFile.Substring(DstFile.Length).Replace('/', '\\');
                     if (!estDansRepertoire(DstFile, outPutFile))
                     {
                         AjouteDebug("UnZip skipped entry: " + entry.Name);
@@ -1120,7 +1120,7 @@ namespace QuaviZo.sources
                     string[] files = Directory.GetFiles(filename);
                     foreach (string filepath in files)
                     {
-                        string f = filepath.Substring(filepath.LastIndexOf('\\') + 1);
+                        string f = Path.GetFileName(filepath);
                         int ext = f.LastIndexOf('.');
                         string ext1 = f.Substring(ext + 1);
                         if (ext1 == "dst")
@@ -1154,7 +1154,7 @@ namespace QuaviZo.sources
         {
             try
             {
-                String filename = dir + "\\prive\\Distants\\" + l.name + ".dst";
+                String filename = Path.Combine(dir + "\\prive\\Distants", l.name + ".dst");
                 StreamReader sr = new StreamReader(filename, System.Text.Encoding.Default);
                 string lue = sr.ReadToEnd();
                 sr.Close();
@@ -2406,7 +2406,7 @@ namespace QuaviZo.sources
             try
             {
                 string dir = Path.GetDirectoryName(s);
-                string fullDest = String.Format("{0}\\{1}", dir, newS);
+                string fullDest = Path.Combine(dir, newS);
                 string filenameWithoutExt1 = Path.GetFileNameWithoutExtension(s);
                 string filenameWithoutExt2 = Path.GetFileNameWithoutExtension(fullDest);
                 if (File.Exists(fullDest))
@@ -2597,7 +2597,7 @@ namespace QuaviZo.sources
                                 {
                                     String s5 = xn1.InnerText;
                                     xc.channels.Add(s5);
-                                    l.Add(xc);
+                                    if (xc.channels.Count == 1) l.Add(xc);
                                 };
                             };
                         };
