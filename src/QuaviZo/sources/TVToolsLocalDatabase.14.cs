@@ -385,12 +385,22 @@ namespace QuaviZo.sources
                         Room ro = b.Rooms[i];
                         ro.idBElt = b.bookingElt;
 
-                        sql = "INSERT INTO Room([site],[name],[Description],[Flags1],[Flags2],[Param1],[Param2],[Param3],[Param4],[Param5]) VALUES (";
+                        sql = "INSERT INTO Room([site],[name],[Description],[calendarName],[calendarID],[user],[password],[type],[capacity],[Flags1],[Flags2],[logoID],[logo],[mid],[order],[Param1],[Param2],[Param3],[Param4],[Param5]) VALUES (";
                         sql += "'" + b.id.ToString() + "',";
                         sql += "?,"; //name
                         sql += "?,"; //desc
+                        sql += "?,"; //calendarName
+                        sql += "?,"; //calendarID
+                        sql += "?,"; //user
+                        sql += "?,"; //password
+                        sql += "'" + ro.type.ToString() + "',";
+                        sql += "'" + ro.capacity.ToString() + "',";
                         sql += "'" + ro.Flags1.ToString() + "',";
                         sql += "'" + ro.Flags2.ToString() + "',";
+                        sql += "'" + ro.logoID.ToString() + "',";
+                        sql += "?,"; //logo
+                        sql += "'" + ro.mid.ToString() + "',";
+                        sql += "'" + ro.order.ToString() + "',";
                         sql += "?,"; //param1
                         sql += "?,"; //param2
                         sql += "?,"; //param3
@@ -399,6 +409,11 @@ namespace QuaviZo.sources
                         SqlCeCommand myCommand = new SqlCeCommand(sql);
                         myCommand.Parameters.Add("@name", SqlDbType.NVarChar, 255).Value = ro.name ?? "";
                         myCommand.Parameters.Add("@Description", SqlDbType.NVarChar, 4000).Value = ro.description ?? "";
+                        myCommand.Parameters.Add("@calendarName", SqlDbType.NVarChar, 255).Value = ro.calendarName ?? "";
+                        myCommand.Parameters.Add("@calendarID", SqlDbType.NVarChar, 255).Value = ro.calendarID ?? "";
+                        myCommand.Parameters.Add("@user", SqlDbType.NVarChar, 255).Value = ro.user ?? "";
+                        myCommand.Parameters.Add("@password", SqlDbType.NVarChar, 255).Value = ro.password ?? "";
+                        myCommand.Parameters.Add("@logo", SqlDbType.NVarChar, 255).Value = ro.logo ?? "";
                         myCommand.Parameters.Add("@Param1", SqlDbType.NVarChar, 4000).Value = ro.Param1 ?? "";
                         myCommand.Parameters.Add("@Param2", SqlDbType.NVarChar, 4000).Value = ro.Param2 ?? "";
                         myCommand.Parameters.Add("@Param3", SqlDbType.NVarChar, 4000).Value = ro.Param3 ?? "";
@@ -621,6 +636,11 @@ namespace QuaviZo.sources
 
         public void TVTBookingEltDelete1CE(ref SqlCeConnection myConnection, int id, int dirType)
         {
+            string sql = "DELETE FROM bookingElt WHERE (((bookingElt.compteur)=" + id.ToString() + "));";
+            SqlCeCommand myCommand = new SqlCeCommand(sql);
+            myCommand.Connection = myConnection;
+            myCommand.ExecuteNonQuery();
+            myCommand.Dispose();
         }
 
         public void TVTBookingEltDeleteCE(int id, int dirType)
