@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Data.SqlServerCe;
 using everyWhereDatabase;
 
 namespace EveryWhere
@@ -52,19 +51,7 @@ namespace EveryWhere
         {
             string dataSource = Path.Combine(dataDirectory, "EveryWhere.sdf");
             TVToolsEveryWhereDatabase evw = new TVToolsEveryWhereDatabase(1, dataSource);
-            if (!File.Exists(dataSource))
-            {
-                new SqlCeEngine(evw.myConnectionString).CreateDatabase();
-                using (SqlCeConnection myConnection = new SqlCeConnection(evw.myConnectionString))
-                {
-                    myConnection.Open();
-                    foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EveryWhereCE.sql")))
-                    {
-                        if (line.Trim() == "" || line.StartsWith("--")) continue;
-                        using (SqlCeCommand cmd = new SqlCeCommand(line, myConnection)) cmd.ExecuteNonQuery();
-                    }
-                }
-            }
+            if (!File.Exists(dataSource)) QuaviZo.Program.creeBaseCE(evw.myConnectionString, "EveryWhereCE.sql");
             evw.chargeOptions(ref errorT);
             return evw;
         }

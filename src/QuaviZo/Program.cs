@@ -53,30 +53,27 @@ namespace QuaviZo
             string dataSource = TVT.TVToolsLocalDirectory + "\\TVTools." + TVT.extDB;
             bool nouvelle = !File.Exists(dataSource);
             TVT.tvtEVW = new TVToolsLocalDatabase(TVT, dataSource, "QuaviZo");
-            if (nouvelle)
-            {
-                new SqlCeEngine(TVT.tvtEVW.myConnectionString).CreateDatabase();
-                using (SqlCeConnection myConnection = new SqlCeConnection(TVT.tvtEVW.myConnectionString))
-                {
-                    myConnection.Open();
-                    string req = "";
-                    foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TVToolsLocalDatabaseCE.sql")))
-                    {
-                        if (line.StartsWith("--")) continue;
-                        req += line + "\n";
-                        if (line.TrimEnd().EndsWith(";"))
-                        {
-                            using (SqlCeCommand cmd = new SqlCeCommand(req, myConnection)) cmd.ExecuteNonQuery();
-                            req = "";
-                        }
-                    }
-                }
-            }
+            if (nouvelle) creeBaseCE(TVT.tvtEVW.myConnectionString, "TVToolsLocalDatabaseCE.sql");
             TVT.tvtEVW.updateDatabaseDefinitionCE();
             TVT.loadDatas(0, 0, null);
             TVT.ChampsDic = TVT.tvt.m_nomsChamps.ToDictionary(c => c._CompteurNomsChamps);
             TVT.RensListeDic = TVT.tvt.m_RensListeDef.ToDictionary(l => l._compteurLRD);
             return TVT;
+        }
+
+        // crée la base CE et ses tables avec le script livré à côté du programme (une instruction par ligne)
+        public static void creeBaseCE(string connectionString, string script)
+        {
+            new SqlCeEngine(connectionString).CreateDatabase();
+            using (SqlCeConnection myConnection = new SqlCeConnection(connectionString))
+            {
+                myConnection.Open();
+                foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, script)))
+                {
+                    if (line.Trim() == "" || line.StartsWith("--")) continue;
+                    using (SqlCeCommand cmd = new SqlCeCommand(line, myConnection)) cmd.ExecuteNonQuery();
+                }
+            }
         }
     }
 }

@@ -44,38 +44,7 @@ namespace everyWhereDatabase
 
         public string getArgument(string source, int num)
         {
-            int end = -1;
-            int pos = -1;
-            int n = -1;
-            try
-            {
-                if (source == null || source == "")
-                    return "";
-
-                do
-                {
-                    pos = source.IndexOf(',', end + 1);
-                    if (pos == -1)
-                        return "";
-                    string num1 = source.Substring(end + 1, pos - end - 1);
-                    n = Int32.Parse(num1);
-                    if (n > num)
-                        return "";
-                    if (n == num)
-                    {
-                        end = source.IndexOf('¤', pos + 1);
-                        if (end == -1)
-                            return source.Substring(pos + 1);
-                        return source.Substring(pos + 1, end - pos - 1);
-                    }
-                    end = source.IndexOf('¤', pos + 1);
-                } while (end != -1);
-
-                return "";
-            }
-            catch
-            { }
-            return "";
+            return QuaviZo.sources.basicParametersClass.getArgument(source, num);
         }
 
         #region calculeHash
