@@ -58,6 +58,7 @@ namespace QuaviZo
             TVT.loadDatas(0, 0, null);
             TVT.ChampsDic = TVT.tvt.m_nomsChamps.ToDictionary(c => c._CompteurNomsChamps);
             TVT.RensListeDic = TVT.tvt.m_RensListeDef.ToDictionary(l => l._compteurLRD);
+            TVT.MetRensListeDansChamps();
             return TVT;
         }
 

@@ -77,7 +77,7 @@ namespace QuaviZo.Tests
             Assert.True(string.IsNullOrEmpty(db.error), db.error);
             Assert.Equal(new[] { "Alpha/new", "Alpha.1/", "Gamma/pb" },
                 db.getCompaniesLevelsList(0).Select(c => c.name + "/" + c.password));
-            Assert.Equal(1, Count("Companies", "master_companyID=" + CompanyId("Alpha")));
+            Assert.Equal(CompanyId("Alpha"), db.getCompaniesLevelsList(0).Single(c => c.name == "Alpha.1").level);
         }
 
         [Fact]

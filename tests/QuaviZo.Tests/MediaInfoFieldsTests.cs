@@ -58,7 +58,6 @@ namespace QuaviZo.Tests
             fd.vAL.AddRange(fields);
             TVT.tvtEVW.sauveIDRensFieldWindowCE(fd);
             TVT = Program.Start(dir);
-            TVT.MetRensListeDansChamps();
             return TVT;
         }
 

@@ -31,7 +31,7 @@ namespace QuaviZo.Tests
             building.Rooms.Add(new Room { name = "Blue", calendarName = "cal", calendarID = "c1", user = "u", password = "pw", type = 3, capacity = 12, logoID = 5, logo = "logo.png", mid = 6, order = 7, Param5 = "p5" });
             building.Rooms.Add(new Room { name = "Amber" });
             booking.Batiments.Add(building);
-            db.TVTBookingEltAddCE(booking, 4);
+            db.TVTBookingUpdate(booking, 4);
 
             TVTBookingElt read = db.getTVTRoomBookingElts(4, 0).Single();
             Assert.Equal(new object[] { booking.idBElt, 4, "Offices", 2, "https://cal", "p1" }, new object[] { read.idBElt, read.company_ID, read.filename, read.mode, read.url, read.Param1 });
@@ -44,11 +44,12 @@ namespace QuaviZo.Tests
 
             booking.filename = "Offices 2";
             booking.nbreJours = 7;
-            db.TVTBookingEltUpdateCE(booking, 4);
+            booking.Description = "Siege";
+            db.TVTBookingUpdate(booking, 4);
             read = db.getTVTRoomBookingElts(4, 0).Single();
-            Assert.Equal(new object[] { "Offices 2", 7 }, new object[] { read.filename, read.nbreJours });
+            Assert.Equal(new object[] { "Offices 2", 7, "Siege" }, new object[] { read.filename, read.nbreJours, read.Description });
 
-            db.TVTBookingEltDeleteCE(booking.idBElt, 0);
+            db.TVTBookingDelete(booking.idBElt);
             Assert.Empty(db.getTVTRoomBookingElts(4, 0));
             Assert.True(string.IsNullOrEmpty(db.error), db.error);
         }
@@ -57,15 +58,15 @@ namespace QuaviZo.Tests
         public void UpdatingANewBookingAddsItAndListsAndDeletesKeepToTheirCompanyAndId()
         {
             TVTBookingElt first = new TVTBookingElt { filename = "B" };
-            db.TVTBookingEltUpdateCE(first, 1);
+            db.TVTBookingUpdate(first, 1);
             TVTBookingElt second = new TVTBookingElt { filename = "A" };
             db.TVTBookingEltAddCE(second, 1);
             db.TVTBookingEltAddCE(new TVTBookingElt { filename = "Other" }, 2);
 
             Assert.NotEqual(0, first.idBElt);
             Assert.Equal(new[] { "A", "B" }, db.getTVTRoomBookingElts(1, 0).Select(b => b.filename));
-            db.TVTBookingEltDeleteCE(999, 0);
-            db.TVTBookingEltDeleteCE(first.idBElt, 0);
+            db.TVTBookingDelete(999);
+            db.TVTBookingDelete(first.idBElt);
             Assert.Equal(new[] { "A" }, db.getTVTRoomBookingElts(1, 0).Select(b => b.filename));
             Assert.Single(db.getTVTRoomBookingElts(2, 0));
             Assert.True(string.IsNullOrEmpty(db.error), db.error);

@@ -55,6 +55,7 @@ namespace QuaviZo.Tests
             SElement se = new SElement { SEName = "matin", _StartTime = new DateTime(2024, 1, 1, 8, 0, 0), _EndTime = new DateTime(2024, 1, 1, 12, 0, 0) };
             se._seil.Add(Item(5, 2));
             se._seil.Add(Item(6, 1));
+            se._seil[0]._FlagsWA = 3;
             s.sel.Add(se);
             vAM.sl.Add(s);
 
@@ -63,6 +64,7 @@ namespace QuaviZo.Tests
             Assert.True(string.IsNullOrEmpty(db.error), db.error);
             Assert.Equal(s.CompteurS, se.ScheduleID);
             Assert.Equal("6:1,5:2", Ids(db.readAllSEItemOfSElement(se.CompteurSE)));
+            Assert.Equal(3, db.readAllSEItemOfSElement(se.CompteurSE)[1]._FlagsWA);
         }
 
         [Fact]

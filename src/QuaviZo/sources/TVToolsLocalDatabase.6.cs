@@ -868,6 +868,7 @@ namespace QuaviZo.sources
             switch (TVT.typeDB)
             {
                 case 1:
+                    TVTBookingEltUpdateCE(user, company_ID);
                     return;
                 case 2:
                     TVTBookingUpdateSQL(user, company_ID);
@@ -891,6 +892,7 @@ namespace QuaviZo.sources
             switch (TVT.typeDB)
             {
                 case 1:
+                    TVTBookingEltDeleteCE(bookingElt, 0);
                     break;
                 case 2:
                     TVTBookingDeleteSQL(bookingElt);

@@ -706,6 +706,7 @@ namespace QuaviZo.sources
                         if (!myReader.IsDBNull(5)) sei._condSEI = myReader.GetString(5);
                         if (!myReader.IsDBNull(6)) sei._duration = myReader.GetInt32(6);
                         if (!myReader.IsDBNull(7)) sei._paramSEI = myReader.GetString(7);
+                        if (!myReader.IsDBNull(8)) sei._FlagsWA = myReader.GetInt32(8);
                         LES.Add(sei);
                     }
                     myReader.Close();
