@@ -1975,4 +1975,8 @@ namespace TelreDor
             }
         }
     }
+    public class telrevexClass1
+    {
+        public List<QuaviZo.sources.MediaItems> list_mil;
+    }
 }

@@ -451,6 +451,7 @@ namespace QuaviZo.sources
                             {
                                 RechercheElementRes myRes = new RechercheElementRes();
                                 myRes.id = res[cpt];
+                                myRes.columns = new RechercheElementResColumn[myQueryL.Count];
 
                                 result.Add(myRes);
                             }

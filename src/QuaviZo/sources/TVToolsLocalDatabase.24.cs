@@ -349,11 +349,11 @@ namespace QuaviZo.sources
                 if (myConnection != null)
                 {
                     myConnection.Open();
-                    string cmdText = "DELETE FROM RefreshTokens WHERE (RefreshTokens.expires_at<@maDate) OR (RefreshTokens.is_revoked=1);";
+                    string cmdText = "DELETE FROM RefreshTokens WHERE (RefreshTokens.expires_at<@maDate);";
                     SqlCommand myCommand = new SqlCommand(cmdText);
                     myCommand.Connection = myConnection;
                     myCommand.CommandTimeout = 300;
-                    myCommand.Parameters.Add("@maDate", SqlDbType.DateTime).Value = DateTime.Now;
+                    myCommand.Parameters.Add("@maDate", SqlDbType.DateTime).Value = DateTime.UtcNow;
                     myCommand.ExecuteNonQuery();
                     myCommand.Dispose();
                 }

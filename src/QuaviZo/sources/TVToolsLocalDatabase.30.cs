@@ -497,13 +497,13 @@ namespace QuaviZo.sources
                     string ok = "";
                     switch (mode)
                     {
-                        case 0: ok = @"SELECT * FROM RoomTVToolsEvents WHERE RoomTVToolsEvents.compteur=@id;"; break;
-                        case 1: ok = @"SELECT * FROM RoomTVToolsEvents WHERE RoomTVToolsEvents.roomId=@id;"; break;
-                        case 2: ok = @"SELECT * FROM RoomTVToolsEvents WHERE (RoomTVToolsEvents.eventId=@eventId);"; bEventId = 1; break;
-                        case 3: ok = @"SELECT * FROM RoomTVToolsEvents WHERE RoomTVToolsEvents.bookingId=@id;"; bEventId = 1; break;
-                        case 4: ok = @"SELECT * FROM RoomTVToolsEvents WHERE RoomTVToolsEvents.bookingId=@id;"; bEventId = 1; break;
-                        case 5: ok = @"SELECT * FROM RoomTVToolsEvents WHERE RoomTVToolsEvents.batId=@id AND ((RoomTVToolsEvents.StartDate >= @maDate AND RoomTVToolsEvents.EndDate <= @maDateEnd) OR (RoomTVToolsEvents.StartDate < @maDate AND RoomTVToolsEvents.EndDate > @maDate) OR (RoomTVToolsEvents.StartDate < @maDateEnd AND RoomTVToolsEvents.EndDate > @maDateEnd) OR (RoomTVToolsEvents.StartDate < @maDate AND RoomTVToolsEvents.EndDate > @maDateEnd));"; bEventId = 2; break;
-                        case 6: ok = @"SELECT * FROM RoomTVToolsEvents WHERE RoomTVToolsEvents.roomId=@id AND ((RoomTVToolsEvents.StartDate >= @maDate AND RoomTVToolsEvents.EndDate <= @maDateEnd) OR (RoomTVToolsEvents.StartDate < @maDate AND RoomTVToolsEvents.EndDate > @maDate) OR (RoomTVToolsEvents.StartDate < @maDateEnd AND RoomTVToolsEvents.EndDate > @maDateEnd) OR (RoomTVToolsEvents.StartDate < @maDate AND RoomTVToolsEvents.EndDate > @maDateEnd));"; bEventId = 2; break;
+                        case 0: ok = @"SELECT * FROM RoomBraraLinEvents WHERE RoomBraraLinEvents.compteur=@id;"; break;
+                        case 1: ok = @"SELECT * FROM RoomBraraLinEvents WHERE RoomBraraLinEvents.roomId=@id;"; break;
+                        case 2: ok = @"SELECT * FROM RoomBraraLinEvents WHERE (RoomBraraLinEvents.eventId=@eventId);"; bEventId = 1; break;
+                        case 3: ok = @"SELECT * FROM RoomBraraLinEvents WHERE RoomBraraLinEvents.bookingId=@id;"; bEventId = 1; break;
+                        case 4: ok = @"SELECT * FROM RoomBraraLinEvents WHERE RoomBraraLinEvents.bookingId=@id;"; bEventId = 1; break;
+                        case 5: ok = @"SELECT * FROM RoomBraraLinEvents WHERE RoomBraraLinEvents.batId=@id AND ((RoomBraraLinEvents.StartDate >= @maDate AND RoomBraraLinEvents.EndDate <= @maDateEnd) OR (RoomBraraLinEvents.StartDate < @maDate AND RoomBraraLinEvents.EndDate > @maDate) OR (RoomBraraLinEvents.StartDate < @maDateEnd AND RoomBraraLinEvents.EndDate > @maDateEnd) OR (RoomBraraLinEvents.StartDate < @maDate AND RoomBraraLinEvents.EndDate > @maDateEnd));"; bEventId = 2; break;
+                        case 6: ok = @"SELECT * FROM RoomBraraLinEvents WHERE RoomBraraLinEvents.roomId=@id AND ((RoomBraraLinEvents.StartDate >= @maDate AND RoomBraraLinEvents.EndDate <= @maDateEnd) OR (RoomBraraLinEvents.StartDate < @maDate AND RoomBraraLinEvents.EndDate > @maDate) OR (RoomBraraLinEvents.StartDate < @maDateEnd AND RoomBraraLinEvents.EndDate > @maDateEnd) OR (RoomBraraLinEvents.StartDate < @maDate AND RoomBraraLinEvents.EndDate > @maDateEnd));"; bEventId = 2; break;
                     }
 
                     SqlCommand myCommand = new SqlCommand(ok);

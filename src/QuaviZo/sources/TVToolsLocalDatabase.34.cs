@@ -597,6 +597,7 @@ namespace QuaviZo.sources {
 							else{
 								RechercheElementRes re2=new RechercheElementRes();
 								re2.id=res[i];
+								re2.columns=new RechercheElementResColumn[myQueryL.Count];
 								resComplet.Add(re2);
 							}
 						}
