@@ -49,6 +49,7 @@ namespace EveryWhere
         // ouvre la base EVW CE du répertoire de données, la crée avec EveryWhereCE.sql si elle n'existe pas, puis charge les options
         public static TVToolsEveryWhereDatabase Open(string dataDirectory, ref string errorT)
         {
+            Directory.CreateDirectory(dataDirectory);
             string dataSource = Path.Combine(dataDirectory, "EveryWhere.sdf");
             TVToolsEveryWhereDatabase evw = new TVToolsEveryWhereDatabase(1, dataSource);
             if (!File.Exists(dataSource)) QuaviZo.Program.creeBaseCE(evw.myConnectionString, "EveryWhereCE.sql");

@@ -463,7 +463,7 @@ namespace TelreDor
 
         private string aGENCE_ADRESSEField;
 
-        private ushort aGENCE_CPField;
+        private uint aGENCE_CPField;
 
         private string aGENCE_VILLEField;
 
@@ -525,7 +525,7 @@ namespace TelreDor
             }
         }
 
-        public ushort AGENCE_CP
+        public uint AGENCE_CP
         {
             get
             {

@@ -21,12 +21,13 @@ namespace QuaviZo.Tests
         [Fact]
         public void ListepaListingIsRead()
         {
-            LISTEPA l = FeedRead.Xml<LISTEPA>("<LISTEPA><BIEN><INFO_GENERALES><AFF_ID>42</AFF_ID></INFO_GENERALES>"
+            LISTEPA l = FeedRead.Xml<LISTEPA>("<LISTEPA><BIEN><INFO_GENERALES><AFF_ID>42</AFF_ID></INFO_GENERALES><AGENCE><AGENCE_CP>69003</AGENCE_CP></AGENCE>"
                 + "<APPARTEMENT><NUM_ETAGE>3</NUM_ETAGE><SURFACE_HABITABLE>64,5</SURFACE_HABITABLE></APPARTEMENT>"
                 + "<MAISON><NBRE_PIECES>5</NBRE_PIECES></MAISON><PARKING><CPVILLE>69003 Lyon</CPVILLE></PARKING>"
                 + "<IMAGES><IMG>a.jpg</IMG><IMG>b.jpg</IMG></IMAGES><PIECES><PIECE><TYPE_PIECE>Cuisine</TYPE_PIECE></PIECE></PIECES></BIEN></LISTEPA>");
             LISTEPABIEN b = l.BIEN[0];
             Assert.Equal(42u, b.INFO_GENERALES.AFF_ID);
+            Assert.Equal(69003u, b.AGENCE.AGENCE_CP);
             Assert.Equal(new[] { ItemsChoiceType1.NUM_ETAGE, ItemsChoiceType1.SURFACE_HABITABLE }, b.APPARTEMENT.ItemsElementName);
             Assert.Equal(new object[] { (byte)3, "64,5" }, b.APPARTEMENT.Items);
             Assert.Equal(ItemsChoiceType2.NBRE_PIECES, b.MAISON.ItemsElementName[0]);
