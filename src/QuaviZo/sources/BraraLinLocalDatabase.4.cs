@@ -850,7 +850,7 @@ namespace QuaviZo.sources
                         {
                             for (int r = 0; r < mesBatiments[b].Rooms.Count; r++)
                             {
-                                 mesBatiments[b].Rooms[r].idBElt = bookingElt;
+                                 mesBatiments[b].Rooms[r].idBElt = mesBatiments[b].bookingElt;
 
                             }
                         }
