@@ -49,12 +49,6 @@ namespace QuaviZo.sources
 					// set it
 					if (databaseVersion < QuaviZoVersion || force == true)
 					{
-						sqlt = "UPDATE databaseVersion SET databaseVersion.[version]=@version;";
-						myCommand = new SqlCommand(sqlt);
-						myCommand.Connection = myConnection;
-						myCommand.Parameters.Add("@version", System.Data.SqlDbType.Int).Value = QuaviZoVersion;
-						myCommand.ExecuteNonQuery();
-						myCommand.Dispose();
 						update = 1;
 					}
 				}
@@ -66,7 +60,7 @@ namespace QuaviZo.sources
 					sqlt = "INSERT INTO databaseVersion([version]) VALUES (@version);";
 					myCommand = new SqlCommand(sqlt);
 					myCommand.Connection = myConnection;
-					myCommand.Parameters.Add("@version", System.Data.SqlDbType.Int).Value = QuaviZoVersion;
+					myCommand.Parameters.Add("@version", System.Data.SqlDbType.Int).Value = databaseVersion;
 					myCommand.ExecuteNonQuery();
 					myCommand.Dispose();
 					update = 1;
@@ -802,6 +796,14 @@ namespace QuaviZo.sources
 
 					sqlt = "IF NOT EXISTS (SELECT * FROM sys.indexes WHERE name = 'IX_RefreshTokens_JwtId') CREATE INDEX IX_RefreshTokens_JwtId ON RefreshTokens(jwt_id);";
 					myCommand = new SqlCommand(sqlt, myConnection);
+					myCommand.ExecuteNonQuery();
+					myCommand.Dispose();
+
+					// set it
+					sqlt = "UPDATE databaseVersion SET databaseVersion.[version]=@version;";
+					myCommand = new SqlCommand(sqlt);
+					myCommand.Connection = myConnection;
+					myCommand.Parameters.Add("@version", System.Data.SqlDbType.Int).Value = QuaviZoVersion;
 					myCommand.ExecuteNonQuery();
 					myCommand.Dispose();
 
