@@ -1145,10 +1145,10 @@ namespace QuaviZo.sources
                     myQuery = myQuery + "((JournalModif.[IDMachine])<>" + IDMachine.ToString() + ") AND ";
                     myQuery = myQuery + "((JournalModif.[type])=" + type.ToString() + ") AND ";
                     myQuery = myQuery + "((JournalModif.[numID])=" + numID.ToString() + ") AND ";
-                    myQuery = myQuery + "(((JournalModif.[done])=0)) OR ";
+                    myQuery = myQuery + "(((JournalModif.[done])=0) OR ";
 
                     string newdate = dt.ToString("yyyy-MM-dd HH:mm:ss");
-                    myQuery = myQuery + "(((JournalModif.[unlockDate])>#" + newdate + "#) AND ((JournalModif.[done])=1) ));";
+                    myQuery = myQuery + "(((JournalModif.[unlockDate])>#" + newdate + "#) AND ((JournalModif.[done])=1))));";
 
 
                     OleDbCommand myCommline1 = new OleDbCommand(myQuery);
