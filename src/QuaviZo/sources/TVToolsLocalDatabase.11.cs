@@ -689,6 +689,7 @@ namespace QuaviZo.sources
                     }
                     else
                     {
+                        num = 0;
                         cmdText = "INSERT INTO Serveurs([Company],[key1]) VALUES (";
                         object obj2 = cmdText + "?,";
                         cmdText = string.Concat(new object[] { obj2, "?", ");" });
@@ -713,6 +714,10 @@ namespace QuaviZo.sources
                         }
                         command.Connection = connection;
                         command.ExecuteNonQuery();
+                        command.Dispose();
+                        command = new OleDbCommand("SELECT @@IDENTITY;");
+                        command.Connection = connection;
+                        num = this.myIntParse(command.ExecuteScalar().ToString());
                         command.Dispose();
                     }
                 }
