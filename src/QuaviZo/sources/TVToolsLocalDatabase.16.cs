@@ -45,11 +45,11 @@ namespace QuaviZo.sources
 
                                 SqlCeCommand Commande = new SqlCeCommand(q);
                                 Commande.Parameters.Add("@name", SqlDbType.NVarChar, 255).Value = user.name;
-                                Commande.Parameters.Add("@Param1", SqlDbType.NVarChar, 255).Value = user.Param1;
-                                Commande.Parameters.Add("@Param2", SqlDbType.NVarChar, 255).Value = user.Param2;
-                                Commande.Parameters.Add("@Param3", SqlDbType.NVarChar, 255).Value = user.Param3;
-                                Commande.Parameters.Add("@Param4", SqlDbType.NVarChar, 255).Value = user.Param4;
-                                Commande.Parameters.Add("@Param5", SqlDbType.NVarChar, 255).Value = user.Param5;
+                                Commande.Parameters.Add("@Param1", SqlDbType.NVarChar, 4000).Value = user.Param1;
+                                Commande.Parameters.Add("@Param2", SqlDbType.NVarChar, 4000).Value = user.Param2;
+                                Commande.Parameters.Add("@Param3", SqlDbType.NVarChar, 4000).Value = user.Param3;
+                                Commande.Parameters.Add("@Param4", SqlDbType.NVarChar, 4000).Value = user.Param4;
+                                Commande.Parameters.Add("@Param5", SqlDbType.NVarChar, 4000).Value = user.Param5;
 
                                 Commande.Connection = myConnection;
                                 Commande.ExecuteNonQuery();
@@ -287,11 +287,11 @@ namespace QuaviZo.sources
 
                     SqlCeCommand Commande = new SqlCeCommand(q);
                     Commande.Parameters.Add("@name", SqlDbType.NVarChar, 255).Value = user.name;
-                    Commande.Parameters.Add("@Param1", SqlDbType.NVarChar, 255).Value = user.Param1;
-                    Commande.Parameters.Add("@Param2", SqlDbType.NVarChar, 255).Value = user.Param2;
-                    Commande.Parameters.Add("@Param3", SqlDbType.NVarChar, 255).Value = user.Param3;
-                    Commande.Parameters.Add("@Param4", SqlDbType.NVarChar, 255).Value = user.Param4;
-                    Commande.Parameters.Add("@Param5", SqlDbType.NVarChar, 255).Value = user.Param5;
+                    Commande.Parameters.Add("@Param1", SqlDbType.NVarChar, 4000).Value = user.Param1;
+                    Commande.Parameters.Add("@Param2", SqlDbType.NVarChar, 4000).Value = user.Param2;
+                    Commande.Parameters.Add("@Param3", SqlDbType.NVarChar, 4000).Value = user.Param3;
+                    Commande.Parameters.Add("@Param4", SqlDbType.NVarChar, 4000).Value = user.Param4;
+                    Commande.Parameters.Add("@Param5", SqlDbType.NVarChar, 4000).Value = user.Param5;
 
                     Commande.Connection = myConnection;
                     Commande.ExecuteNonQuery();
@@ -355,11 +355,11 @@ namespace QuaviZo.sources
 
                         SqlCeCommand Commande = new SqlCeCommand(q);
                         Commande.Parameters.Add("@name", SqlDbType.NVarChar, 255).Value = user.name;
-                        Commande.Parameters.Add("@Param1", SqlDbType.NVarChar, 255).Value = user.Param1;
-                        Commande.Parameters.Add("@Param2", SqlDbType.NVarChar, 255).Value = user.Param2;
-                        Commande.Parameters.Add("@Param3", SqlDbType.NVarChar, 255).Value = user.Param3;
-                        Commande.Parameters.Add("@Param4", SqlDbType.NVarChar, 255).Value = user.Param4;
-                        Commande.Parameters.Add("@Param5", SqlDbType.NVarChar, 255).Value = user.Param5;
+                        Commande.Parameters.Add("@Param1", SqlDbType.NVarChar, 4000).Value = user.Param1;
+                        Commande.Parameters.Add("@Param2", SqlDbType.NVarChar, 4000).Value = user.Param2;
+                        Commande.Parameters.Add("@Param3", SqlDbType.NVarChar, 4000).Value = user.Param3;
+                        Commande.Parameters.Add("@Param4", SqlDbType.NVarChar, 4000).Value = user.Param4;
+                        Commande.Parameters.Add("@Param5", SqlDbType.NVarChar, 4000).Value = user.Param5;
 
                         Commande.Connection = myConnection;
                         Commande.ExecuteNonQuery();
@@ -708,11 +708,11 @@ namespace QuaviZo.sources
                     SqlCeCommand Commande = new SqlCeCommand(q);
                     Commande.Parameters.Add("@name", SqlDbType.NVarChar, 255).Value = user.name;
                     Commande.Parameters.Add("@Bdds", SqlDbType.NVarChar, 255).Value = user.Bdds;
-                    Commande.Parameters.Add("@Param1", SqlDbType.NVarChar, 255).Value = user.Param1;
-                    Commande.Parameters.Add("@Param2", SqlDbType.NVarChar, 255).Value = user.Param2;
-                    Commande.Parameters.Add("@Param3", SqlDbType.NVarChar, 255).Value = user.Param3;
-                    Commande.Parameters.Add("@Param4", SqlDbType.NVarChar, 255).Value = user.Param4;
-                    Commande.Parameters.Add("@Param5", SqlDbType.NVarChar, 255).Value = user.Param5;
+                    Commande.Parameters.Add("@Param1", SqlDbType.NVarChar, 4000).Value = user.Param1;
+                    Commande.Parameters.Add("@Param2", SqlDbType.NVarChar, 4000).Value = user.Param2;
+                    Commande.Parameters.Add("@Param3", SqlDbType.NVarChar, 4000).Value = user.Param3;
+                    Commande.Parameters.Add("@Param4", SqlDbType.NVarChar, 4000).Value = user.Param4;
+                    Commande.Parameters.Add("@Param5", SqlDbType.NVarChar, 4000).Value = user.Param5;
 
                     Commande.Connection = myConnection;
                     Commande.ExecuteNonQuery();
