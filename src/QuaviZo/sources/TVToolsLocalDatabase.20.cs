@@ -257,6 +257,7 @@ namespace QuaviZo.sources
 
           sqlConnection.Open();
           string query;
+          bool withType = type != 0;
           if (type != 0)
           {
             type--;
@@ -274,12 +275,12 @@ namespace QuaviZo.sources
           }
           SqlCommand cmd = new SqlCommand(query);
           cmd.Connection = sqlConnection;
-          if ((type != 0) && (company_ID != 0))
+          if (withType && (company_ID != 0))
           {
             cmd.Parameters.Add("@company_ID", SqlDbType.Int).Value = company_ID;
             cmd.Parameters.Add("@type", SqlDbType.Int).Value = type;
           }
-          else if (type != 0)
+          else if (withType)
             cmd.Parameters.Add("@type", SqlDbType.Int).Value = type;
           else if (company_ID != 0)
             cmd.Parameters.Add("@company_ID", SqlDbType.Int).Value = company_ID;
@@ -1118,9 +1119,9 @@ namespace QuaviZo.sources
           cmd.Parameters.Add("@compteur", SqlDbType.Int).Value = mi.compteur;
           if (newMode != 0)
           {
-            cmd.Parameters.Add("@canvaId", SqlDbType.Text).Value = mi.canvaId;
-            cmd.Parameters.Add("@lastModifiedBy", SqlDbType.Text).Value = mi.lastModifiedBy;
-            cmd.Parameters.Add("@Param6", SqlDbType.Text).Value = mi.Param6;
+            cmd.Parameters.Add("@canvaId", SqlDbType.Text).Value = mi.canvaId ?? "";
+            cmd.Parameters.Add("@lastModifiedBy", SqlDbType.Text).Value = mi.lastModifiedBy ?? "";
+            cmd.Parameters.Add("@Param6", SqlDbType.Text).Value = mi.Param6 ?? "";
           }
 
 
