@@ -93,7 +93,7 @@ namespace QuaviZo.sources
                     if (user.telephone == null) user.telephone = "";
                     myCommand.Parameters.Add("@Centre1", System.Data.SqlDbType.NVarChar, 255).Value = user.Centre1 ?? "";
                     myCommand.Parameters.Add("@fermetures", System.Data.SqlDbType.NVarChar, -1).Value = user.fermetures ?? "";
-                    myCommand.Parameters.Add("@jour", System.Data.SqlDbType.Int).Value = user.jour;
+                    myCommand.Parameters.Add("@jour", System.Data.SqlDbType.NVarChar, 255).Value = user.jour ?? "";
                     myCommand.Parameters.Add("@horaire", System.Data.SqlDbType.NVarChar, -1).Value = user.horaire ?? "";
                     myCommand.Parameters.Add("@specialite", System.Data.SqlDbType.NVarChar, 255).Value = user.specialite ?? "";
                     myCommand.Parameters.Add("@telephone", System.Data.SqlDbType.NVarChar, 255).Value = user.telephone ?? "";
@@ -224,7 +224,7 @@ namespace QuaviZo.sources
                     if (user.telephone == null) user.telephone = "";
                     myCommand.Parameters.Add("@Centre1", System.Data.SqlDbType.NVarChar, 255).Value = user.Centre1 ?? "";
                     myCommand.Parameters.Add("@fermetures", System.Data.SqlDbType.NVarChar, -1).Value = user.fermetures ?? "";
-                    myCommand.Parameters.Add("@jour", System.Data.SqlDbType.Int).Value = user.jour;
+                    myCommand.Parameters.Add("@jour", System.Data.SqlDbType.NVarChar, 255).Value = user.jour ?? "";
                     myCommand.Parameters.Add("@horaire", System.Data.SqlDbType.NVarChar, -1).Value = user.horaire ?? "";
                     myCommand.Parameters.Add("@specialite", System.Data.SqlDbType.NVarChar, 255).Value = user.specialite ?? "";
                     myCommand.Parameters.Add("@telephone", System.Data.SqlDbType.NVarChar, 255).Value = user.telephone ?? "";
