@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 
 namespace QuaviZo.sources
 {
@@ -421,7 +422,7 @@ namespace QuaviZo.sources
                 case 2: // modif
                     {
                         string sql;
-                        string s = vl.date.ToString("yyyy-MM-dd HH:mm");
+                        string s = vl.date.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
                         sql = "UPDATE RensDate SET [val]='" + s + "'";
 
                         sql = sql + " WHERE (([CompteurRensDate])=" + vl.numIDRensItem.ToString() + ");";
@@ -441,7 +442,7 @@ namespace QuaviZo.sources
                     {
                         string sql;
 
-                        string s = vl.date.ToString("yyyy-MM-dd HH:mm");
+                        string s = vl.date.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
                         sql = "INSERT INTO RensDate([val],[numId],[numeroChamp]) VALUES (";
                         sql = sql + "'" + s + "',";
                         sql = sql + "'" + vl.numID.ToString() + "',";
@@ -804,7 +805,7 @@ namespace QuaviZo.sources
                         string sql;
 
 
-                        sql = "INSERT INTO RensFields([nomChamp],[typeChamp],[ordreChamp],[typeCategorieID]) VALUES (@nomChamp,";
+                        sql = "INSERT INTO RensFields([nomChamp],[paramSEI],[typeChamp],[ordreChamp],[typeCategorieID]) VALUES (@nomChamp,@paramSEI,";
 
                         sql = sql + "'" + vl.typeChamp.ToString() + "',";
                         sql = sql + "'" + vl.ordreChamp.ToString() + "',";
@@ -821,6 +822,16 @@ namespace QuaviZo.sources
                                 int l = vl.nomsChamp.Length;
                                 l = l + 1;
                                 myCommand.Parameters.Add("@nomChamp", SqlDbType.NVarChar, l * 2).Value = vl.nomsChamp;
+                            }
+                        }
+                        if (vl.paramSEI == null || vl.paramSEI == "")
+                            myCommand.Parameters.Add("@paramSEI", SqlDbType.NVarChar, 255).Value = "";
+                        else
+                        {
+                            {
+                                int l = vl.paramSEI.Length;
+                                l = l + 1;
+                                myCommand.Parameters.Add("@paramSEI", SqlDbType.NVarChar, l * 2).Value = vl.paramSEI;
                             }
                         }
                         myCommand.Connection = myConnection;
