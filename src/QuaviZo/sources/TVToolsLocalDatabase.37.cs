@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Sql;
 using System.Data.SqlClient;
 using System.Data.SqlServerCe;
 using System.Reflection;
@@ -38,10 +37,11 @@ namespace QuaviZo.sources
 			bool ok = false;
 			try
 			{
-				SqlDataSourceEnumerator instance = SqlDataSourceEnumerator.Instance;
-				System.Data.DataTable dataTable = instance.GetDataSources();
-				if (dataTable != null)
+				using (SqlConnection sqlConnection = new SqlConnection(connectionString))
+				{
+					sqlConnection.Open();
 					ok = true;
+				}
 			}
 			catch (Exception) { }
 			return ok;
