@@ -98,12 +98,12 @@ namespace QuaviZo.sources {
                     TVT.AjouteDebug("TVTDashboardItem:" + sql);
 
                     OleDbCommand updateCommand = new OleDbCommand(sql);
-                    updateCommand.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name;
-                    updateCommand.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1;
-                    updateCommand.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2;
-                    updateCommand.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3;
-                    updateCommand.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4;
-                    updateCommand.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5;
+                    updateCommand.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name ?? "";
+                    updateCommand.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1 ?? "";
+                    updateCommand.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2 ?? "";
+                    updateCommand.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3 ?? "";
+                    updateCommand.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4 ?? "";
+                    updateCommand.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5 ?? "";
                     updateCommand.Connection = myConnection;
 
                     updateCommand.ExecuteNonQuery();
@@ -169,12 +169,12 @@ namespace QuaviZo.sources {
                                     sql += "?);";
                                     TVT.AjouteDebug("TVTDashboardItemAdd:" + item.name);
                                     OleDbCommand insertCommand = new OleDbCommand(sql);
-                                    insertCommand.Parameters.Add("@name", OleDbType.Char, 255).Value = item.name;
-                                    insertCommand.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = item.Param1;
-                                    insertCommand.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = item.Param2;
-                                    insertCommand.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = item.Param3;
-                                    insertCommand.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = item.Param4;
-                                    insertCommand.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = item.Param5;
+                                    insertCommand.Parameters.Add("@name", OleDbType.Char, 255).Value = item.name ?? "";
+                                    insertCommand.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = item.Param1 ?? "";
+                                    insertCommand.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = item.Param2 ?? "";
+                                    insertCommand.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = item.Param3 ?? "";
+                                    insertCommand.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = item.Param4 ?? "";
+                                    insertCommand.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = item.Param5 ?? "";
                                     insertCommand.Connection = myConnection;
 
                                     // issue the insert
@@ -201,12 +201,12 @@ namespace QuaviZo.sources {
                                     TVT.AjouteDebug("TVTDashboardItem:" + sql);
 
                                     OleDbCommand updateCommand = new OleDbCommand(sql);
-                                    updateCommand.Parameters.Add("@name", OleDbType.Char, 255).Value = item.name;
-                                    updateCommand.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = item.Param1;
-                                    updateCommand.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = item.Param2;
-                                    updateCommand.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = item.Param3;
-                                    updateCommand.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = item.Param4;
-                                    updateCommand.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = item.Param5;
+                                    updateCommand.Parameters.Add("@name", OleDbType.Char, 255).Value = item.name ?? "";
+                                    updateCommand.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = item.Param1 ?? "";
+                                    updateCommand.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = item.Param2 ?? "";
+                                    updateCommand.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = item.Param3 ?? "";
+                                    updateCommand.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = item.Param4 ?? "";
+                                    updateCommand.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = item.Param5 ?? "";
                                     updateCommand.Connection = myConnection;
 
                                     updateCommand.ExecuteNonQuery();
@@ -356,12 +356,12 @@ namespace QuaviZo.sources {
                     sql += "?);";
                     TVT.AjouteDebug("TVTDashboardItemAdd:" + user.name);
                     OleDbCommand insertCommand = new OleDbCommand(sql);
-                    insertCommand.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name;
-                    insertCommand.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1;
-                    insertCommand.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2;
-                    insertCommand.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3;
-                    insertCommand.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4;
-                    insertCommand.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5;
+                    insertCommand.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name ?? "";
+                    insertCommand.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1 ?? "";
+                    insertCommand.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2 ?? "";
+                    insertCommand.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3 ?? "";
+                    insertCommand.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4 ?? "";
+                    insertCommand.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5 ?? "";
                     insertCommand.Connection = myConnection;
                     // issue the insert
                     insertCommand.ExecuteNonQuery();
@@ -419,12 +419,12 @@ namespace QuaviZo.sources {
                         sql += "?);";
                         TVT.AjouteDebug("TVTDashboardItemAdd:" + item.name);
                         OleDbCommand insertCommand = new OleDbCommand(sql);
-                        insertCommand.Parameters.Add("@name", OleDbType.Char, 255).Value = item.name;
-                        insertCommand.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = item.Param1;
-                        insertCommand.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = item.Param2;
-                        insertCommand.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = item.Param3;
-                        insertCommand.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = item.Param4;
-                        insertCommand.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = item.Param5;
+                        insertCommand.Parameters.Add("@name", OleDbType.Char, 255).Value = item.name ?? "";
+                        insertCommand.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = item.Param1 ?? "";
+                        insertCommand.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = item.Param2 ?? "";
+                        insertCommand.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = item.Param3 ?? "";
+                        insertCommand.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = item.Param4 ?? "";
+                        insertCommand.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = item.Param5 ?? "";
                         insertCommand.Connection = myConnection;
                         // issue the insert
                         insertCommand.ExecuteNonQuery();
@@ -560,13 +560,13 @@ namespace QuaviZo.sources {
                     TVT.AjouteDebug("TVTDashboard:" + sql);
 
                     OleDbCommand updateCommand = new OleDbCommand(sql);
-                    updateCommand.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name;
-                    updateCommand.Parameters.Add("@Bdds", OleDbType.Char, 255).Value = user.Bdds;
-                    updateCommand.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1;
-                    updateCommand.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2;
-                    updateCommand.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3;
-                    updateCommand.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4;
-                    updateCommand.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5;
+                    updateCommand.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name ?? "";
+                    updateCommand.Parameters.Add("@Bdds", OleDbType.Char, 255).Value = user.Bdds ?? "";
+                    updateCommand.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1 ?? "";
+                    updateCommand.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2 ?? "";
+                    updateCommand.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3 ?? "";
+                    updateCommand.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4 ?? "";
+                    updateCommand.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5 ?? "";
                     updateCommand.Connection = myConnection;
 
                     updateCommand.ExecuteNonQuery();
