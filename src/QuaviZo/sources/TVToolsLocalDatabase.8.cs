@@ -51,13 +51,13 @@ namespace QuaviZo.sources
 
                             TVT.AjouteDebug("TVTDashboardAdd:" + user.name);
                             OleDbCommand dcmd = new OleDbCommand(sql);
-                            dcmd.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name;
-                            dcmd.Parameters.Add("@Bdds", OleDbType.Char, 255).Value = user.Bdds;
-                            dcmd.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1;
-                            dcmd.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2;
-                            dcmd.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3;
-                            dcmd.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4;
-                            dcmd.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5;
+                            dcmd.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name ?? "";
+                            dcmd.Parameters.Add("@Bdds", OleDbType.Char, 255).Value = user.Bdds ?? "";
+                            dcmd.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1 ?? "";
+                            dcmd.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2 ?? "";
+                            dcmd.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3 ?? "";
+                            dcmd.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4 ?? "";
+                            dcmd.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5 ?? "";
 
                             dcmd.Connection = conn;
                             dcmd.ExecuteNonQuery();
@@ -261,10 +261,10 @@ namespace QuaviZo.sources
                                         TVT.AjouteDebug("TVTLicenceItemAdd:" + user.name);
                                         TVT.AjouteDebug(sql);
                                         OleDbCommand dcmd = new OleDbCommand(sql);
-                                        dcmd.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name;
-                                        dcmd.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1;
-                                        dcmd.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2;
-                                        dcmd.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3;
+                                        dcmd.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name ?? "";
+                                        dcmd.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1 ?? "";
+                                        dcmd.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2 ?? "";
+                                        dcmd.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3 ?? "";
 
                                         dcmd.Connection = conn;
                                         dcmd.ExecuteNonQuery();
@@ -286,10 +286,10 @@ namespace QuaviZo.sources
 
                                         TVT.AjouteDebug("TVTLicenceItem:" + sql);
                                         OleDbCommand dcmd = new OleDbCommand(sql);
-                                        dcmd.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name;
-                                        dcmd.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1;
-                                        dcmd.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2;
-                                        dcmd.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3;
+                                        dcmd.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name ?? "";
+                                        dcmd.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1 ?? "";
+                                        dcmd.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2 ?? "";
+                                        dcmd.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3 ?? "";
 
                                         dcmd.Connection = conn;
                                         dcmd.ExecuteNonQuery();
@@ -360,7 +360,7 @@ namespace QuaviZo.sources
                         if (conn != null)
                         {
                             conn.Open();
-                            string sql = "SELECT * FROM MMessageItems WHERE ((MMessageItems.dashboard)=" + dashboard + ") ORDER BY MMessageItems.order DESC;";
+                            string sql = "SELECT * FROM MMessageItems WHERE ((MMessageItems.dashboard)=" + dashboard + ") ORDER BY MMessageItems.[order] DESC;";
                             OleDbCommand dcmd = new OleDbCommand(sql);
                             dcmd.Connection = conn;
                             OleDbDataReader dreader = dcmd.ExecuteReader();
@@ -447,12 +447,12 @@ namespace QuaviZo.sources
 
                             TVT.AjouteDebug("TVTMessageItem:" + sql);
                             OleDbCommand dcmd = new OleDbCommand(sql);
-                            dcmd.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name;
-                            dcmd.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1;
-                            dcmd.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2;
-                            dcmd.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3;
-                            dcmd.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4;
-                            dcmd.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5;
+                            dcmd.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name ?? "";
+                            dcmd.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1 ?? "";
+                            dcmd.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2 ?? "";
+                            dcmd.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3 ?? "";
+                            dcmd.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4 ?? "";
+                            dcmd.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5 ?? "";
 
                             dcmd.Connection = conn;
                             dcmd.ExecuteNonQuery();
@@ -527,12 +527,12 @@ namespace QuaviZo.sources
 
                                         TVT.AjouteDebug("TVTMessageItemAdd:" + user.name);
                                         OleDbCommand dcmd = new OleDbCommand(sql);
-                                        dcmd.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name;
-                                        dcmd.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1;
-                                        dcmd.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2;
-                                        dcmd.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3;
-                                        dcmd.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4;
-                                        dcmd.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5;
+                                        dcmd.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name ?? "";
+                                        dcmd.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1 ?? "";
+                                        dcmd.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2 ?? "";
+                                        dcmd.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3 ?? "";
+                                        dcmd.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4 ?? "";
+                                        dcmd.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5 ?? "";
 
                                         dcmd.Connection = conn;
                                         dcmd.ExecuteNonQuery();
@@ -559,12 +559,12 @@ namespace QuaviZo.sources
 
                                         TVT.AjouteDebug("TVTMessageItem:" + sql);
                                         OleDbCommand dcmd = new OleDbCommand(sql);
-                                        dcmd.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name;
-                                        dcmd.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1;
-                                        dcmd.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2;
-                                        dcmd.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3;
-                                        dcmd.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4;
-                                        dcmd.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5;
+                                        dcmd.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name ?? "";
+                                        dcmd.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1 ?? "";
+                                        dcmd.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2 ?? "";
+                                        dcmd.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3 ?? "";
+                                        dcmd.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4 ?? "";
+                                        dcmd.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5 ?? "";
 
                                         dcmd.Connection = conn;
                                         dcmd.ExecuteNonQuery();
@@ -810,12 +810,12 @@ namespace QuaviZo.sources
 
                             TVT.AjouteDebug("TVTMessageItemAdd:" + user.name);
                             OleDbCommand dcmd = new OleDbCommand(sql);
-                            dcmd.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name;
-                            dcmd.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1;
-                            dcmd.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2;
-                            dcmd.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3;
-                            dcmd.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4;
-                            dcmd.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5;
+                            dcmd.Parameters.Add("@name", OleDbType.Char, 255).Value = user.name ?? "";
+                            dcmd.Parameters.Add("@Param1", OleDbType.Char, 4000).Value = user.Param1 ?? "";
+                            dcmd.Parameters.Add("@Param2", OleDbType.Char, 4000).Value = user.Param2 ?? "";
+                            dcmd.Parameters.Add("@Param3", OleDbType.Char, 4000).Value = user.Param3 ?? "";
+                            dcmd.Parameters.Add("@Param4", OleDbType.Char, 4000).Value = user.Param4 ?? "";
+                            dcmd.Parameters.Add("@Param5", OleDbType.Char, 4000).Value = user.Param5 ?? "";
 
                             dcmd.Connection = conn;
                             dcmd.ExecuteNonQuery();
