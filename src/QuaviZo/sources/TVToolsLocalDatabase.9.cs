@@ -52,7 +52,7 @@ namespace QuaviZo.sources
                     if (ldi.Count == 0)
                     {
                         //on crée le francais par défaut
-                        SQLCommand = "INSERT INTO Languages([name],[extension ],[filename]) VALUES (";
+                        SQLCommand = "INSERT INTO Languages([name],[extension],[filename]) VALUES (";
                         SQLCommand += "?,";
                         SQLCommand += "?,";
                         SQLCommand += "?);";
