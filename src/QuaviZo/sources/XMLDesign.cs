@@ -61,6 +61,7 @@ namespace QuaviZo.sources
                     next = rootpath.IndexOf('\\');
                     temp = temp + '\\' + rootpath.Substring(0, next);
                     rootpath = rootpath.Substring(next + 1);
+                    TVTCreateDirectory(temp);
                     next = rootpath.IndexOf('\\');
                     while (next != -1)
                     {
