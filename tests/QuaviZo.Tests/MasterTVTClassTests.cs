@@ -187,6 +187,9 @@ namespace QuaviZo.Tests
                 Assert.Equal(new[] { 4, 5 }, back.listi);
             }
 
+            TVT.SerializeObject(new Dictionary<string, int>(), f);
+            Assert.Equal(3, ((GeneralParams)TVT.DeserializeObject(f, new GeneralParams())).com);
+
             GeneralParams given = new GeneralParams();
             Assert.Same(given, TVT.DeserializeObject(f + "x", given));
             Assert.Same(given, TVT.DeserializeObjectString("<generalParams", given));

@@ -345,6 +345,7 @@ namespace QuaviZo.sources
                         continue;
                     }
                     creeTousDirectory(outPutFile);
+                    if (entry.IsDirectory) continue;
                     FileStream fsOutPutStream = new FileStream(outPutFile, System.IO.FileMode.Create, System.IO.FileAccess.Write); ;
                     int size;
                     do
@@ -481,7 +482,12 @@ namespace QuaviZo.sources
                 memoryStream.Position = 0;
                 using (var gZipStream = new GZipStream(memoryStream, System.IO.Compression.CompressionMode.Decompress))
                 {
-                    gZipStream.Read(buffer, 0, buffer.Length);
+                    int offset = 0;
+                    int lu;
+                    while (offset < buffer.Length && (lu = gZipStream.Read(buffer, offset, buffer.Length - offset)) > 0)
+                    {
+                        offset += lu;
+                    }
                 }
 
                 return System.Text.Encoding.UTF8.GetString(buffer);
@@ -604,6 +610,7 @@ namespace QuaviZo.sources
             catch (Exception e )
             {
                 Console.WriteLine("error:" + e.Message.ToString());
+                return;
             };
             try
             {
