@@ -2028,7 +2028,7 @@ namespace QuaviZo.sources
                 }
                 else
                 {
-                    res = num.ToString() + "," + val + ";";
+                    res = source + num.ToString() + "," + val + ";";
                 }
             }
             catch
