@@ -722,6 +722,8 @@ namespace everyWhereDatabase
                             _myReturn.Add(p);
                     }
 
+                    reader.Close();
+                    cnn.Open();
                     sql = "SELECT * FROM Besat WHERE ((Besat.idSEI)=0);";
 
                     cmd = new OleDbCommand(sql);
