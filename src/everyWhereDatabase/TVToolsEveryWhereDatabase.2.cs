@@ -440,7 +440,7 @@ namespace everyWhereDatabase
                     }
                     //------------------------
                     OleDbCommand com1 = new OleDbCommand(sql);
-                    com1.Parameters.Add("@tvtoolsLocalDir", OleDbType.Char, 50).Value = tvto.tvtoolsLocalDir;
+                    com1.Parameters.Add("@tvtoolsLocalDir", OleDbType.Char, 255).Value = tvto.tvtoolsLocalDir;
                     //---------------------
                     for (i = 0; i < tvto.optionsNumber; i++)
                     {
