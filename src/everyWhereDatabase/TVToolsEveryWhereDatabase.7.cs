@@ -420,6 +420,7 @@ namespace everyWhereDatabase
             }
             catch (System.Exception)
             {
+                throw;
             }
 
         }
@@ -466,6 +467,8 @@ namespace everyWhereDatabase
 
             if (changes == 1)
             {
+                try
+                {
                 createTableCE(ref myConnection, "Customers", "compteur");
 
                 createFieldCE(ref myConnection, "Customers", "Title", "INT");
@@ -536,6 +539,15 @@ namespace everyWhereDatabase
                 createFieldCE(ref myConnection, "BesatLogs", "idSEI", "INT");
                 createFieldCE(ref myConnection, "BesatLogs", "dateDiff", "DATETIME");             // время
                 createFieldCE(ref myConnection, "BesatLogs", "mode", "INT");
+                }
+                catch (System.Exception e)
+                {
+                    errorT = e.Message;
+                    cmd1 = new SqlCeCommand("UPDATE databaseVersion SET databaseVersion.[version]=" + oldVersion.ToString() + ";");
+                    cmd1.Connection = myConnection;
+                    cmd1.ExecuteNonQuery();
+                    cmd1.Dispose();
+                }
 
             }
         }
