@@ -221,7 +221,7 @@ namespace everyWhereDatabase
                                 cmd = new OleDbCommand(query);
 
                                 cmd.Parameters.Add("@S1",
-                                    OleDbType.Char, 255).Value = cS1;
+                                    OleDbType.Char, 255).Value = scheduleLevel;
 
                                 cmd.Connection = conn;
                                 cmd.ExecuteNonQuery();
