@@ -633,7 +633,7 @@ namespace QuaviZo.sources
                         if (myConnection != null)
                         {
                             myConnection.Open();
-                            SQL = "INSERT INTO Languages([name],[extension ],[filename]) VALUES (";
+                            SQL = "INSERT INTO Languages([name],[extension],[filename]) VALUES (";
                             SQL += "@name,";
                             SQL += "@extension,";
                             SQL += "@filename);";
