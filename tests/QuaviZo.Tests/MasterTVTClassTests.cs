@@ -58,6 +58,7 @@ namespace QuaviZo.Tests
             File.WriteAllText(Path.Combine(src, "sub", "b.txt"), "B");
 
             TVT.creeTousDirectory(TVT.TVToolsDir + "\\x\\y\\f.xml");
+            Assert.True(Directory.Exists(TVT.TVToolsDir + "\\x"));
             Assert.True(Directory.Exists(TVT.TVToolsDir + "\\x\\y"));
 
             TVT.DirectoryCopy(src, Path.Combine(parent, "c1"), true);

@@ -270,6 +270,7 @@ namespace QuaviZo.sources
                     n = dirname.IndexOf('\\');
                     dirname1 = dirname1 + "\\" + dirname.Substring(0, n);
                     dirname = dirname.Substring(n + 1);
+                    TVTCreateDirectory(dirname1);
                     n = dirname.IndexOf('\\');
                 };
                 while (n != -1)
