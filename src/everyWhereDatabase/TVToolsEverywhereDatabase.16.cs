@@ -29,12 +29,6 @@ namespace everyWhereDatabase
                     rquery.Dispose();
                     if (old_version<requiredDatabaseVersion)
                     {
-                        st1 = "UPDATE databaseVersion SET databaseVersion.[version]=@version;";
-                        rquery = new SqlCommand(st1);
-                        rquery.Connection = myConnection;
-                        rquery.Parameters.Add("@version", System.Data.SqlDbType.Int).Value = requiredDatabaseVersion;                        
-                        rquery.ExecuteNonQuery();
-                        rquery.Dispose();
                         must_update = 1;
                     }
 
@@ -46,7 +40,7 @@ namespace everyWhereDatabase
 
                     st1 = "INSERT INTO databaseVersion([version]) VALUES (@version);";
                     rquery = new SqlCommand(st1);
-                    rquery.Parameters.Add("@version", System.Data.SqlDbType.Int).Value = requiredDatabaseVersion;
+                    rquery.Parameters.Add("@version", System.Data.SqlDbType.Int).Value = old_version;
                     rquery.Connection = myConnection;
                     rquery.ExecuteNonQuery();
                     rquery.Dispose();
@@ -206,6 +200,13 @@ namespace everyWhereDatabase
 
                     st1 = "IF NOT EXISTS (SELECT * FROM sys.indexes WHERE name = 'IX_RefreshTokens_JwtId') CREATE INDEX IX_RefreshTokens_JwtId ON RefreshTokens(jwt_id);";
                     rquery = new SqlCommand(st1, myConnection);
+                    rquery.ExecuteNonQuery();
+                    rquery.Dispose();
+
+                    st1 = "UPDATE databaseVersion SET databaseVersion.[version]=@version;";
+                    rquery = new SqlCommand(st1);
+                    rquery.Connection = myConnection;
+                    rquery.Parameters.Add("@version", System.Data.SqlDbType.Int).Value = requiredDatabaseVersion;
                     rquery.ExecuteNonQuery();
                     rquery.Dispose();
                 }

@@ -37,18 +37,13 @@ namespace QuaviZo.sources
 
                     if (databaseVersion < actualDatabaseVersion)
                     {
-                        database_chaine_SQL = "UPDATE databaseVersion SET databaseVersion.[version]=" + actualDatabaseVersion.ToString() + ";";
-                        database_commande = new OleDbCommand(database_chaine_SQL);
-                        database_commande.Connection = myConnection;
-                        database_commande.ExecuteNonQuery();
-                        database_commande.Dispose();
                         updated = 1;
                     }
                 }
                 else
                 {
                     database_chaine_SQL = "INSERT INTO databaseVersion([version]) VALUES (";
-                    database_chaine_SQL += "'" + actualDatabaseVersion.ToString() + "');";
+                    database_chaine_SQL += "'" + databaseVersion.ToString() + "');";
                     database_commande = new OleDbCommand(database_chaine_SQL);
                     database_commande.Connection = myConnection;
                     database_commande.ExecuteNonQuery();
@@ -357,6 +352,12 @@ namespace QuaviZo.sources
                     createField(ref myConnection, "users", "headLevel", "Long");
                     createField(ref myConnection, "ScheduleLevels", "masterLevel", "Long");
                     createField(ref myConnection, "users", "bookingConfigurationNum", "Long");
+
+                    database_chaine_SQL = "UPDATE databaseVersion SET databaseVersion.[version]=" + actualDatabaseVersion.ToString() + ";";
+                    database_commande = new OleDbCommand(database_chaine_SQL);
+                    database_commande.Connection = myConnection;
+                    database_commande.ExecuteNonQuery();
+                    database_commande.Dispose();
                 }
             }
             catch (Exception errorMsg)

@@ -151,18 +151,13 @@ namespace QuaviZo.sources
                 }
                 if (version < newVersion)
                 {
-                    req = "UPDATE databaseVersion SET databaseVersion.[version]=" + newVersion.ToString() + ";";
-                    cmd = new SqlCeCommand(req);
-                    cmd.Connection = myConnection;
-                    cmd.ExecuteNonQuery();
-                    cmd.Dispose();
                     flag = 1;
                 }
             }
             else
             {  // rien, il faut créer la tables
                 req = "INSERT INTO databaseVersion([version]) VALUES (";
-                req = req + "'" + newVersion.ToString() + "');";
+                req = req + "'" + version.ToString() + "');";
                 cmd = new SqlCeCommand(req);
                 cmd.Connection = myConnection;
                 cmd.ExecuteNonQuery();
@@ -359,6 +354,12 @@ namespace QuaviZo.sources
                 createFieldCE(ref myConnection, "users", "headLevel", "INT");
                 createFieldCE(ref myConnection, "ScheduleLevels", "masterLevel", "INT");
                 createFieldCE(ref myConnection, "users", "bookingConfigurationNum", "INT");
+
+                req = "UPDATE databaseVersion SET databaseVersion.[version]=" + newVersion.ToString() + ";";
+                cmd = new SqlCeCommand(req);
+                cmd.Connection = myConnection;
+                cmd.ExecuteNonQuery();
+                cmd.Dispose();
             }
         }
 
