@@ -50,7 +50,7 @@ namespace QuaviZo.Tests
             TVT.tvtEVW.sauveIDListesWindowCE(ld);
             valiseAModifIDRensDef fd = new valiseAModifIDRensDef();
             fields = new[] {
-                new valiseAModifIDRens { Action = 1, nomsChamp = "Author", typeChamp = 0, ordreChamp = 1 },
+                new valiseAModifIDRens { Action = 1, nomsChamp = "Author", typeChamp = 0, ordreChamp = 1, paramSEI = "1,2;" },
                 new valiseAModifIDRens { Action = 1, nomsChamp = "Notes", typeChamp = 4, ordreChamp = 2 },
                 new valiseAModifIDRens { Action = 1, nomsChamp = "Pages", typeChamp = 1, ordreChamp = 3 },
                 new valiseAModifIDRens { Action = 1, nomsChamp = "Published", typeChamp = 5, ordreChamp = 4 },
@@ -209,6 +209,7 @@ namespace QuaviZo.Tests
 
             Assert.Equal(new[] { fields[4].CompteurNomsChamps }, TVT.tvtEVW.chargeID(clip.compteur, "")._lid.Select(i => i._numeroChamp));
             Assert.Equal(new[] { "Author", "Page count", "Published", "Colour" }, TVT.tvtEVW.chercheChamps().Select(c => c._nomChamp));
+            Assert.Equal("1,2;", TVT.tvtEVW.chercheChamps()[0].paramSEI);
             Assert.Equal(new[] { "Crimson", "Amber" }, TVT.tvtEVW.reloadListe(list.CompteurLRD, 2, 1).Select(r => r._Nom));
             Assert.Equal(new[] { "Amber", "Crimson" }, TVT.tvtEVW.reloadListe(list.CompteurLRD, 2, 0).Select(r => r._Nom));
             Assert.Null(TVT.tvtEVW.reloadListe(99, 2, 1));

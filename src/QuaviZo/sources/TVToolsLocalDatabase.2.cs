@@ -281,7 +281,7 @@ namespace QuaviZo.sources
                     break;
 
                 case 1:
-                    myInsertQuery = "INSERT INTO RensFields([nomChamp],[typeChamp],[ordreChamp],[typeCategorieID]) VALUES (?,";
+                    myInsertQuery = "INSERT INTO RensFields([nomChamp],[paramSEI],[typeChamp],[ordreChamp],[typeCategorieID]) VALUES (?,?,";
                     myInsertQuery += "'" + vl.typeChamp.ToString() + "',";
                     myInsertQuery += "'" + vl.ordreChamp.ToString() + "',";
                     myInsertQuery += "'" + vl.typeCategorieID.ToString() + "');";
@@ -294,6 +294,14 @@ namespace QuaviZo.sources
                         int l = vl.nomsChamp.Length;
                         l++;
                         myCommand.Parameters.Add("@nomChamp", SqlDbType.NVarChar, l * 2).Value = vl.nomsChamp;
+                    }
+                    if (vl.paramSEI == null || vl.paramSEI == "")
+                        myCommand.Parameters.Add("@paramSEI", SqlDbType.NVarChar, 255).Value = "";
+                    else
+                    {
+                        int l = vl.paramSEI.Length;
+                        l++;
+                        myCommand.Parameters.Add("@paramSEI", SqlDbType.NVarChar, l * 2).Value = vl.paramSEI;
                     }
 
                     myCommand.Connection = myConnection;
@@ -1533,7 +1541,7 @@ namespace QuaviZo.sources
                     myCommand.ExecuteNonQuery();
                     break;
                 case 2: // modif
-                    s = vl.date.ToString("yyyy-MM-dd HH:mm");
+                    s = vl.date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                     sql = "UPDATE RensDate SET [val]='" + s + "' WHERE (([CompteurRensDate])=" + vl.numIDRensItem.ToString() + ");";
                     TVT.AjouteDebug("update effectueModifsIDDate:" + sql);
                     myCommand = new SqlCeCommand(sql);
@@ -1541,7 +1549,7 @@ namespace QuaviZo.sources
                     myCommand.ExecuteNonQuery();
                     break;
                 case 3: // add
-                    s = vl.date.ToString("yyyy-MM-dd HH:mm");
+                    s = vl.date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                     sql = "INSERT INTO RensDate([val],[numId],[numeroChamp]) VALUES (";
                     sql += "'" + s + "',";
                     sql += "'" + vl.numID.ToString() + "',";

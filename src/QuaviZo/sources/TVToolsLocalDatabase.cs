@@ -891,7 +891,7 @@ namespace QuaviZo.sources
                     myCommand.ExecuteNonQuery();
                     break;
                 case valiseAModif.A_Sauver_MODIFIE:
-                    string dstr = vl.date.ToString("yyyy-MM-dd HH:mm");
+                    string dstr = vl.date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                     cmd = "UPDATE RensDate SET " + "[val]=#" + dstr + "# WHERE (([CompteurRensDate])=" + vl.numIDRensItem.ToString() + ");";
 
                     TVT.AjouteDebug("update effectueModifsIDDate:" + cmd);
@@ -903,7 +903,7 @@ namespace QuaviZo.sources
                     myCommand.ExecuteNonQuery();
                     break;
                 case valiseAModif.A_Sauver_NVELINDEP:
-                    dstr = vl.date.ToString("yyyy-MM-dd HH:mm");
+                    dstr = vl.date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                     string sSQL = "INSERT INTO RensDate([val],[numId],[numeroChamp])" + " VALUES (";
 
                     sSQL = sSQL + "#" + dstr + "#,";
