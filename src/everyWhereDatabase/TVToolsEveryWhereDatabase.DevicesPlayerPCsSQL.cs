@@ -214,7 +214,7 @@ namespace everyWhereDatabase
                                     const string inQ =
                                         "UPDATE Computers SET [S1]=@S1 WHERE (([counterID])=@ID);";
                                     comm3 = new SqlCommand(inQ);
-                                    comm3.Parameters.Add("@S1", SqlDbType.NVarChar, 255).Value = (object)scheduleLevel ?? "";
+                                    comm3.Parameters.Add("@S1", SqlDbType.NVarChar, 255).Value = scheduleLevel ?? "";
                                     comm3.Parameters.Add("@ID", SqlDbType.Int).Value = ret;
 
                                     comm3.Connection = conn;
@@ -384,7 +384,7 @@ namespace everyWhereDatabase
                                             "UPDATE Computers SET [S1]=@S1 WHERE (([counterID])=@ID);";
                                         comm3 = new SqlCommand(inQ2);
 
-                                        comm3.Parameters.Add("@S1", SqlDbType.NVarChar, 255).Value = (object)scheduleLevel ?? "";
+                                        comm3.Parameters.Add("@S1", SqlDbType.NVarChar, 255).Value = scheduleLevel ?? "";
                                         comm3.Parameters.Add("@ID", SqlDbType.Int).Value = ret;
 
                                         comm3.Connection = conn;
@@ -980,8 +980,8 @@ namespace everyWhereDatabase
                                     SqlCommand comm = new SqlCommand(inQ);
                                     comm.Connection = conn;
 
-                                    comm.Parameters.Add("@Name", SqlDbType.NVarChar, 255).Value = (object)name ?? "";
-                                    comm.Parameters.Add("@password", SqlDbType.NVarChar, 255).Value = (object)password ?? "";
+                                    comm.Parameters.Add("@Name", SqlDbType.NVarChar, 255).Value = name ?? "";
+                                    comm.Parameters.Add("@password", SqlDbType.NVarChar, 255).Value = password ?? "";
                                     comm.Parameters.Add("@master_companyID", SqlDbType.Int).Value = masterId;
 
                                     comm.Connection = conn;
