@@ -61,6 +61,8 @@ namespace QuaviZo.Tests
             ScheduleGroups g = db.ScheduleGroupsAddSubLevel(company, db.getScheduleGroupsList(company)[0].compteur, 0, "G");
             Exec("INSERT INTO ScheduleElementItems([SEID],[MediaItemID]) VALUES ('" + (-g.compteur) + "','1');");
             Exec("INSERT INTO MediaItems([name],[company_ID]) VALUES ('m','" + company + "');");
+            foreach (string t in new[] { "RensDate", "RensNum", "RensString", "RensMemo" })
+                Exec("INSERT INTO " + t + "([numId],[numeroChamp]) VALUES ((SELECT MAX(compteur) FROM MediaItems),'1');");
             Exec("INSERT INTO users([Name],[company_ID]) VALUES ('u','" + company + "');");
             Exec("INSERT INTO mainOptions([company_ID]) VALUES ('" + company + "');");
         }
@@ -101,6 +103,8 @@ namespace QuaviZo.Tests
             Assert.Equal(1, Count("Schedules", "1=1"));
             Assert.Equal(1, Count("ScheduleElements", "1=1"));
             Assert.Equal(2, Count("ScheduleElementItems", "1=1"));
+            foreach (string t in new[] { "RensDate", "RensNum", "RensString", "RensMemo" })
+                Assert.Equal(1, Count(t, "1=1"));
         }
 
         [Fact]

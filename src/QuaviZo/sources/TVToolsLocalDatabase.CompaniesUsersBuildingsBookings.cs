@@ -110,25 +110,25 @@ namespace QuaviZo.sources
                 myCommand.ExecuteNonQuery();
                 myCommand.Dispose();
 
-                sql = "DELETE * FROM RensDate;";
+                sql = "DELETE * FROM RensDate WHERE (RensDate.numId NOT IN (SELECT MediaItems.compteur FROM MediaItems));";
                 myCommand = new OleDbCommand(sql);
                 myCommand.Connection = myConnection;
                 myCommand.ExecuteNonQuery();
                 myCommand.Dispose();
 
-                sql = "DELETE * FROM RensNum;";
+                sql = "DELETE * FROM RensNum WHERE (RensNum.numId NOT IN (SELECT MediaItems.compteur FROM MediaItems));";
                 myCommand = new OleDbCommand(sql);
                 myCommand.Connection = myConnection;
                 myCommand.ExecuteNonQuery();
                 myCommand.Dispose();
 
-                sql = "DELETE * FROM RensString;";
+                sql = "DELETE * FROM RensString WHERE (RensString.numId NOT IN (SELECT MediaItems.compteur FROM MediaItems));";
                 myCommand = new OleDbCommand(sql);
                 myCommand.Connection = myConnection;
                 myCommand.ExecuteNonQuery();
                 myCommand.Dispose();
 
-                sql = "DELETE * FROM RensMemo;";
+                sql = "DELETE * FROM RensMemo WHERE (RensMemo.numId NOT IN (SELECT MediaItems.compteur FROM MediaItems));";
                 myCommand = new OleDbCommand(sql);
                 myCommand.Connection = myConnection;
                 myCommand.ExecuteNonQuery();
