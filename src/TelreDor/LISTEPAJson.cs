@@ -463,7 +463,7 @@ namespace TelreDor
 
         private string aGENCE_ADRESSEField;
 
-        private uint aGENCE_CPField;
+        private string aGENCE_CPField;
 
         private string aGENCE_VILLEField;
 
@@ -525,7 +525,7 @@ namespace TelreDor
             }
         }
 
-        public uint AGENCE_CP
+        public string AGENCE_CP
         {
             get
             {

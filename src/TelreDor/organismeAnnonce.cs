@@ -42,7 +42,7 @@ public class organismeAnnonce
 
     private string loyer_mensuelField;
 
-    private uint telephone_a_afficherField;
+    private string telephone_a_afficherField;
 
     private string[] photosField;
 
@@ -326,7 +326,7 @@ public class organismeAnnonce
         }
     }
 
-    public uint telephone_a_afficher
+    public string telephone_a_afficher
     {
         get
         {

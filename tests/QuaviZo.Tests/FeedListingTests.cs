@@ -21,13 +21,13 @@ namespace QuaviZo.Tests
         [Fact]
         public void ListepaListingIsRead()
         {
-            LISTEPA l = FeedRead.Xml<LISTEPA>("<LISTEPA><BIEN><INFO_GENERALES><AFF_ID>42</AFF_ID></INFO_GENERALES><AGENCE><AGENCE_CP>69003</AGENCE_CP></AGENCE>"
+            LISTEPA l = FeedRead.Xml<LISTEPA>("<LISTEPA><BIEN><INFO_GENERALES><AFF_ID>42</AFF_ID></INFO_GENERALES><AGENCE><AGENCE_CP>01000</AGENCE_CP></AGENCE>"
                 + "<APPARTEMENT><NUM_ETAGE>3</NUM_ETAGE><SURFACE_HABITABLE>64,5</SURFACE_HABITABLE></APPARTEMENT>"
                 + "<MAISON><NBRE_PIECES>5</NBRE_PIECES></MAISON><PARKING><CPVILLE>69003 Lyon</CPVILLE></PARKING>"
                 + "<IMAGES><IMG>a.jpg</IMG><IMG>b.jpg</IMG></IMAGES><PIECES><PIECE><TYPE_PIECE>Cuisine</TYPE_PIECE></PIECE></PIECES></BIEN></LISTEPA>");
             LISTEPABIEN b = l.BIEN[0];
             Assert.Equal(42u, b.INFO_GENERALES.AFF_ID);
-            Assert.Equal(69003u, b.AGENCE.AGENCE_CP);
+            Assert.Equal("01000", b.AGENCE.AGENCE_CP);
             Assert.Equal(new[] { ItemsChoiceType1.NUM_ETAGE, ItemsChoiceType1.SURFACE_HABITABLE }, b.APPARTEMENT.ItemsElementName);
             Assert.Equal(new object[] { (byte)3, "64,5" }, b.APPARTEMENT.Items);
             Assert.Equal(ItemsChoiceType2.NBRE_PIECES, b.MAISON.ItemsElementName[0]);
@@ -81,11 +81,11 @@ namespace QuaviZo.Tests
         public void SocialHousingAdIsRead()
         {
             organismeAnnonce a = FeedRead.Xml<organismeAnnonce>("<annonce><id_annonce>A9</id_annonce><loyer_mensuel>512.40</loyer_mensuel>"
-                + "<telephone_a_afficher>472000000</telephone_a_afficher><photos><photo>f1.jpg</photo></photos>"
+                + "<telephone_a_afficher>0472000000</telephone_a_afficher><photos><photo>f1.jpg</photo></photos>"
                 + "<compo_foyer><compo_foyer_min>1</compo_foyer_min><compo_foyer_max>3</compo_foyer_max></compo_foyer></annonce>", "annonce");
             Assert.Equal("A9", a.id_annonce);
             Assert.Equal("512.40", a.loyer_mensuel);
-            Assert.Equal(472000000u, a.telephone_a_afficher);
+            Assert.Equal("0472000000", a.telephone_a_afficher);
             Assert.Equal("f1.jpg", a.photos[0]);
             Assert.Equal("3", a.compo_foyer.compo_foyer_max);
         }
