@@ -52,6 +52,12 @@ namespace QuaviZo.Tests
             Assert.Equal((4, 1), (u2.slRightL1[1]._userID, u2.slRightL1[1]._right));
 
             Assert.Equal("/media/iptv", new IPTVDefinition(new IPTVDefinition("1,/media/iptv").faitArgument()).iptvDirectory);
+
+            RechercheElementInfoPreset p = new RechercheElementInfoPreset { presetName = "p" };
+            p.elt.Add(new RechercheElementInfoPresetElt { _textToSearch = "Lyon, Paris", _numToSearch = 7 });
+            RechercheElementInfoPreset p2 = new RechercheElementInfoPreset();
+            p2.metArgument(p.faitArgument());
+            Assert.Equal(("Lyon, Paris", 7), (p2.elt[0]._textToSearch, p2.elt[0]._numToSearch));
         }
 
         [Fact]

@@ -933,7 +933,7 @@ namespace QuaviZo.sources
 				retS = retS + "," + _type.ToString();
 				retS = retS + "," + _categorie.ToString();
 				retS = retS + "," + _compteurRens.ToString();
-				retS = retS + "," + _textToSearch;
+				retS = retS + "," + _textToSearch.Replace(",", "&#44;");
 				retS = retS + "," + _dt.Day.ToString() + "/" + _dt.Month.ToString() + "/" + _dt.Year.ToString();
 				retS = retS + "," + _numToSearch.ToString();
 				retS = retS + "," + _sort.ToString();
@@ -1005,7 +1005,7 @@ namespace QuaviZo.sources
 						if (i < nb)
 						{
 							string bufS = getSubArgument(param, i, nb); i++;
-							_textToSearch = bufS;
+							_textToSearch = bufS.Replace("&#44;", ",");
 						}
 						// _dt
 						if (i < nb)
